@@ -1,0 +1,100 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using System.Windows.Forms;
+
+namespace GameLogParser
+{
+    /// <summary>
+    /// A single process-wide queue whose delegates run on one background thread. The thread starts
+    /// on demand and exits after being idle.
+    /// </summary>
+    public class EventDispatcher
+    {
+        /// <summary>
+        /// The Queue and the flags are shared between threads without a lock.
+        /// </summary>
+        static Queue<EventToDispatch> gList = new Queue<EventToDispatch>();
+        static volatile Thread gWorker;
+        static bool gKillWorker;
+        static bool gDisposing;
+
+        public static void AddEvent(Delegate[] Del, object[] Parms)
+        {
+            EventToDispatch E = new EventToDispatch();
+            E.Del = Del;
+            if (Parms != null)
+                E.Parms = Parms;
+
+            // The event is queued even after Dispose, but no worker is started for it then.
+            gList.Enqueue(E);
+
+            // No more after we call close
+            if (gDisposing) 
+                return;
+
+            // Setup worker
+            if (gWorker == null || gWorker.IsAlive == false)
+            {
+                gKillWorker = false;
+                gWorker = new Thread(TriggerEvents);
+                gWorker.Name = "Event Dispatcher";
+                gWorker.Start();
+            }
+        }
+
+        public static void Dispose()
+        {
+            gDisposing = true;
+            gKillWorker = true;
+        }
+
+        static void TriggerEvents()
+        {
+            // Setup worker
+            int Timeout = 2000;
+            // Stats
+            int LoopCount = 0;
+            int EventCount = 0;
+
+            while (gKillWorker == false)
+            {
+                if (gList.Count == 0)
+                {
+                    Timeout++;
+                    if (Timeout > 20000)
+                    {
+                        // Clearing gWorker lets the next AddEvent start a new thread.
+                        gWorker = null;
+                        gKillWorker = true;
+                    }
+                    else
+                        Thread.Sleep(100);
+                }
+                else // There are items
+                {
+                    LoopCount++;
+                    var Evnt = gList.Dequeue();
+                    // Foreach Event
+                    foreach (Delegate D in Evnt.Del)
+                    {
+                        try
+                        {
+                            EventCount++;
+
+                            // Invoke
+                            if (Evnt.Parms == null)
+                                D.DynamicInvoke(new object[] { });
+                            else
+                                D.DynamicInvoke(Evnt.Parms);
+                        }
+                        catch { };
+                    }
+
+                    // Update
+                    Application.DoEvents();
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using GameLogParser.AoC;
+using GameLogParser.Database;
+using GameLogParser.Lists;
+using GameLogParser.Database.Cache;
+using DorbeRia_Shared_All;
+
+namespace GameLogParser.Parser.EVE
+{
+    public class EVEStaticData
+    {
+        /// <summary>
+        /// Has no body, so calling it does nothing.
+        /// </summary>
+        public static void BuildHashedLists()
+        {
+            
+        }
+    }
+}

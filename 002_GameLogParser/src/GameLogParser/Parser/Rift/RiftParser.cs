@@ -1,0 +1,933 @@
+using System;
+using System.IO;
+using System.Management;
+using System.Threading;
+using System.Windows.Forms;
+using GuildStats_Shared_All;
+using GameLogParser.LogUtilities;
+
+
+namespace GameLogParser.Parser.Rift;
+
+/// <summary>
+/// Parses combat log lines into stLogItem records and hands them to the shared LogStorage. One
+/// instance per thread is expected, since MultiThreadedParsing is true and CopyInstance shares
+/// storage, stats and filters.
+/// </summary>
+public class RiftParser : iBaseParser
+{
+    internal GuildStats_Shared_All.eLanguageList gParserLanguage = GuildStats_Shared_All.eLanguageList.English;
+
+    private ProgressFileParse gProgressFileParse;
+
+    internal LogStorage gLogStorage;
+
+    internal stLogReadingStats gLogReadingStats;
+
+    internal DateTime gFilterStartTime;
+
+    internal DateTime gFilterEndTime;
+
+    private stEntityInfo gNoneEntity;
+
+    private stEntityInfo gCurrentPlayer;
+
+    /// <summary>
+    /// Guards gLogFileDate and gLastLogTime, because the day rollover in GetLogTimeFromString reads
+    /// and rewrites both.
+    /// </summary>
+    private object gLockObjectLogFileDate;
+
+    internal string gLogFileDate;
+
+    private bool gMultiFileParse;
+
+    /// <summary>
+    /// Latest timestamp seen so far. It only ever moves forward, and it lets the parser detect a
+    /// midnight rollover.
+    /// </summary>
+    private DateTime gLastLogTime;
+
+    /// <summary>
+    /// Lock-free add and remove: Combine or Remove is retried until CompareExchange sees no
+    /// concurrent change, so handlers subscribed at the same time are not lost.
+    /// </summary>
+    internal event ProgressFileParse eLogParse
+    {
+        add
+        {
+            ProgressFileParse progressFileParse = gProgressFileParse;
+            ProgressFileParse progressFileParse2;
+            do
+            {
+                progressFileParse2 = progressFileParse;
+                ProgressFileParse value2 = (ProgressFileParse)Delegate.Combine(progressFileParse2, value);
+                progressFileParse = Interlocked.CompareExchange(ref gProgressFileParse, value2, progressFileParse2);
+            }
+            while (progressFileParse != progressFileParse2);
+        }
+        remove
+        {
+            ProgressFileParse progressFileParse = gProgressFileParse;
+            ProgressFileParse progressFileParse2;
+            do
+            {
+                progressFileParse2 = progressFileParse;
+                ProgressFileParse value2 = (ProgressFileParse)Delegate.Remove(progressFileParse2, value);
+                progressFileParse = Interlocked.CompareExchange(ref gProgressFileParse, value2, progressFileParse2);
+            }
+            while (progressFileParse != progressFileParse2);
+        }
+    }
+
+    public RiftParser()
+    {
+        gParserLanguage = GuildStats_Shared_All.eLanguageList.English;
+        SharedConstructor();
+    }
+
+    /// <summary>
+    /// Called by each constructor after the language is set. Filter times of MinValue mean no date
+    /// filter.
+    /// </summary>
+    internal void SharedConstructor()
+    {
+        gLogReadingStats = new stLogReadingStats();
+        this.gNoneEntity.EntType = GuildStats_Shared_All.eEntityType.None;
+        gLockObjectLogFileDate = new object();
+        gFilterStartTime = DateTime.MinValue;
+        gFilterEndTime = DateTime.MinValue;
+    }
+
+    /// <summary>
+    /// The copy shares the same LogStorage and progress callback. gLogReadingStats is assigned, not
+    /// constructed, so the counters start from this instance's current values.
+    /// </summary>
+    public iBaseParser CopyInstance()
+    {
+        RiftParser riftParser = new RiftParser();
+        riftParser.cbProgressFileParse = gProgressFileParse;
+        riftParser.LogStorage = gLogStorage;
+        riftParser.LogReadingStats = gLogReadingStats;
+        riftParser.LogFileDate = gLogFileDate;
+        riftParser.SetLogFilterInformation(gFilterStartTime, gFilterEndTime);
+        riftParser.MultiFileParse = gMultiFileParse;
+        return riftParser;
+    }
+
+    public bool MultiThreadedParsing => true;
+
+    public string LogFileDate
+    {
+        get
+        {
+            return gLogFileDate;
+        }
+        set
+        {
+            gLogFileDate = value;
+            // A date string that already ends in a space gets a second one. The setter throws if
+            // the value is null.
+            if (gLogFileDate.EndsWith(" "))
+            {
+                gLogFileDate += " ";
+            }
+        }
+    }
+
+    public bool MultiFileParse
+    {
+        get
+        {
+            return gMultiFileParse;
+        }
+        set
+        {
+            gMultiFileParse = value;
+        }
+    }
+
+    public LogStorage LogStorage
+    {
+        get
+        {
+            return gLogStorage;
+        }
+        set
+        {
+            gLogStorage = value;
+        }
+    }
+
+    public GuildStats_Shared_All.eLanguageList ParserLanguage => gParserLanguage;
+
+    public ProgressFileParse cbProgressFileParse
+    {
+        get
+        {
+            return gProgressFileParse;
+        }
+        set
+        {
+            gProgressFileParse = value;
+        }
+    }
+
+    public stLogReadingStats LogReadingStats
+    {
+        get
+        {
+            return gLogReadingStats;
+        }
+        set
+        {
+            gLogReadingStats = value;
+        }
+    }
+
+    public void SetLogFilterInformation(DateTime StarTime, DateTime EndTime)
+    {
+        gFilterStartTime = StarTime;
+        gFilterEndTime = EndTime;
+    }
+
+    /// <summary>
+    /// Returns false only when the file cannot be opened. A run aborted for too many failures still
+    /// returns true.
+    /// </summary>
+    public bool ParseLog(string FileName)
+    {
+        StreamReader srFile = ParserUtils.GetLogFileStream(FileName, null);
+        if (srFile == null)
+        {
+            return false;
+        }
+        long num = srFile.BaseStream.Length;
+        int num2 = 0;
+        string nextLine;
+        while ((nextLine = ParserUtils.GetNextLine(ref srFile, null)) != null)
+        {
+            // EncounterID starts at -1 for every line, so no value carries over between lines.
+            GuildStats_Shared_All.stLogItem TempLogItem = default(GuildStats_Shared_All.stLogItem);
+            TempLogItem.EncounterID = -1;
+            bool flag;
+            try
+            {
+                flag = ParseLogLine(nextLine, ref TempLogItem);
+            }
+            catch
+            {
+                flag = false;
+            }
+            if (flag)
+            {
+                if (gLogStorage.IsValidLogEntry(ref TempLogItem, ref nextLine))
+                {
+                    // Each bound applies only when it is not MinValue, and both bounds are
+                    // inclusive.
+                    if (gFilterStartTime != DateTime.MinValue && TempLogItem.LogTime < gFilterStartTime)
+                    {
+                        gLogReadingStats.LinesSkippedDueToDate++;
+                        continue;
+                    }
+                    if (gFilterEndTime != DateTime.MinValue && TempLogItem.LogTime > gFilterEndTime)
+                    {
+                        gLogReadingStats.LinesSkippedDueToDate++;
+                        continue;
+                    }
+                    gLogStorage.AddLogItem(TempLogItem);
+                }
+            }
+            else
+            {
+                // Lines the parser deliberately drops (RemoveLogItem) are not counted as failures.
+                if (TempLogItem.ActionType != GuildStats_Shared_All.eActionType.RemoveLogItem)
+                {
+                    gLogReadingStats.LinesFailed++;
+                    gLogStorage.BadLogStorage.AddFailedLine(nextLine);
+                }
+                // Abort when more than 500 lines have failed and they make up over 90% of all
+                // lines read. For example, 600 failed out of 650 read is about 92%, so parsing
+                // stops.
+                if (gLogReadingStats.LinesFailed > 500 && (double)gLogReadingStats.LinesFailed / (double)gLogReadingStats.LinesReadTotal * 100.0 > 90.0)
+                {
+                    break;
+                }
+            }
+            if (gProgressFileParse != null)
+            {
+                // Progress is a whole percentage of the byte position. It is reported only when it
+                // changes, so there are at most about 101 callbacks per file.
+                double num3 = srFile.BaseStream.Position;
+                double num4 = num3 / (double)num * 100.0;
+                int num5 = (int)num4;
+                if (num2 != num5)
+                {
+                    gProgressFileParse(num5);
+                    num2 = num5;
+                }
+            }
+        }
+        srFile.Close();
+        return true;
+    }
+
+    /// <summary>
+    /// The expected form is "time ( code,fields... ) message". A line without the brackets is
+    /// accepted only as a Combat Begin or Combat End marker.
+    /// </summary>
+    public bool ParseLogLine(string Line, ref GuildStats_Shared_All.stLogItem TempLogItem)
+    {
+        gLogReadingStats.LinesRead++;
+        int num = Line.IndexOf(" ( ");
+        // The search starts at num + 1. When num is -1 this is 0, so the check below still catches
+        // a missing opening bracket.
+        int i = Line.IndexOf(" ) ", num + 1);
+        if (num == -1 || i == -1)
+        {
+            if (Line.EndsWith("Combat Begin"))
+            {
+                TempLogItem.ActionType = GuildStats_Shared_All.eActionType.EncounterStart;
+            }
+            else if (Line.EndsWith("Combat End"))
+            {
+                TempLogItem.ActionType = GuildStats_Shared_All.eActionType.EncounterEnd;
+            }
+            else
+            {
+                TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Error;
+                return false;
+            }
+            Line.IndexOf(' ');
+            TempLogItem.DamageType = GuildStats_Shared_All.eDamageType.None;
+            TempLogItem.Attacker.EntType = GuildStats_Shared_All.eEntityType.None;
+            TempLogItem.Victim.EntType = GuildStats_Shared_All.eEntityType.None;
+            num = Line.IndexOf(" Combat");
+            string Text = Line.Substring(0, num);
+            TempLogItem.LogTime = GetLogTimeFromString(Text);
+            return true;
+        }
+        // num - 1 leaves out the character before " ( ", so only the time text is passed on.
+        string Text2 = Line.Substring(0, num - 1);
+        TempLogItem.LogTime = GetLogTimeFromString(Text2);
+        num += " ( ".Length;
+        // i now points just past the ')' of " ) ", so Line2 ends with ')' and the space after it.
+        // Later searches for the message start here.
+        i++;
+        string Line2 = Line.Substring(num, i - num);
+        bool flag = ParseCombatLine(ref Line2, ref TempLogItem);
+        switch (TempLogItem.ActionType)
+        {
+            case GuildStats_Shared_All.eActionType.Heal:
+                if (Line.EndsWith(")"))
+                {
+                    // The overheal amount is the text between ". (" and "overheal)". It is stored
+                    // as a second Heal item flagged OverHealing.
+                    int num2 = Line.IndexOf(". (", i);
+                    int num3 = Line.IndexOf("overheal)", i);
+                    if (Line.Contains(" critically heals "))
+                    {
+                        TempLogItem.ExtraInfo = GuildStats_Shared_All.eExtraInfo.CriticalHit;
+                    }
+                    if (num2 > 0 && num3 > 0)
+                    {
+                        num2 += ". (".Length;
+                        string s = Line.Substring(num2, num3 - num2);
+                        int actionValue = int.Parse(s);
+                        GuildStats_Shared_All.stLogItem TempLogItem2 = default(GuildStats_Shared_All.stLogItem);
+                        TempLogItem2 = TempLogItem;
+                        TempLogItem2.ActionValue = actionValue;
+                        TempLogItem2.ExtraInfo = GuildStats_Shared_All.eExtraInfo.OverHealing;
+                        TempLogItem2.ActionType = GuildStats_Shared_All.eActionType.Heal;
+                        string CurrLine = null;
+                        // Validity is checked on the original item, but the overheal copy is the
+                        // one that gets stored.
+                        if (gLogStorage.IsValidLogEntry(ref TempLogItem, ref CurrLine))
+                        {
+                            gLogStorage.AddLogItem(TempLogItem2);
+                        }
+                    }
+                }
+                break;
+            case GuildStats_Shared_All.eActionType.Damage:
+                if (Line.EndsWith(")"))
+                {
+                    int num4 = Line.IndexOf(". (", i);
+                    // If ". (" is not found, num4 is -1 and the search for ")" runs from the start
+                    // of the line.
+                    int num5 = Line.IndexOf(")", num4);
+                    if (Line.Contains(" critically hits "))
+                    {
+                        TempLogItem.ExtraInfo = GuildStats_Shared_All.eExtraInfo.CriticalHit;
+                    }
+                    if (num4 != -1 || num5 != -1)
+                    {
+                        num4 += ". (".Length;
+                        // The bracket text goes to the language-specific parser, which may add one
+                        // more item (blocked, absorbed, overkill and so on).
+                        string RawText = Line.Substring(num4, num5 - num4);
+                        switch (gParserLanguage)
+                        {
+                            case GuildStats_Shared_All.eLanguageList.English:
+                                ParseBracketsEnglish(RawText, TempLogItem);
+                                break;
+                            case GuildStats_Shared_All.eLanguageList.German:
+                                ParseBracketsGerman(RawText, TempLogItem);
+                                break;
+                        }
+                        // Steps back to the " (" so that Line ends at the '.' before it. This lets
+                        // the " damage." and " an." suffix checks below match.
+                        num4 -= " (".Length;
+                        Line = Line.Substring(0, num4);
+                    }
+                    if (Line.EndsWith(" damage."))
+                    {
+                        // The damage type is the word just before " damage.". For example, "... 50
+                        // Fire damage." gives "Fire".
+                        int num6 = Line.Length - " damage.".Length;
+                        int whiteSpaceIndexReverse = GetWhiteSpaceIndexReverse(ref Line, num6 - 1);
+                        string text = Line.Substring(whiteSpaceIndexReverse, num6 - whiteSpaceIndexReverse);
+                        TempLogItem.DamageType = GetDamageTypeFromStrEnglish(ref text);
+                    }
+                    else if (gParserLanguage == GuildStats_Shared_All.eLanguageList.English && (num5 = Line.IndexOf(" damage from ")) != -1)
+                    {
+                        num4 = GetWhiteSpaceIndexReverse(ref Line, num5 - 1);
+                        string Raw = Line.Substring(num4, num5 - num4);
+                        TempLogItem.DamageType = GetDamageTypeFromStrEnglish(ref Raw);
+                    }
+                    else if (gParserLanguage == GuildStats_Shared_All.eLanguageList.German && Line.EndsWith(" an."))
+                    {
+                        // The subtracted length includes two spaces, one more than the " an."
+                        // suffix, so the type word ends one character earlier.
+                        int num7 = Line.Length - "  an.".Length;
+                        int whiteSpaceIndexReverse2 = GetWhiteSpaceIndexReverse(ref Line, num7 - 1);
+                        string DmgType = Line.Substring(whiteSpaceIndexReverse2, num7 - whiteSpaceIndexReverse2);
+                        TempLogItem.DamageType = GetDamageTypeFromStrGerman(ref DmgType);
+                    }
+                }
+                break;
+        }
+        return flag;
+    }
+
+    /// <summary>
+    /// Combines gLogFileDate with the line's time text. A time more than 22 hours earlier than the
+    /// last one seen is taken as a past-midnight line, so the date moves forward one day and the
+    /// time is parsed again.
+    /// </summary>
+    private DateTime GetLogTimeFromString(string Text)
+    {
+        Monitor.Enter(gLockObjectLogFileDate);
+        string s = gLogFileDate + " " + Text;
+        DateTime logTime = DateTime.Parse(s);
+        if (gLastLogTime != DateTime.MinValue)
+        {
+            TimeSpan timeSpan = logTime - gLastLogTime;
+            if (logTime < gLastLogTime && timeSpan.TotalHours < -22.0)
+            {
+                // The new date uses a "dd.MM.yyyy " format, and DateTime.Parse reads it with the
+                // current culture.
+                LogFileDate = logTime.AddDays(1.0).ToString("dd.MM.yyyy ");
+                s = gLogFileDate + " " + Text;
+                logTime = DateTime.Parse(s);
+            }
+        }
+        if (logTime > gLastLogTime)
+        {
+            gLastLogTime = logTime;
+        }
+        Monitor.Exit(gLockObjectLogFileDate);
+        return logTime;
+    }
+
+    private void ParseBracketsGerman(string RawText, GuildStats_Shared_All.stLogItem OrgItem)
+    {
+        // This phrase holds spaces. It is hyphenated first so that the value/keyword pairs split
+        // cleanly.
+        if (RawText.Contains("zu viel des Guten"))
+        {
+            RawText = RawText.Replace("zu viel des Guten", "zu-viel-des-Guten");
+        }
+        // The bracket text alternates value and keyword, for example "120 absorbiert 30
+        // abgefangen". Keywords sit at odd indices. When there are several pairs, only the last
+        // one is stored. An unknown keyword throws, and ParseLog counts the line as failed.
+        string[] array = RawText.Split(' ');
+        GuildStats_Shared_All.stLogItem TempLogItem = default(GuildStats_Shared_All.stLogItem);
+        TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Error;
+        for (int num = 1; num < array.Length; num += 2)
+        {
+            switch (array[num])
+            {
+                case "abgefangen":
+                    TempLogItem = OrgItem;
+                    TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Intercepted;
+                    TempLogItem.ActionValue = int.Parse(array[num - 1]);
+                    break;
+                case "abgewehrt":
+                case "geblockt":
+                    TempLogItem = OrgItem;
+                    TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Blocked;
+                    TempLogItem.ActionValue = int.Parse(array[num - 1]);
+                    break;
+                case "zu-viel-des-Guten":
+                    TempLogItem = OrgItem;
+                    TempLogItem.ExtraInfo = GuildStats_Shared_All.eExtraInfo.OverDamage;
+                    TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Damage;
+                    TempLogItem.ActionValue = int.Parse(array[num - 1]);
+                    break;
+                case "absorbiert":
+                    TempLogItem = OrgItem;
+                    TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Absorbed;
+                    TempLogItem.ActionValue = int.Parse(array[num - 1]);
+                    break;
+                case "überheilen":
+                    TempLogItem = OrgItem;
+                    TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Heal;
+                    TempLogItem.ActionValue = int.Parse(array[num - 1]);
+                    TempLogItem.ExtraInfo = GuildStats_Shared_All.eExtraInfo.OverHealing;
+                    break;
+                case "deflected":
+                    TempLogItem = OrgItem;
+                    TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Damage;
+                    TempLogItem.ActionValue = int.Parse(array[num - 1]);
+                    TempLogItem.ExtraInfo = GuildStats_Shared_All.eExtraInfo.Deflected;
+                    break;
+                case "ignoriert":
+                    TempLogItem = OrgItem;
+                    TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Damage;
+                    TempLogItem.ActionValue = int.Parse(array[num - 1]);
+                    TempLogItem.ExtraInfo = GuildStats_Shared_All.eExtraInfo.Ignored;
+                    break;
+                default:
+                    throw new Exception("Unsupporeted Brackets type in ParseBrackets() " + array[num]);
+            }
+        }
+        string CurrLine = null;
+        if (gLogStorage.IsValidLogEntry(ref TempLogItem, ref CurrLine))
+        {
+            gLogStorage.AddLogItem(TempLogItem);
+        }
+    }
+
+    /// <summary>
+    /// Same pairing as the German version. Empty text adds nothing.
+    /// </summary>
+    private void ParseBracketsEnglish(string RawText, GuildStats_Shared_All.stLogItem OrgItem)
+    {
+        if (string.IsNullOrEmpty(RawText))
+        {
+            return;
+        }
+        string[] array = RawText.Split(' ');
+        GuildStats_Shared_All.stLogItem TempLogItem = default(GuildStats_Shared_All.stLogItem);
+        TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Error;
+        for (int i = 1; i < array.Length; i += 2)
+        {
+            switch (array[i])
+            {
+                case "intercepted":
+                    TempLogItem = OrgItem;
+                    TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Intercepted;
+                    TempLogItem.ActionValue = int.Parse(array[i - 1]);
+                    break;
+                case "blocked":
+                    TempLogItem = OrgItem;
+                    TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Blocked;
+                    TempLogItem.ActionValue = int.Parse(array[i - 1]);
+                    break;
+                case "overkill":
+                    TempLogItem = OrgItem;
+                    TempLogItem.ExtraInfo = GuildStats_Shared_All.eExtraInfo.OverDamage;
+                    TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Damage;
+                    TempLogItem.ActionValue = int.Parse(array[i - 1]);
+                    break;
+                case "absorbed":
+                    TempLogItem = OrgItem;
+                    TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Absorbed;
+                    TempLogItem.ActionValue = int.Parse(array[i - 1]);
+                    break;
+                case "overheal":
+                    TempLogItem = OrgItem;
+                    TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Heal;
+                    TempLogItem.ActionValue = int.Parse(array[i - 1]);
+                    TempLogItem.ExtraInfo = GuildStats_Shared_All.eExtraInfo.OverHealing;
+                    break;
+                case "deflected":
+                    TempLogItem = OrgItem;
+                    TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Damage;
+                    TempLogItem.ActionValue = int.Parse(array[i - 1]);
+                    TempLogItem.ExtraInfo = GuildStats_Shared_All.eExtraInfo.Deflected;
+                    break;
+                case "ignored":
+                    TempLogItem = OrgItem;
+                    TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Damage;
+                    TempLogItem.ActionValue = int.Parse(array[i - 1]);
+                    TempLogItem.ExtraInfo = GuildStats_Shared_All.eExtraInfo.Ignored;
+                    break;
+                default:
+                    throw new Exception("Unsupporeted Brackets type in ParseBrackets() " + array[i]);
+            }
+        }
+        string CurrLine = null;
+        if (gLogStorage.IsValidLogEntry(ref TempLogItem, ref CurrLine))
+        {
+            gLogStorage.AddLogItem(TempLogItem);
+        }
+    }
+
+    /// <summary>
+    /// Returns the index after the last space found at or before StartIndex. It never checks index
+    /// 0 and returns -1 when there is no space.
+    /// </summary>
+    private int GetWhiteSpaceIndexReverse(ref string Text, int StartIndex)
+    {
+        for (int num = StartIndex; num > 0; num--)
+        {
+            if (Text[num] == ' ')
+            {
+                return num + 1;
+            }
+        }
+        return -1;
+    }
+
+    /// <summary>
+    /// Several spellings map to one type. Any unknown word becomes None.
+    /// </summary>
+    private GuildStats_Shared_All.eDamageType GetDamageTypeFromStrGerman(ref string DmgType)
+    {
+        switch (DmgType)
+        {
+            case "Physisch-Schaden":
+            case "Physisch-Schade":
+                return GuildStats_Shared_All.eDamageType.Physical;
+            case "Luft-Schade":
+                return GuildStats_Shared_All.eDamageType.Air;
+            case "Leben-Schade":
+                return GuildStats_Shared_All.eDamageType.Life;
+            case "Wasser-Schade":
+                return GuildStats_Shared_All.eDamageType.Water;
+            case "Tod-Schade":
+                return GuildStats_Shared_All.eDamageType.Death;
+            case "Feuer-Schade":
+                return GuildStats_Shared_All.eDamageType.Fire;
+            case "Erde-Schade":
+            case "Erd-Schade":
+                return GuildStats_Shared_All.eDamageType.Earth;
+            default:
+                return GuildStats_Shared_All.eDamageType.None;
+        }
+    }
+
+    private GuildStats_Shared_All.eDamageType GetDamageTypeFromStrEnglish(ref string DmgType)
+    {
+        switch (DmgType)
+        {
+            case "Physical":
+                return GuildStats_Shared_All.eDamageType.Physical;
+            case "Air":
+                return GuildStats_Shared_All.eDamageType.Air;
+            case "Life":
+                return GuildStats_Shared_All.eDamageType.Life;
+            case "Water":
+                return GuildStats_Shared_All.eDamageType.Water;
+            case "Death":
+                return GuildStats_Shared_All.eDamageType.Death;
+            case "Fire":
+                return GuildStats_Shared_All.eDamageType.Fire;
+            case "Earth":
+                return GuildStats_Shared_All.eDamageType.Earth;
+            default:
+                return GuildStats_Shared_All.eDamageType.None;
+        }
+    }
+
+    /// <summary>
+    /// Fields split on ',': [0] code, [1]/[2] attacker and victim type info, [3]/[4] owner info,
+    /// [5]/[6] names, then value, ability ID and ability name. An 11-field line has one extra field
+    /// before the value, so the last three indices shift by one. Unmapped codes stay Error.
+    /// </summary>
+    private bool ParseCombatLine(ref string Line, ref GuildStats_Shared_All.stLogItem TempLogItem)
+    {
+        string[] array = Line.Split(',');
+        TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Error;
+        TempLogItem.DamageType = GuildStats_Shared_All.eDamageType.None;
+        int num = int.Parse(array[0]);
+        switch (num)
+        {
+            case 1:
+                TempLogItem.ActionType = GuildStats_Shared_All.eActionType.CastStart;
+                break;
+            case 2:
+                TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Interrupted;
+                break;
+            case 3:
+                TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Damage;
+                break;
+            case 4:
+                TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Damage;
+                break;
+            case 5:
+                TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Heal;
+                break;
+            case 6:
+                TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Buff;
+                break;
+            case 7:
+                TempLogItem.ActionType = GuildStats_Shared_All.eActionType.DebuffRemoved;
+                break;
+            case 8:
+                TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Debuff;
+                break;
+            case 9:
+                TempLogItem.ActionType = GuildStats_Shared_All.eActionType.DebuffRemoved;
+                break;
+            case 10:
+                TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Missed;
+                break;
+            case 11:
+                TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Died;
+                break;
+            case 12:
+                TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Died;
+                break;
+            case 14:
+                TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Damage;
+                break;
+            case 15:
+                TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Dodged;
+                break;
+            case 16:
+                TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Parried;
+                break;
+            case 19:
+                TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Resist;
+                break;
+            case 23:
+                TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Damage;
+                break;
+            case 22:
+                TempLogItem.ActionType = GuildStats_Shared_All.eActionType.LostStamina;
+                break;
+            case 24:
+                TempLogItem.ActionType = GuildStats_Shared_All.eActionType.RemoveLogItem;
+                break;
+            case 25:
+                TempLogItem.ActionType = GuildStats_Shared_All.eActionType.RemoveLogItem;
+                break;
+            case 26:
+                TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Immune;
+                break;
+            case 27:
+                TempLogItem.ActionType = GuildStats_Shared_All.eActionType.GainedStamina;
+                break;
+            case 28:
+                TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Heal;
+                break;
+        }
+        int num2 = 5;
+        int num3 = 6;
+        int num4 = 7;
+        int num5 = 8;
+        int num6 = 9;
+        if (array.Length == 11)
+        {
+            num4++;
+            num5++;
+            num6++;
+        }
+        if (TempLogItem.ActionType != GuildStats_Shared_All.eActionType.Error && TempLogItem.ActionType != GuildStats_Shared_All.eActionType.RemoveLogItem)
+        {
+            string[] array2 = array[1].Split('#');
+            string[] array3 = array[2].Split('#');
+            // "T=X#R=X#0" means no owner. Otherwise the third '#' part is the owner ID, and the
+            // entity is resolved as that owner's pet.
+            if (array[3] != "T=X#R=X#0" && array[3] != " T=X#R=X#0 ")
+            {
+                string[] array4 = array[3].Split('#');
+                ulong iD = ulong.Parse(array4[2]);
+                GuildStats_Shared_All.stEntityInfo entityInformation = EntityLists.GetEntityInformation(iD);
+                TempLogItem.Attacker = GetEntityDetails(ref array2, ref array[num2], ref entityInformation, ref TempLogItem.LogTime);
+            }
+            else
+            {
+                // A debuff with a blank attacker name is credited to an NPC named after the
+                // ability, created if needed.
+                if ((TempLogItem.ActionType == GuildStats_Shared_All.eActionType.Debuff || TempLogItem.ActionType == GuildStats_Shared_All.eActionType.DebuffRemoved) && array[num2] == "  ")
+                {
+                    int itemIndex = EntityLists.gNPCList.GetItemIndex(ref array[num6], array[num6].GetHashCode(), createItem: true);
+                    TempLogItem.Attacker = new GuildStats_Shared_All.stEntityInfo(itemIndex, GuildStats_Shared_All.eEntityType.NPC);
+                }
+                else
+                {
+                    TempLogItem.Attacker = GetEntityDetails(ref array2, ref array[num2], ref gNoneEntity, ref TempLogItem.LogTime);
+                }
+            }
+            if (array[4] != "T=X#R=X#0" && array[4] != " T=X#R=X#0 ")
+            {
+                string[] array5 = array[4].Split('#');
+                ulong iD2 = ulong.Parse(array5[2]);
+                GuildStats_Shared_All.stEntityInfo entinfo = EntityLists.GetEntityInformation(iD2);
+                TempLogItem.Victim = GetEntityDetails(ref array3, ref array[num3], ref entinfo, ref TempLogItem.LogTime);
+            }
+            else
+            {
+                TempLogItem.Victim = GetEntityDetails(ref array3, ref array[num3], ref gNoneEntity, ref TempLogItem.LogTime);
+            }
+            TempLogItem.ActionValue = int.Parse(array[num4]);
+            TempLogItem.AbilityNameIndex = GetAbilityDetails(ref array[num6], ref array[num5]);
+        }
+        // Casts and interrupts keep no stranger as target.
+        if (gLogStorage.StrangerList.Contains(TempLogItem.Victim) && (TempLogItem.ActionType == GuildStats_Shared_All.eActionType.CastStart || TempLogItem.ActionType == GuildStats_Shared_All.eActionType.Interrupted))
+        {
+            TempLogItem.Victim = gNoneEntity;
+        }
+        // Deaths involving strangers are normalized. A death where both sides end up as None is
+        // dropped with RemoveLogItem.
+        if (TempLogItem.ActionType == GuildStats_Shared_All.eActionType.Died)
+        {
+            if (gLogStorage.StrangerList.Contains(TempLogItem.Victim) && !gLogStorage.StrangerList.Contains(TempLogItem.Attacker))
+            {
+                TempLogItem.Victim = TempLogItem.Attacker;
+                TempLogItem.Attacker = gNoneEntity;
+            }
+            if (gLogStorage.StrangerList.Contains(TempLogItem.Victim))
+            {
+                TempLogItem.Victim = gLogStorage.StrangerList[0];
+            }
+            if (gLogStorage.StrangerList.Contains(TempLogItem.Attacker))
+            {
+                TempLogItem.Attacker = gNoneEntity;
+            }
+            if (TempLogItem.Attacker.EntType == GuildStats_Shared_All.eEntityType.None && TempLogItem.Victim.EntType == GuildStats_Shared_All.eEntityType.None)
+            {
+                TempLogItem.ActionType = GuildStats_Shared_All.eActionType.RemoveLogItem;
+            }
+        }
+        return true;
+    }
+
+    /// <summary>
+    /// Looks up the ability by ID first and creates it on a miss. A blank name becomes "White
+    /// Damage".
+    /// </summary>
+    private int GetAbilityDetails(ref string RawAbilityName, ref string RawAbilityID)
+    {
+        uint abilityIDFromIdInt = uint.Parse(RawAbilityID);
+        int abilityIndexFromID = EntityLists.gAbilityList.GetAbilityIndexFromID(abilityIDFromIdInt);
+        if (abilityIndexFromID == -1)
+        {
+            string abilityName = GetTextFromStringRemoveWhiteSpace(ref RawAbilityName);
+            if (string.IsNullOrEmpty(abilityName))
+            {
+                abilityName = "White Damage";
+            }
+            abilityIndexFromID = EntityLists.gAbilityList.GetAbilityIndexFromID(abilityIDFromIdInt, ref abilityName, createItem: true);
+        }
+        return abilityIndexFromID;
+    }
+
+    /// <summary>
+    /// A blank name resolves to the stranger placeholder. Without an owner, the entity is looked up
+    /// by type (N = NPC, P = player, X = NPC or stranger) and the raid roster is updated from R=.
+    /// With an owner, it is resolved as that owner's NPC.
+    /// </summary>
+    private GuildStats_Shared_All.stEntityInfo GetEntityDetails(ref string[] TypeInfo, ref string RawName, ref GuildStats_Shared_All.stEntityInfo OwnerEnt, ref DateTime ActiveTime)
+    {
+        if (string.IsNullOrEmpty(RawName) || RawName.Trim().Length == 0)
+        {
+            return gLogStorage.StrangerList[0];
+        }
+        ulong iD = ulong.Parse(TypeInfo[2]);
+        GuildStats_Shared_All.stEntityInfo entInfoTemp;
+        if (OwnerEnt == gNoneEntity)
+        {
+            switch (TypeInfo[0])
+            {
+                case " T=N":
+                    entInfoTemp = EntityLists.gNPCList.GetIndexFromID(iD);
+                    if (entInfoTemp.EntType == GuildStats_Shared_All.eEntityType.None)
+                    {
+                        string Name2 = GetTextFromStringRemoveWhiteSpace(ref RawName);
+                        entInfoTemp = EntityLists.gNPCList.GetIndexFromID(iD, ref Name2, createItem: true);
+                    }
+                    break;
+                case " T=P":
+                    entInfoTemp = EntityLists.gHumanList.GetIndexFromID(iD);
+                    if (entInfoTemp.EntType == GuildStats_Shared_All.eEntityType.None)
+                    {
+                        string Name3 = GetTextFromStringRemoveWhiteSpace(ref RawName);
+                        entInfoTemp = EntityLists.gHumanList.GetIndexFromID(iD, ref Name3, createItem: true);
+                    }
+                    break;
+                case " T=X":
+                    entInfoTemp = EntityLists.gNPCList.GetIndexFromID(iD);
+                    if (entInfoTemp.EntType == GuildStats_Shared_All.eEntityType.None)
+                    {
+                        entInfoTemp = gLogStorage.StrangerList[0];
+                    }
+                    break;
+                default:
+                    entInfoTemp = gLogStorage.StrangerList[0];
+                    break;
+            }
+            switch (TypeInfo[1])
+            {
+                case "R=C":
+                    // A change of current player clears the raid list in single-file parsing.
+                    // Multi-file parsing keeps it.
+                    if (gCurrentPlayer != entInfoTemp)
+                    {
+                        if (!gMultiFileParse)
+                        {
+                            EntityLists.gRaidList.Clear();
+                        }
+                        EntityLists.gRaidList.CurrentPlayer = entInfoTemp;
+                        gLogStorage.CurrentPlayer = entInfoTemp;
+                        gCurrentPlayer = entInfoTemp;
+                    }
+                    break;
+                case "R=R":
+                    EntityLists.gRaidList.UpdateMemberActivity(entInfoTemp, ActiveTime);
+                    break;
+                case "R=G":
+                    EntityLists.gRaidList.UpdateMemberActivity(entInfoTemp, ActiveTime);
+                    break;
+                case "R=O":
+                    if (EntityLists.gRaidList.RemovePlayersThatLeaveRaid)
+                    {
+                        EntityLists.gRaidList.Remove(entInfoTemp);
+                    }
+                    break;
+            }
+        }
+        else
+        {
+            if (OwnerEnt.EntType == GuildStats_Shared_All.eEntityType.None)
+            {
+                OwnerEnt = gNoneEntity;
+            }
+            string Name = GetTextFromStringRemoveWhiteSpace(ref RawName);
+            entInfoTemp = EntityLists.gNPCList.GetIndexFromID(iD, ref Name, OwnerEnt);
+        }
+        return entInfoTemp;
+    }
+
+    /// <summary>
+    /// Drops the first and last character, the padding spaces around names. The text needs at least
+    /// 2 characters.
+    /// </summary>
+    private string GetTextFromStringRemoveWhiteSpace(ref string Raw)
+    {
+        return Raw.Substring(1, Raw.Length - 2);
+    }
+
+    public enum eEntityRelationShip
+    {
+        Self = 0,
+        Party = 1,
+        Raid = 2,
+        Side = 3,
+        Enemy = 4
+    }
+}

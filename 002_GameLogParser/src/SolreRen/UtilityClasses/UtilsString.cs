@@ -1,0 +1,86 @@
+using System;
+
+namespace SolreRen.UtilityClasses
+{
+    public static class UtilsString
+    {
+        #region String Mainipulation Functions
+
+        /// <summary>
+        /// Digits only, so signs, spaces and separators give the default. Digit strings above
+        /// int.MaxValue still throw OverflowException from int.Parse.
+        /// </summary>
+        public static int GetIntFromString(String Value, int DefaultValue)
+        {
+            if (Value == null || Value.Length == 0)
+                return DefaultValue;
+
+            for (int a = 0; a < Value.Length; a++)
+                if (!(char.IsDigit(Value[a])))
+                    return DefaultValue;
+
+            return int.Parse(Value);
+        }
+
+        public static double GetDoubleFromString(string Value, double DefaultValue)
+        {
+            if (Value == null || Value.Length == 0)
+                return DefaultValue;
+
+            // Only digits and '.' pass, and double.Parse uses the current culture. With a comma
+            // culture, "1.5" may parse as 15, and "1.2.3" throws.
+            for (int a = 0; a < Value.Length; a++)
+                if (!(char.IsDigit(Value[a]) || Value[a] == '.'))
+                    return DefaultValue;
+
+            return double.Parse(Value);
+        }
+
+        public static long GetLongFromString(string Value, int DefaultValue)
+        {
+            if (Value == null || Value.Length == 0)
+                return DefaultValue;
+
+            for (int a = 0; a < Value.Length; a++)
+                if (!(char.IsDigit(Value[a])))
+                    return DefaultValue;
+
+            return long.Parse(Value);
+        }
+
+        /// <summary>
+        /// Parse failures give the default, and the value is read with the current culture.
+        /// </summary>
+        public static float GetFloatFromString(string Value, float DefaultValue)
+        {
+            if (Value == null || Value.Length == 0)
+                return DefaultValue;
+
+            try
+            {
+                return float.Parse(Value);
+            }
+            catch
+            {
+                return DefaultValue;
+            }
+        }
+
+        public static bool GetBoolFromString(string Value, bool DefaultValue)
+        {
+            if (Value == null || Value.Length == 0)
+                return DefaultValue;
+
+            // Case-sensitive, so only "True" and "False" match.
+            if (Value.Equals(bool.TrueString))
+                return true;
+
+            if (Value.Equals(bool.FalseString))
+                return false;
+
+            return DefaultValue;
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,9 @@
+namespace VeldeDor.Tabs
+{
+    public class tabOverlay : System.Windows.Forms.Form
+    {
+        public tabOverlay()
+        {
+        }
+    }
+}
