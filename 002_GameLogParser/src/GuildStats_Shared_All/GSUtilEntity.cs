@@ -14,7 +14,7 @@ namespace GuildStats_Shared_All
       return false;
     }
 
-    public static bool IsBossEntity(eEntityType EntityNPC)
+    public static bool IsBossEntity(this eEntityType EntityNPC)
     {
       return EntityNPC == eEntityType.NPCBoss || EntityNPC == eEntityType.NPCSubBoss;
     }

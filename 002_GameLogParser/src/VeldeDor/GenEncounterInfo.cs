@@ -5,7 +5,6 @@ using GuildStats_Shared_All;
 
 using GameLogParser;
 
-using GuildStats.MethodExtenders;
 
 
 namespace VeldeDor

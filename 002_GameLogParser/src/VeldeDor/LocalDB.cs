@@ -9,13 +9,11 @@ using System.Drawing;
 
 using GameLogParser;
 using GameLogParser.Lists;
-using GameLogParser.SharedEntInfo;
 using GameLogParser.AoC;
-using GameLogParser.SWL;
 
 using GuildStats_Shared_All;
 
-using SolreRen.GlobalHotKeys.Constants;
+using static SolreRen.GlobalHotKeys.Constants;
 using SolreRen.StateTracking;
 
 namespace VeldeDor

@@ -15,10 +15,7 @@ using GameLogParser.LogUtilities;
 using VeldeDor.Utils;
 
 using SolreRen.UtilityClasses;
-using SolreRen.PlugIns;
 using SolreRen.AutomaticUpdateSystems;
-using SolreRen.UISystems;
-using UITranslationSystem;
 
 #if DEBUG
 #endif

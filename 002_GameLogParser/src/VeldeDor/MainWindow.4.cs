@@ -10,7 +10,6 @@ using System.Windows.Forms.DataVisualization.Charting;
 using TheIO = System.IO;
 using SolreRen;
 using SolreRen.UtilityClasses;
-using GeniusLogs;
 using GuildStats_Shared_All;
 using GameLogParser.Stats;
 using GameLogParser;

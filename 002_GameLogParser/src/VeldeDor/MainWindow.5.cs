@@ -9,7 +9,6 @@ using GuildStats_Shared_All;
 using GameLogParser;
 using GameLogParser.Parser;
 
-using GuildStats.MethodExtenders;
 
 using SolreRen.UtilityClasses;
 

@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using GuildStats_Shared_All;
-using GuildStats_Shared_All.Guild;
 using System.Media;
 using GameLogParser.LogUtilities;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DorbeRia_Shared_All;
+using GuildStats_Shared_All;
 
 namespace GameLogParser.AoC
 {
@@ -121,7 +121,7 @@ namespace GameLogParser.AoC
         /// <param name="EntType">Entity type</param>
         /// <param name="CountHumanPets">False to count pets as NPC's</param>
         /// <returns></returns>
-        public static bool IsEntityNPC(eEntityType EntType, bool CountHumanPets)
+        public static bool IsEntityNPC(eEntityType EntType, bool CountHumanPets = false)
         {
             // CountHumanPets false makes pets count as NPCs. True means pets are not NPCs.
             switch (EntType)

@@ -458,7 +458,7 @@ namespace GameLogParser.AoC
             if (indexOfEndOfDate != -1)
             {
                 Line = Line.Remove(indexOfEndOfDate, " critically".Length);
-                TempLogItem.ExtraInfo |= eExtraInfo.CriticalDamage;
+                TempLogItem.ExtraInfo |= eExtraInfo.CriticalHit;
             }
 
             // "You " is tested before "Your ", and StartsWith("You ") cannot match "Your" because
@@ -712,7 +712,7 @@ namespace GameLogParser.AoC
                     if (Line.EndsWith("PvP"))
                     {
                         TempLogItem.ActionType = eActionType.XPOrSkillPoints;
-                        TempLogItem.ExtraInfo |= eExtraInfo.XP_PvP;
+                        TempLogItem.ExtraInfo |= eExtraInfo.PVPXP;
                         Line = Line.Remove(Line.Length - " PvP".Length);
                     }
                     else
@@ -733,7 +733,7 @@ namespace GameLogParser.AoC
                     TempLogItem.ActionValue = Int32.Parse(Line);
                     TempLogItem.DamageType = eDamageType.None;
                     TempLogItem.Victim.EntType = eEntityType.None;
-                    TempLogItem.ExtraInfo |= eExtraInfo.SkillPoints;
+                    TempLogItem.ExtraInfo |= eExtraInfo.Skillpoints;
                 }
                 else if (Line.EndsWith(" PvP XP."))
                 {
@@ -742,7 +742,7 @@ namespace GameLogParser.AoC
                     TempLogItem.ActionValue = Int32.Parse(Line);
                     TempLogItem.DamageType = eDamageType.None;
                     TempLogItem.Victim.EntType = eEntityType.None;
-                    TempLogItem.ExtraInfo |= eExtraInfo.XP_PvP;
+                    TempLogItem.ExtraInfo |= eExtraInfo.PVPXP;
                 }
                 else
                 {
@@ -1101,7 +1101,7 @@ namespace GameLogParser.AoC
             if (AbilityName.StartsWith("crits "))
             {
                 AbilityName = AbilityName.Remove(0, "crits ".Length);
-                TempLogItem.ExtraInfo |= eExtraInfo.CriticalDamage;
+                TempLogItem.ExtraInfo |= eExtraInfo.CriticalHit;
             }
             else
             {
@@ -1122,7 +1122,7 @@ namespace GameLogParser.AoC
                     if(Line.StartsWith("crits "))
                     {
                         Line = Line.Remove(0, "crits ".Length);
-                        TempLogItem.ExtraInfo |= eExtraInfo.CriticalDamage;
+                        TempLogItem.ExtraInfo |= eExtraInfo.CriticalHit;
                     }
                 }
             }
@@ -1306,7 +1306,7 @@ namespace GameLogParser.AoC
                 {
                     Line = Line.Remove(0, "crits ".Length);
                     indexOfNextSpace = Line.IndexOf(" for ");
-                    TempLogItem.ExtraInfo |= eExtraInfo.CriticalDamage;
+                    TempLogItem.ExtraInfo |= eExtraInfo.CriticalHit;
                 }
 
                 if (Line.StartsWith("healed "))
@@ -1314,7 +1314,7 @@ namespace GameLogParser.AoC
                     Line = Line.Remove(0, "healed ".Length);
                     indexOfNextSpace = Line.IndexOf(" for ");
                     // "healed" also sets the critical flag.
-                    TempLogItem.ExtraInfo |= eExtraInfo.CriticalDamage;
+                    TempLogItem.ExtraInfo |= eExtraInfo.CriticalHit;
                 }
                 String VictimName = Line.Substring(0, indexOfNextSpace);
                 SetVictimInfo(ref VictimName, ref TempLogItem);
@@ -1322,7 +1322,7 @@ namespace GameLogParser.AoC
                 if (Line.StartsWith("crits "))
                 {
                     Line = Line.Remove(0, "crits ".Length);
-                    TempLogItem.ExtraInfo |= eExtraInfo.CriticalDamage;
+                    TempLogItem.ExtraInfo |= eExtraInfo.CriticalHit;
                 }
                 // Removes up to one character before " for ", so the next Remove takes that
                 // character plus "for ": 6 characters in all.
@@ -1795,7 +1795,7 @@ namespace GameLogParser.AoC
             else if (Line.StartsWith("crits "))
             {
                 Line = Line.Remove(0, "crits ".Length);
-                TempLogItem.ExtraInfo |= eExtraInfo.CriticalDamage;
+                TempLogItem.ExtraInfo |= eExtraInfo.CriticalHit;
                 indexOfNextSpace = Line.LastIndexOf("for ");
                 if (indexOfNextSpace == -1)
                 {
@@ -2045,7 +2045,7 @@ namespace GameLogParser.AoC
 
             if (TempString.EndsWith(" critically"))
             {
-                TempLogItem.ExtraInfo |= eExtraInfo.CriticalDamage;
+                TempLogItem.ExtraInfo |= eExtraInfo.CriticalHit;
                 TempString = TempString.Remove(TempString.Length - " critically".Length);
             }
 

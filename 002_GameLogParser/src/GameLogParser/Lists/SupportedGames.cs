@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using DorbeRia_Shared_All;
+using GuildStats_Shared_All;
 using System.IO;
 using System.Threading;
 

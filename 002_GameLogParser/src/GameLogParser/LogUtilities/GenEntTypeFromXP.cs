@@ -1,5 +1,5 @@
 using System;
-using DorbeRia_Shared_All;
+using GuildStats_Shared_All;
 
 namespace GameLogParser.LogUtilities
 {

@@ -3,12 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using GuildStats_Shared_All;
-using GuildStats_Shared_All.Versioning;
 using GuildStats_Shared_All.Logs;
 
-using GuildStats_Shared_All.LogParsing;
 using GameLogParser.AoC;
-using GameLogParser.RIFT;
 
 namespace GameLogParser.LogUtilities
 {

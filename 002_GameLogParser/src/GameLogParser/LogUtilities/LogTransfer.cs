@@ -6,7 +6,7 @@ using System.Text;
 using System.IO;
 using System.Threading;
 
-using DorbeRia_Shared_All;
+using GuildStats_Shared_All;
 
 namespace GameLogParser.LogUtilities
 {
@@ -51,7 +51,7 @@ namespace GameLogParser.LogUtilities
             public string Name;
             public int NameHash;
             public int RemoteIndex;
-            public DorbeRia_Shared_All.eHumanClasses Class;
+            public GuildStats_Shared_All.eHumanClasses Class;
             public string UniqeID;
         }
         /// <summary>
@@ -61,7 +61,7 @@ namespace GameLogParser.LogUtilities
         {
             public string Name;
             public int NameHash;
-            public DorbeRia_Shared_All.eEntityType EntType;
+            public GuildStats_Shared_All.eEntityType EntType;
             public int RemoteIndex;
             public string OwnerName;
             public int OwnerIndex;
@@ -75,8 +75,8 @@ namespace GameLogParser.LogUtilities
         {
             public string Name;
             public int NameHash;
-            public DorbeRia_Shared_All.eAbilityType AbilityType;
-            public DorbeRia_Shared_All.eDamageType DamageType;
+            public GuildStats_Shared_All.eAbilityType AbilityType;
+            public GuildStats_Shared_All.eDamageType DamageType;
             public int RemoteIndex;
         }
         /// <summary>
@@ -89,10 +89,10 @@ namespace GameLogParser.LogUtilities
             public int EncounterSqlIndex;
             public int EncounterLocalIndex;
             public int LogCount;
-            public DorbeRia_Shared_All.eEncounterType Type;
+            public GuildStats_Shared_All.eEncounterType Type;
 
-            public List<DorbeRia_Shared_All.stEntityInfo> Bosses;
-            public List<DorbeRia_Shared_All.stEntityInfo> BossesKilled;
+            public List<GuildStats_Shared_All.stEntityInfo> Bosses;
+            public List<GuildStats_Shared_All.stEntityInfo> BossesKilled;
         }
 
         /// <summary>
@@ -106,7 +106,7 @@ namespace GameLogParser.LogUtilities
             /// parsing will shift fields.
             /// </summary>
             const string Spliter = "£";
-            public DorbeRia_Shared_All.stEntityInfo EntInfo;
+            public GuildStats_Shared_All.stEntityInfo EntInfo;
             public int TimeInCombat;
             public int SqlEncounterIndex;
             /// <summary>
@@ -130,7 +130,7 @@ namespace GameLogParser.LogUtilities
                 string[] SplitArray = RawText.Split(Spliter.ToCharArray()[0]);
                 return new stTimeInCombat()
                 {
-                    EntInfo = DorbeRia_Shared_All.stEntityInfo.FromString(SplitArray[0]),
+                    EntInfo = GuildStats_Shared_All.stEntityInfo.FromString(SplitArray[0]),
                     SqlEncounterIndex = int.Parse(SplitArray[1]),
                     TimeInCombat = int.Parse(SplitArray[2]),
                 };
@@ -403,7 +403,7 @@ namespace GameLogParser.LogUtilities
                         SplitArray = RawLines[Line].Split(',');
                         newHuman.Name = SplitArray[0];
                         newHuman.NameHash = newHuman.Name.GetHashCode();
-                        newHuman.Class = (DorbeRia_Shared_All.eHumanClasses)short.Parse(SplitArray[1]);
+                        newHuman.Class = (GuildStats_Shared_All.eHumanClasses)short.Parse(SplitArray[1]);
                         // The writer puts " None" with a leading space when there is no id, so
                         // that text is read back as the id.
                         if (SplitArray.Length > 2)
@@ -416,7 +416,7 @@ namespace GameLogParser.LogUtilities
                         newNPC.Name = SplitArray[0];
                         newNPC.NameHash = newNPC.Name.GetHashCode();
                         // Numbers above 255 wrap in the byte cast before becoming the entity type.
-                        newNPC.EntType = (DorbeRia_Shared_All.eEntityType)(byte)int.Parse(SplitArray[1]);
+                        newNPC.EntType = (GuildStats_Shared_All.eEntityType)(byte)int.Parse(SplitArray[1]);
                         if (SplitArray.Length > 2)
                             newNPC.UniqeID = SplitArray[2];
                         if (SplitArray.Length > 3)
@@ -436,20 +436,20 @@ namespace GameLogParser.LogUtilities
                         stSqlLogItem NewLog = new stSqlLogItem();
                         SplitArray = RawLines[Line].Split(',');
                         NewLog.Attacker.EntIndex = int.Parse(SplitArray[0]);
-                        NewLog.Attacker.EntType = (DorbeRia_Shared_All.eSqlEntityType)(int.Parse(SplitArray[1]));
+                        NewLog.Attacker.EntType = (GuildStats_Shared_All.eSqlEntityType)(int.Parse(SplitArray[1]));
 
                         NewLog.Victim.EntIndex = int.Parse(SplitArray[2]);
-                        NewLog.Victim.EntType = (DorbeRia_Shared_All.eSqlEntityType)(int.Parse(SplitArray[3]));
+                        NewLog.Victim.EntType = (GuildStats_Shared_All.eSqlEntityType)(int.Parse(SplitArray[3]));
 
                         NewLog.AbilityIndex = int.Parse(SplitArray[4]);
-                        NewLog.ActionType = (DorbeRia_Shared_All.eActionType)(byte)int.Parse(SplitArray[5]);
+                        NewLog.ActionType = (GuildStats_Shared_All.eActionType)(byte)int.Parse(SplitArray[5]);
                         NewLog.ActionValue = int.Parse(SplitArray[6]);
 
-                        NewLog.DamageType = (DorbeRia_Shared_All.eDamageType)(uint)int.Parse(SplitArray[7]);
+                        NewLog.DamageType = (GuildStats_Shared_All.eDamageType)(uint)int.Parse(SplitArray[7]);
                         NewLog.EncounterID = int.Parse(SplitArray[8]);
                         // Times travel as Windows file times, e.g. 1 January 1601 UTC reads as 0.
                         NewLog.LogTime = DateTime.FromFileTime(long.Parse(SplitArray[9]));
-                        NewLog.ExtraInfo = (DorbeRia_Shared_All.eExtraInfo)int.Parse(SplitArray[10]);
+                        NewLog.ExtraInfo = (GuildStats_Shared_All.eExtraInfo)int.Parse(SplitArray[10]);
                         LogList.Add(NewLog);
                         break;
                     case eLogLineDataType.Encounter:
@@ -457,7 +457,7 @@ namespace GameLogParser.LogUtilities
                         SplitArray = RawLines[Line].Split(',');
 
                         NewEncounter.Name = SplitArray[0];
-                        NewEncounter.Type = (DorbeRia_Shared_All.eEncounterType)int.Parse(SplitArray[1]);
+                        NewEncounter.Type = (GuildStats_Shared_All.eEncounterType)int.Parse(SplitArray[1]);
                         gEncounterList.Add(NewEncounter);
                         break;
                     case eLogLineDataType.TimeInCombat:
@@ -470,7 +470,7 @@ namespace GameLogParser.LogUtilities
             // read.
             for (int iLoop = 0; iLoop < gNPCList.Count; iLoop++)
             {
-                if (gNPCList[iLoop].EntType == DorbeRia_Shared_All.eEntityType.Pet)
+                if (gNPCList[iLoop].EntType == GuildStats_Shared_All.eEntityType.Pet)
                 {
                     string petName = gNPCList[iLoop].Name;
                     int indexOf = petName.IndexOf('(');
@@ -644,13 +644,13 @@ namespace GameLogParser.LogUtilities
                     foreach (int CurrentBossIndex in CurrentBossesKilledInEncounter)
                     {
                         int remoteId = gNPCList[CurrentBossIndex].RemoteIndex;
-                        stEntityInfo tempEnt = new stEntityInfo(remoteId, DorbeRia_Shared_All.eEntityType.NPCBoss);
+                        stEntityInfo tempEnt = new stEntityInfo(remoteId, GuildStats_Shared_All.eEntityType.NPCBoss);
                         temp.BossesKilled.Add(tempEnt);
                     }
                     foreach (int CurrentBossIndex in CurrentBossesInEncounter)
                     {
                         int remoteId = gNPCList[CurrentBossIndex].RemoteIndex;
-                        stEntityInfo tempEnt = new stEntityInfo(remoteId, DorbeRia_Shared_All.eEntityType.NPCBoss);
+                        stEntityInfo tempEnt = new stEntityInfo(remoteId, GuildStats_Shared_All.eEntityType.NPCBoss);
                         // A boss both seen and killed is listed only as killed.
                         if (temp.BossesKilled.IndexOf(tempEnt) == -1)
                         {
@@ -665,11 +665,11 @@ namespace GameLogParser.LogUtilities
                     CurrentBossEncounterListIndex++;
                 }
                 {
-                    DorbeRia_Shared_All.eEntityType Attacker;
+                    GuildStats_Shared_All.eEntityType Attacker;
                     if (LogItem.Attacker.EntType == eSqlEntityType.NPC) Attacker = gNPCList[LogItem.Attacker.EntIndex].EntType;
                     else Attacker = eEntityType.None;
 
-                    DorbeRia_Shared_All.eEntityType Victim;
+                    GuildStats_Shared_All.eEntityType Victim;
                     if (LogItem.Victim.EntType == eSqlEntityType.NPC) Victim = gNPCList[LogItem.Victim.EntIndex].EntType;
                     else Victim = eEntityType.None;
 
@@ -842,26 +842,26 @@ namespace GameLogParser.LogUtilities
             {
                 for (int iLoop = 0; iLoop < gHumansList.Count; iLoop++)
                 {
-                    DorbeRia_Shared_All.stSqlEntityInfo entInf = new stSqlEntityInfo(iLoop, DorbeRia_Shared_All.eSqlEntityType.Human);
+                    GuildStats_Shared_All.stSqlEntityInfo entInf = new stSqlEntityInfo(iLoop, GuildStats_Shared_All.eSqlEntityType.Human);
 
                     stTimeInCombat NewVal = new stTimeInCombat();
                     NewVal.SqlEncounterIndex = iEncView;
                     TimeSpan tempSpan = GameLogParser.Parser.ParserUtils.GetTimeInCombat(entInf, LogList, iEncView);
                     // Fractions are cut, e.g. 59.9 seconds becomes 59; zero results are left out.
                     NewVal.TimeInCombat = (int)tempSpan.TotalSeconds;
-                    DorbeRia_Shared_All.stEntityInfo InfHuman = new stEntityInfo(iLoop, DorbeRia_Shared_All.eEntityType.Human);
+                    GuildStats_Shared_All.stEntityInfo InfHuman = new stEntityInfo(iLoop, GuildStats_Shared_All.eEntityType.Human);
                     NewVal.EntInfo = InfHuman;
                     if (NewVal.TimeInCombat != 0)
                         gTimeInCombat.Add(NewVal);
                 }
                 for (int iLoop = 0; iLoop < gNPCList.Count; iLoop++)
                 {
-                    DorbeRia_Shared_All.stSqlEntityInfo entInf = new stSqlEntityInfo(iLoop, DorbeRia_Shared_All.eSqlEntityType.NPC);
+                    GuildStats_Shared_All.stSqlEntityInfo entInf = new stSqlEntityInfo(iLoop, GuildStats_Shared_All.eSqlEntityType.NPC);
 
                     stTimeInCombat NewVal = new stTimeInCombat();
                     NewVal.SqlEncounterIndex = iEncView;
                     NewVal.TimeInCombat = (int)GameLogParser.Parser.ParserUtils.GetTimeInCombat(entInf, LogList, iEncView).TotalSeconds;
-                    DorbeRia_Shared_All.stEntityInfo InfNPC = new stEntityInfo(iLoop, gNPCList[iLoop].EntType);
+                    GuildStats_Shared_All.stEntityInfo InfNPC = new stEntityInfo(iLoop, gNPCList[iLoop].EntType);
                     NewVal.EntInfo = InfNPC;
                     if (NewVal.TimeInCombat != 0)
                         gTimeInCombat.Add(NewVal);
@@ -993,15 +993,15 @@ namespace GameLogParser.LogUtilities
         /// </summary>
         /// <param name="LocalLogItem">This is the local log item to convert.</param>
         /// <param name="SqlEncounterIndex">This is the encounter index that it belongs to.</param>
-        private void AddLogItem(ref DorbeRia_Shared_All.stLogItem LocalLogItem, int SqlEncounterIndex)
+        private void AddLogItem(ref GuildStats_Shared_All.stLogItem LocalLogItem, int SqlEncounterIndex)
         {
-            DorbeRia_Shared_All.stSqlLogItem NewSQLLogItem = new stSqlLogItem();
+            GuildStats_Shared_All.stSqlLogItem NewSQLLogItem = new stSqlLogItem();
 
             NewSQLLogItem.Attacker.EntIndex = GetLocalIndexOfEntity(LocalLogItem.Attacker);
-            NewSQLLogItem.Attacker.EntType = DorbeRia_Shared_All.GSConverter.ConvertToSqlType(LocalLogItem.Attacker.EntType);
+            NewSQLLogItem.Attacker.EntType = GuildStats_Shared_All.GSConverter.ConvertToSqlType(LocalLogItem.Attacker.EntType);
 
             NewSQLLogItem.Victim.EntIndex = GetLocalIndexOfEntity(LocalLogItem.Victim);
-            NewSQLLogItem.Victim.EntType = DorbeRia_Shared_All.GSConverter.ConvertToSqlType(LocalLogItem.Victim.EntType);
+            NewSQLLogItem.Victim.EntType = GuildStats_Shared_All.GSConverter.ConvertToSqlType(LocalLogItem.Victim.EntType);
 
             NewSQLLogItem.AbilityIndex = GetLocalIndexOfAbility(LocalLogItem.AbilityNameIndex);
 
@@ -1038,7 +1038,7 @@ namespace GameLogParser.LogUtilities
         /// </summary>
         /// <param name="EntInfo">The Entinf to get a local index of.</param>
         /// <returns></returns>
-        private int GetLocalIndexOfEntity(DorbeRia_Shared_All.stEntityInfo EntInfo)
+        private int GetLocalIndexOfEntity(GuildStats_Shared_All.stEntityInfo EntInfo)
         {
             if (EntInfo.EntIndex == -1 || EntInfo.EntType == eEntityType.None)
                 return 0;
@@ -1231,9 +1231,9 @@ namespace GameLogParser.LogUtilities
         /// </summary>
         /// <param name="SQLLogItem">The local log item.</param>
         /// <returns>The global log item.</returns>
-        private DorbeRia_Shared_All.stLogItem ConvertSqlLogItem(DorbeRia_Shared_All.stSqlLogItem SQLLogItem)
+        private GuildStats_Shared_All.stLogItem ConvertSqlLogItem(GuildStats_Shared_All.stSqlLogItem SQLLogItem)
         {
-            DorbeRia_Shared_All.stLogItem NewLogItem = new stLogItem();
+            GuildStats_Shared_All.stLogItem NewLogItem = new stLogItem();
 
             if (SQLLogItem.AbilityIndex != -1)
                 NewLogItem.AbilityNameIndex = gAbilityList[SQLLogItem.AbilityIndex].RemoteIndex;

@@ -4,12 +4,10 @@ using System.Linq;
 using System.Text;
 using GameLogParser.LogUtilities;
 using GameLogParser.AoC;
-using DorbeRia_Shared_All;
+using GuildStats_Shared_All;
 using GameLogParser.Lists;
 using GameLogParser.Parser.WoW;
-using GameLogParser.Database;
 using DataTransfer.Client;
-using GameLogParser.Parser.AoC;
 using DataTransfer;
 
 
@@ -821,14 +819,14 @@ namespace GameLogParser.Parser
                         //So my thinking was that raid members are only humans so they can be matched correctly
                         //but thats not the case since parsers do build a human list on the fly and then that gets
                         //remaped to a NPC list.. 
-                        if (GSEntSelf.EntType != eEntityType.Human && GSEntSelf.EntType != eEntityType.Player && GSEntSelf.EntType != eEntityType.None)
+                        if (GSEntSelf.EntType != eEntityType.Human && GSEntSelf.EntType != eEntityType.Human && GSEntSelf.EntType != eEntityType.None)
                         {
                             int ItemIndex = EntityLists.gHumanList.GetItemIndex(ref OwnerName, OwnerNameHashCode, true);
                             stEntityInfo EntNew = new stEntityInfo(ItemIndex, eEntityType.Human);
                             gLogStorage.ChangeEntityType(GSEntSelf, EntNew);
                             GSEntSelf = EntNew;
                         }
-                        else if (GSEntSelf.EntType == eEntityType.Player || GSEntSelf.EntType == eEntityType.None)
+                        else if (GSEntSelf.EntType == eEntityType.Human || GSEntSelf.EntType == eEntityType.None)
                         {
                             int ItemIndex = EntityLists.gHumanList.GetItemIndex(ref OwnerName, OwnerNameHashCode, true);
                             stEntityInfo EntNew = new stEntityInfo(ItemIndex, eEntityType.Human);
@@ -915,7 +913,7 @@ namespace GameLogParser.Parser
                     }
                     break;
                 case eMsgType.AddLogLine:                    
-                    DorbeRia_Shared_All.stLogItem LogItem = DorbeRia_Shared_All.stLogItem.FromString(Line);                
+                    GuildStats_Shared_All.stLogItem LogItem = GuildStats_Shared_All.stLogItem.FromString(Line);                
                     AddLogItem(LogItem);
                     break;
                 case eMsgType.LogSyncClients:

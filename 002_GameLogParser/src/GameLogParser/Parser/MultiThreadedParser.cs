@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.IO;
 using GuildStats_Shared_All;
-using GuildStats_Shared_All.Guild;
 using System.Windows.Forms;
 using System.Media;
 using GameLogParser.LogUtilities;

@@ -4,11 +4,9 @@ using System.Linq;
 using System.Text;
 using System.IO;
 using GuildStats_Shared_All;
-using GuildStats_Statictis;
 using System.Threading;
 using GameLogParser.Lists;
 using GameLogParser.LogUtilities;
-using GameLogParser.Lists.Extensions;
 using GameLogParser.AoC;
 
 

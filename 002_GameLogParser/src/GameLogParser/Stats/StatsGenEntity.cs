@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using GuildStats_Shared_All;
-using GameLogParser.ParserUtils;
 using GameLogParser.AoC;
 
 namespace GameLogParser.Stats

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.ComponentModel;
-using SolreRen.UlfFileFormat;
 using SolreRen.UtilityClasses;
 using GuildStats_Shared_All;
 using GameLogParser.Parser.UlfParser;

@@ -9,7 +9,6 @@ using SolreRen.UtilityClasses;
 using AppErrorReport;
 using GameLogParser;
 using GameLogParser.Stats;
-using LocalDB.Settings;
 
 namespace VeldeDor.IngameReports
 {
@@ -290,7 +289,7 @@ namespace VeldeDor.IngameReports
 
             // GetList is called with -1 and true, with pet merging taken from FilterSettings, not
             // from gGameStatsSettings.
-            gLogs = MainWindow.gLogStorage.GetList(EntInfo, -1, FilterSettings.MergePetsWithOwners, true);
+            gLogs = MainWindow.gLogStorage.GetList(EntInfo, -1, LocalDB.Settings.FilterSettings.MergePetsWithOwners, true);
 
             string ReportStr;
             string ReportQuickStr;
@@ -298,9 +297,9 @@ namespace VeldeDor.IngameReports
             {
                 StatsGenEntity EntStats;
                 EntStats = new StatsGenEntity(EntName, EntInfo);
-                EntStats.HideSelfDmg = FilterSettings.HideSelfInflicted;
-                EntStats.MergePetDamage = FilterSettings.MergePetsWithOwners;
-                EntStats.FilterAbilities = FilterSettings.DoAbilityFilter;
+                EntStats.HideSelfDmg = LocalDB.Settings.FilterSettings.HideSelfInflicted;
+                EntStats.MergePetDamage = LocalDB.Settings.FilterSettings.MergePetsWithOwners;
+                EntStats.FilterAbilities = LocalDB.Settings.FilterSettings.DoAbilityFilter;
                 EntStats.Parse(ref gLogs);
 
                 ReportStr = EntStats.GetStatsStringDetails();

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using SolreRen.Controls;
 
 using DataTransfer;
-using DorbeRia_Shared_All;
+using GuildStats_Shared_All;
 using DataTransfer.Client;
 
 using QuickStarterShared;
@@ -492,7 +492,7 @@ namespace VeldeDor.Publish
 
             gDTClient.Connect(gServerIP, gServerPort);
         }
-        private void cbLogStorage(DorbeRia_Shared_All.Logs.eLogParseUpdate Update, object UpdateInfo)
+        private void cbLogStorage(GuildStats_Shared_All.Logs.eLogParseUpdate Update, object UpdateInfo)
         {
             if (InvokeRequired)
             {
@@ -503,7 +503,7 @@ namespace VeldeDor.Publish
             {
                 switch (Update)
                 {
-                    case DorbeRia_Shared_All.Logs.eLogParseUpdate.LogParseFailed:
+                    case GuildStats_Shared_All.Logs.eLogParseUpdate.LogParseFailed:
                         string TheCaption = "Preparing the logs failed";
                         string TheMsg = "They failed with the reason: " + (string)UpdateInfo;
                         gHasCriticalError = true;
@@ -511,9 +511,9 @@ namespace VeldeDor.Publish
                         Close();
                         break;
 
-                    case DorbeRia_Shared_All.Logs.eLogParseUpdate.LogParseWarningHumanUnkownClass:
+                    case GuildStats_Shared_All.Logs.eLogParseUpdate.LogParseWarningHumanUnkownClass:
                         string EntityName            = (string)UpdateInfo;
-                        DorbeRia_Shared_All.stEntityInfo TheInfo = GameLogParser.EntityLists.GetEntityInformation(ref EntityName, EntityName.GetHashCode(), false);
+                        GuildStats_Shared_All.stEntityInfo TheInfo = GameLogParser.EntityLists.GetEntityInformation(ref EntityName, EntityName.GetHashCode(), false);
                         SetEntityInformation TheMsgBox = new SetEntityInformation(TheInfo);
                         TheMsgBox.StartPosition = FormStartPosition.CenterParent;
                         TheMsgBox.AllowChangeEntityType = false;
@@ -521,7 +521,7 @@ namespace VeldeDor.Publish
                         TheMsgBox.Dispose();
                         break;
 
-                    case DorbeRia_Shared_All.Logs.eLogParseUpdate.LogParseWarningEntityUnkown:
+                    case GuildStats_Shared_All.Logs.eLogParseUpdate.LogParseWarningEntityUnkown:
                         EntityName = (string)UpdateInfo;
                         TheInfo         = GameLogParser.EntityLists.GetEntityInformation(ref EntityName, EntityName.GetHashCode(), false);
                         TheMsgBox       = new SetEntityInformation(TheInfo);
@@ -531,13 +531,13 @@ namespace VeldeDor.Publish
                         TheMsgBox.Dispose();
                         break;
 
-                    case DorbeRia_Shared_All.Logs.eLogParseUpdate.LogParseSucceess:
+                    case GuildStats_Shared_All.Logs.eLogParseUpdate.LogParseSucceess:
                         gDoneWorking = true;
                         CircularIndicator.Visible = false;
                         StartSendingOfLogdata();
                         break;
 
-                    case DorbeRia_Shared_All.Logs.eLogParseUpdate.WorkProgress:
+                    case GuildStats_Shared_All.Logs.eLogParseUpdate.WorkProgress:
                         CircularIndicator.ManualTick();
                         if (UpdateInfo != null)
                         {

@@ -3,7 +3,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using VeldeDor.LocalDB;
+using static VeldeDor.LocalDB;
 
 #endregion
 

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Timers;
 using DataTransfer;
 using DataTransfer.Client;
-using GuildStats_Shared_All.Communication;
 using System.Net.Sockets;
 #endregion
 

@@ -9,7 +9,6 @@ using System.Globalization;
 using GuildStats_Shared_All;
 using GameLogParser;
 using GameLogParser.EVE;
-using GameLogParser.EVE.Parsing;
 
 namespace GameLogParser.Parser.EVE
 {
@@ -448,7 +447,7 @@ namespace GameLogParser.Parser.EVE
 
         bool IsValidLogEntry(ref stLogItem TempLogItem, ref string Line)
         {
-            if (TempLogItem.Victim.EntType == EntType.Error)
+            if (TempLogItem.Victim.EntType == eEntityType.Error)
             {
                 // Locked because the watcher callback can add to the same list from another
                 // thread.
@@ -458,7 +457,7 @@ namespace GameLogParser.Parser.EVE
                 }
                 return false;
             }
-            if (TempLogItem.Attacker.EntType == EntType.Error)
+            if (TempLogItem.Attacker.EntType == eEntityType.Error)
             {
                 lock (gLinesFailed)
                 {

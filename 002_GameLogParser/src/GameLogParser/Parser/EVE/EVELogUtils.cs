@@ -1,4 +1,4 @@
-using DorbeRia_Shared_All;
+using GuildStats_Shared_All;
 using GameLogParser.Parser.SWTOR;
 
 namespace GameLogParser.Parser.EVE

@@ -1,8 +1,6 @@
 using GameLogParser.AoC;
-using GameLogParser.Database;
 using GameLogParser.Lists;
-using GameLogParser.Database.Cache;
-using DorbeRia_Shared_All;
+using GuildStats_Shared_All;
 
 namespace GameLogParser.Parser.EVE
 {

@@ -755,7 +755,7 @@ public class RiftParser : iBaseParser
                 // ability, created if needed.
                 if ((TempLogItem.ActionType == GuildStats_Shared_All.eActionType.Debuff || TempLogItem.ActionType == GuildStats_Shared_All.eActionType.DebuffRemoved) && array[num2] == "  ")
                 {
-                    int itemIndex = EntityLists.gNPCList.GetItemIndex(ref array[num6], array[num6].GetHashCode(), createItem: true);
+                    int itemIndex = EntityLists.gNPCList.GetItemIndex(ref array[num6], array[num6].GetHashCode(), AutoAddIfMissing: true);
                     TempLogItem.Attacker = new GuildStats_Shared_All.stEntityInfo(itemIndex, GuildStats_Shared_All.eEntityType.NPC);
                 }
                 else
@@ -822,7 +822,7 @@ public class RiftParser : iBaseParser
             {
                 abilityName = "White Damage";
             }
-            abilityIndexFromID = EntityLists.gAbilityList.GetAbilityIndexFromID(abilityIDFromIdInt, ref abilityName, createItem: true);
+            abilityIndexFromID = EntityLists.gAbilityList.GetAbilityIndexFromID(abilityIDFromIdInt, ref abilityName, AutoAdd: true);
         }
         return abilityIndexFromID;
     }
@@ -849,7 +849,7 @@ public class RiftParser : iBaseParser
                     if (entInfoTemp.EntType == GuildStats_Shared_All.eEntityType.None)
                     {
                         string Name2 = GetTextFromStringRemoveWhiteSpace(ref RawName);
-                        entInfoTemp = EntityLists.gNPCList.GetIndexFromID(iD, ref Name2, createItem: true);
+                        entInfoTemp = EntityLists.gNPCList.GetIndexFromID(iD, ref Name2, AutoAdd: true);
                     }
                     break;
                 case " T=P":
@@ -857,7 +857,7 @@ public class RiftParser : iBaseParser
                     if (entInfoTemp.EntType == GuildStats_Shared_All.eEntityType.None)
                     {
                         string Name3 = GetTextFromStringRemoveWhiteSpace(ref RawName);
-                        entInfoTemp = EntityLists.gHumanList.GetIndexFromID(iD, ref Name3, createItem: true);
+                        entInfoTemp = EntityLists.gHumanList.GetIndexFromID(iD, ref Name3, AutoAdd: true);
                     }
                     break;
                 case " T=X":

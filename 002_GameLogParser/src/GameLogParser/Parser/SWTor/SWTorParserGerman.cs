@@ -1,4 +1,4 @@
-using DorbeRia_Shared_All;
+using GuildStats_Shared_All;
 
 namespace GameLogParser.Parser.SWTOR
 {

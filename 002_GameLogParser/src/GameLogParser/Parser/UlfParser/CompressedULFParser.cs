@@ -7,7 +7,6 @@ using System.Text;
 using System.Threading;
 using GameLogParser.LogUtilities;
 using GuildStats_Shared_All;
-using ProcessingTasks;
 
 namespace GameLogParser.Parser.UlfParser
 {
@@ -332,7 +331,7 @@ namespace GameLogParser.Parser.UlfParser
 					tPos = Line.IndexOf("CurrentPlayer:");
 					if (tPos != -1)
 					{	string PlayerText = Line.Substring(tPos + "CurrentPlayer:".Length);
-						stEntityInfo TempEntity = EntityLists.GetEntityInformation(ref PlayerText, eEntityType.Player, true);
+						stEntityInfo TempEntity = EntityLists.GetEntityInformation(ref PlayerText, eEntityType.Human, true);
 						// The raid list is only changed when the player differs from the one
 						// already seen; in a multi-file parse a new player clears the earlier
 						// raid.

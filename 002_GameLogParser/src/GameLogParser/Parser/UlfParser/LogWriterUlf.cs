@@ -3,12 +3,11 @@ using System.IO;
 using System.IO.Compression;
 using System.Text;
 
-using DorbeRia_Shared_All;
+using GuildStats_Shared_All;
 using System.Globalization;
 using GameLogParser.LogUtilities;
 using System.Collections.Generic;
 
-using GameLogParser.FileUtils;
 
 namespace GameLogParser.Parser.UlfParser
 {

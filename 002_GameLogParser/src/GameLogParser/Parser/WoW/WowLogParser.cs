@@ -736,7 +736,7 @@ namespace GameLogParser.Parser.WoW
 
                 if(IsCriticalHit(LineContent[15]) == true)
                 {
-                    TempLogItem.ExtraInfo |= eExtraInfo.Critical;
+                    TempLogItem.ExtraInfo |= eExtraInfo.CriticalHit;
                 }
 
                 DoOverhealCheck(TempLogItem, LineContent[13]);
@@ -769,7 +769,7 @@ namespace GameLogParser.Parser.WoW
 
                 if(IsCriticalHit(LineContent[14]) == true)
                 {
-                    TempLogItem.ExtraInfo |= eExtraInfo.Critical;
+                    TempLogItem.ExtraInfo |= eExtraInfo.CriticalHit;
                 }
             }
             else if(TempLogItem.ActionType == eActionType.SpellStolen)
@@ -810,13 +810,13 @@ namespace GameLogParser.Parser.WoW
 
                 if(IsCriticalHit(LineContent[14]) == true)
                 {
-                    TempLogItem.ExtraInfo |= eExtraInfo.Critical;
+                    TempLogItem.ExtraInfo |= eExtraInfo.CriticalHit;
                 }
                 // The glancing and crushing flags use the same test as a critical hit: any value
                 // other than "nil" or "0" counts as set.
                 if(IsCriticalHit(LineContent[15]) == true)
                 {
-                    TempLogItem.ExtraInfo |= eExtraInfo.Glacing;
+                    TempLogItem.ExtraInfo |= eExtraInfo.Glancing;
                 }
                 if(IsCriticalHit(LineContent[16]) == true)
                 {
@@ -854,11 +854,11 @@ namespace GameLogParser.Parser.WoW
 
                 if(IsCriticalHit(LineContent[14]) == true)
                 {
-                    TempLogItem.ExtraInfo |= eExtraInfo.Critical;
+                    TempLogItem.ExtraInfo |= eExtraInfo.CriticalHit;
                 }
                 if(IsCriticalHit(LineContent[15]) == true)
                 {
-                    TempLogItem.ExtraInfo |= eExtraInfo.Glacing;
+                    TempLogItem.ExtraInfo |= eExtraInfo.Glancing;
                 }
                 if(IsCriticalHit(LineContent[16]) == true)
                 {
@@ -895,11 +895,11 @@ namespace GameLogParser.Parser.WoW
                
                 if(IsCriticalHit(LineContent[17]) == true)
                 {
-                    TempLogItem.ExtraInfo |= eExtraInfo.Critical;
+                    TempLogItem.ExtraInfo |= eExtraInfo.CriticalHit;
                 }
                 if(IsCriticalHit(LineContent[18]) == true)
                 {
-                    TempLogItem.ExtraInfo |= eExtraInfo.Glacing;
+                    TempLogItem.ExtraInfo |= eExtraInfo.Glancing;
                 }
                 if(IsCriticalHit(LineContent[19]) == true)
                 {
@@ -921,11 +921,11 @@ namespace GameLogParser.Parser.WoW
 
                 if(IsCriticalHit(LineContent[17]) == true)
                 {
-                    TempLogItem.ExtraInfo |= eExtraInfo.Critical;
+                    TempLogItem.ExtraInfo |= eExtraInfo.CriticalHit;
                 }
                 if(IsCriticalHit(LineContent[18]) == true)
                 {
-                    TempLogItem.ExtraInfo |= eExtraInfo.Glacing;
+                    TempLogItem.ExtraInfo |= eExtraInfo.Glancing;
                 }
                 if(IsCriticalHit(LineContent[19]) == true)
                 {
