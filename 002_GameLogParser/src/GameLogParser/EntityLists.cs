@@ -11,6 +11,14 @@ namespace GameLogParser
     /// </summary>
     public class EntityLists
     {
+        /// <summary>
+        /// Encounter indexes with a meaning of their own; EncounterList.GetItem reads -2 as the last one.
+        /// </summary>
+        public enum eEncounterListIndexes
+        {
+            LastItem = -2
+        }
+
         static public NPCList gNPCList = new NPCList();
         static public HumanList gHumanList = new HumanList();
         static public UnkownList gUnkownList = new UnkownList();

@@ -73,7 +73,7 @@ namespace VeldeDor
             {
                 if(x.ParserInstance != null)
                 {
-                    eLanguageList i = x.ParserInstance.ParserLanguage;
+                    eLanguageList i = (eLanguageList)x.ParserInstance.ParserLanguage;
                     // A plugin language that is already listed is added again, so the list can
                     // hold duplicates.
                     gLanguageSupported.Add(i);
@@ -409,8 +409,8 @@ namespace VeldeDor
                 }
                 else
                 {
-                    global::PluginInterface.ePluginLanguageList eLanguage = LocalDB.Settings.ParserLanguage;
-                    global::PluginInterface.ePlugineGame PluginGame = LocalDB.Settings.SelectedGame;
+                    global::PluginInterface.ePluginLanguageList eLanguage = (global::PluginInterface.ePluginLanguageList)LocalDB.Settings.ParserLanguage;
+                    global::PluginInterface.ePlugineGame PluginGame = (global::PluginInterface.ePlugineGame)LocalDB.Settings.SelectedGame;
 
                     // Any non-English AoC language goes through a plugin parser for that language
                     // and game.

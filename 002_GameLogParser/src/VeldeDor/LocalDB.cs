@@ -633,7 +633,7 @@ namespace VeldeDor
 							        // replace the matching default entry.
 							        newItem.Verified = false;
 
-							        if (newItem.Game == eGame.None)
+							        if (newItem.Game == eGame.Error)
 							        {
 								        continue;
 							        }
@@ -755,7 +755,7 @@ namespace VeldeDor
 	        }
 
 	        // A stored None language is replaced with English.
-	        if (Settings.ParserLanguage == eLanguageList.None)
+	        if (Settings.ParserLanguage == eLanguageList.Unkown)
 	        {
 		        Settings.ParserLanguage = eLanguageList.English;
 	        }

@@ -73,8 +73,8 @@ namespace VeldeDor
                 gAppDataFile = gAppDataFileStable;
             }
 
-            gEntMenu = new UIUtils.MenuEntity();
-            gEntMenu.cbMenuClicked += new UIUtils.MenuEntity.dMenuClicked(this.cbEntityMenuClicked);
+            gEntMenu = new global::UIUtils.MenuEntity();
+            gEntMenu.cbMenuClicked += new global::UIUtils.MenuEntity.dMenuClicked(this.cbEntityMenuClicked);
 
             lStatusBarText.Text = "";
             gLogFiles = new List<stLogFiles>();
@@ -354,7 +354,7 @@ namespace VeldeDor
             // Minimising switches to the live window only while a real-time parser exists and its
             // status carries the FoundLogFile flag. It is tested as a bit mask because other flags
             // can be set at the same time.
-            if ((WindowState == FormWindowState.Minimized) && (gRealTimeParser != null) && ((gRealTimeParser.CurrentParserStatus & Parser.eRealTimeParserStatus.FoundLogFile) == Parser.eRealTimeParserStatus.FoundLogFile))
+            if ((WindowState == FormWindowState.Minimized) && (gRealTimeParser != null) && ((gRealTimeParser.CurrentParserStatus & GameLogParser.Parser.eRealTimeParserStatus.FoundLogFile) == GameLogParser.Parser.eRealTimeParserStatus.FoundLogFile))
             {
                 ShowMiniWindow();
             }
@@ -615,7 +615,7 @@ namespace VeldeDor
                 }
 
                 Version MyVer = Assembly.GetExecutingAssembly().GetName().Version;
-                if ((MyVer > LocalDB.Settings.HowToShowVersion) || (LocalDB.Settings.HowToShowVersion.ToString() == "0.0.0.1") || (LocalDB.Settings.SelectedGame== eGames.NotSelected))
+                if ((MyVer > LocalDB.Settings.HowToShowVersion) || (LocalDB.Settings.HowToShowVersion.ToString() == "0.0.0.1") || (LocalDB.Settings.SelectedGame== eGame.Error))
                 {
                     LocalDB.DoLocalDBChecks();
                     if ((MyVer.Major != LocalDB.Settings.HowToShowVersion.Major) || (MyVer.Minor != LocalDB.Settings.HowToShowVersion.Minor))
@@ -638,7 +638,7 @@ namespace VeldeDor
                 RebuildGamesMenu();
                 DoGameSpesificChanges();
 
-                if (LocalDB.Settings.SelectedGame != eGames.NotSelected)
+                if (LocalDB.Settings.SelectedGame != eGame.Error)
                 {
                     this.Text = "GuildStats - " + LocalDB.Settings.SelectedGame;
                 }

@@ -151,7 +151,7 @@ namespace VeldeDor
 
             for (int i = 0; i < gPrEntityStats.DamageTypes.Count; i++)
             {
-                StatsGenEntity.stAttackInformation attinfo = gPrEntityStats.DamageTypes[i];
+                StatsGenEntity.stAttackInformation attinfo = (StatsGenEntity.stAttackInformation)gPrEntityStats.DamageTypes[i];
 
                 TabTextExt t = new TabTextExt(attinfo.Name);
                 // The share is cut to an int, so 1234 out of 5000 total damage shows as 24%, not
@@ -782,7 +782,7 @@ namespace VeldeDor
                             break;
                     }
                     //
-                    this.gPluginsHost.GetPluginStaticLists();
+                    gPluginsHost.GetPluginStaticLists();
                     //Show Global hotkeys tabpage
                     ShowGlobalHotkeys();
                     //Show reports tab
@@ -850,7 +850,7 @@ namespace VeldeDor
         {
             //Needs to be ran after LogStorage.SetActiveGame(LocalDB.Settings.SelectedGame);
             //New plugin system, just loop the plugins and check if UI is visible
-            foreach (var item in gPluginsHost.AvailablePlugins)
+            foreach (VeldeDor.PluginInterface.Types.AvailablePlugin item in gPluginsHost.AvailablePlugins)
             {
                 string sPluginTabName = "PluginID" + item.Instance.PluginID.ToString();
                 //Add to the listbox if its not there

@@ -1042,7 +1042,7 @@ namespace VeldeDor
                     return;
 
                 // Hiding the box does not stop the text updates below.
-                if (MainWindow.gRealTimeParser.ClientSyncMode == eClientSyncMode.DoNotSyncLogs)
+                if (MainWindow.gRealTimeParser.ClientSyncMode == eSyncerStatusUpdate.NotUsing)
                     this.tbLogSyncStatus.Visible = false;
 
                 switch (SyncStatus)
@@ -1530,7 +1530,7 @@ namespace VeldeDor
             {
                 stTopXStats DmgItem = gStatsGenTopX.List[i];
                 // Entries of type None or Unknown are never listed.
-                if(DmgItem.EntInfo.EntType == eEntityType.None || DmgItem.EntInfo.EntType == eEntityType.Unknown)
+                if(DmgItem.EntInfo.EntType == eEntityType.None || DmgItem.EntInfo.EntType == eEntityType.Unkown)
                     continue;
 
                 if(HasKoSPLayerInRaid && DmgItem.EntInfo.EntType == eEntityType.Human)
@@ -1620,7 +1620,7 @@ namespace VeldeDor
                 for (int i = 0; i < DmgList.Count; i++)
                 {
                     stTopXStats DmgItem = DmgList[i];
-                    if (DmgItem.EntInfo.EntType == eEntityType.None || DmgItem.EntInfo.EntType == eEntityType.Unknown)
+                    if (DmgItem.EntInfo.EntType == eEntityType.None || DmgItem.EntInfo.EntType == eEntityType.Unkown)
                         continue;
 
                     string DmgEntity = Index + ") " + EntityLists.GetEntityName(DmgItem.EntInfo); 

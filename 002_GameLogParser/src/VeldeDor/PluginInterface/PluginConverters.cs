@@ -24,7 +24,7 @@ namespace VeldeDor.PluginInterface
             ret.EncounterID = LogItem.EncounterID;
 
             ret.ActionValue = LogItem.ActionValue;
-            ret.DamageType = LogItem.DamageType;
+            ret.DamageType = (ePluginDamageType)LogItem.DamageType;
             if (LogItem.AbilityNameIndex != -1)
                 ret.AbilityName = GameLogParser.EntityLists.gAbilityList.GetAbilityName(LogItem.AbilityNameIndex);
             else
@@ -67,7 +67,7 @@ namespace VeldeDor.PluginInterface
             ret.EncounterID = PluginLogItem.EncounterID;
 
             ret.ActionValue = PluginLogItem.ActionValue;
-            ret.DamageType = PluginLogItem.DamageType;
+            ret.DamageType = (eDamageType)PluginLogItem.DamageType;
             if (!String.IsNullOrEmpty(PluginLogItem.AbilityName))
                 ret.AbilityNameIndex = GameLogParser.EntityLists.gAbilityList.GetAbilityIndex(ref PluginLogItem.AbilityName, true);
             else

@@ -153,7 +153,7 @@ namespace VeldeDor.PluginInterface
         {
             // Only parser plugins whose SupportedGames equals the game chosen in settings add to
             // the shared pet, ability and aura lists.
-            ePlugineGame LoadedGame = LocalDB.Settings.SelectedGame;
+            ePlugineGame LoadedGame = (ePlugineGame)LocalDB.Settings.SelectedGame;
             string[] tmpItems;
             stPluginClassAbility[] ClassAbilities;
             string[] AuraAbilities;

@@ -26,7 +26,7 @@ namespace VeldeDor.PluginInterface
         public PluginToBaseParser(AvailablePlugin Parser)
         {
             gPluginParser = Parser;
-            gParserLanguage = gPluginParser.ParserInstance.ParserLanguage;
+            gParserLanguage = (eLanguageList)gPluginParser.ParserInstance.ParserLanguage;
             // The subscription is made once here and never removed, so the plugin keeps a
             // reference to this adapter for as long as the plugin instance lives.
             gPluginParser.ParserInstance.cbProgressFileParse += new dPluginProgressFileParse(PluginProgressCallback);

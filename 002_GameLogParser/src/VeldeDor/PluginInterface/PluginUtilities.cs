@@ -172,7 +172,7 @@ namespace VeldeDor.PluginInterface
                     if (CheckGame == false || plugin.Instance.SupportedGames == pluginGameType ||
                             (CheckGame == true && plugin.Instance.SupportedGames == global::PluginInterface.ePlugineGame.All))
                     {
-                        GuildStats_Shared_All.eLanguageList NewParserLang = plugin.ParserInstance.ParserLanguage;
+                        GuildStats_Shared_All.eLanguageList NewParserLang = (GuildStats_Shared_All.eLanguageList)plugin.ParserInstance.ParserLanguage;
                         if (TestList.Contains(NewParserLang) == false) { TestList.Add(NewParserLang); }
                     }
                 }

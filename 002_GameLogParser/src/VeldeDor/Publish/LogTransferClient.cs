@@ -299,7 +299,7 @@ namespace VeldeDor.Publish
                     if (gEntityList[gLocalEntInfo.EntIndex].Class == eHumanClasses.Unkown)
                     {
                         var gRemoteEntInfo = gEntityList[gLocalEntInfo.EntIndex].RemoteEntInfo;
-                        gEntityList[gLocalEntInfo.EntIndex].Class = LogUtilities.GetClassFromAbility.GetHumanClassFromAbility(
+                        gEntityList[gLocalEntInfo.EntIndex].Class = GameLogParser.LogUtilities.GetClassFromAbility.GetHumanClassFromAbility(
                             RawLogs,
                             gRemoteEntInfo);
                         if (gEntityList[gLocalEntInfo.EntIndex].Class == eHumanClasses.Unkown)

@@ -595,7 +595,7 @@ namespace VeldeDor.Tabs
                         aoc.TargetPlayerName = tbReportsTargetPlayer.Text;
                     }
 
-                    aoc.GenerateReport(Stats.eStatsSortMethod.All, rChannel);
+                    aoc.GenerateReport(GameLogParser.Stats.eStatsSortMethod.All, rChannel);
                     aoc = null;
 
                     gToolTip.Show("The report is in your clipboard, paste it ingame in the chat channel", bReportIngameAllWisper);
@@ -615,19 +615,19 @@ namespace VeldeDor.Tabs
                     bool worked = false;
                     if (rbDmgDone.Checked)
                     {
-                        worked = rift.GenerateReport(LocalDB.Settings.FilterSettings.GetStatsSettings(), rChannel, Stats.eStatsSortMethod.DamageDone);
+                        worked = rift.GenerateReport(LocalDB.Settings.FilterSettings.GetStatsSettings(), rChannel, GameLogParser.Stats.eStatsSortMethod.DamageDone);
                     }
                     if (rbDmgTaken.Checked)
                     {
-                        worked = rift.GenerateReport(LocalDB.Settings.FilterSettings.GetStatsSettings(), rChannel, Stats.eStatsSortMethod.DamageTaken);
+                        worked = rift.GenerateReport(LocalDB.Settings.FilterSettings.GetStatsSettings(), rChannel, GameLogParser.Stats.eStatsSortMethod.DamageTaken);
                     }
                     if (rbHealingDone.Checked)
                     {
-                        worked = rift.GenerateReport(LocalDB.Settings.FilterSettings.GetStatsSettings(), rChannel, Stats.eStatsSortMethod.HealingDone);
+                        worked = rift.GenerateReport(LocalDB.Settings.FilterSettings.GetStatsSettings(), rChannel, GameLogParser.Stats.eStatsSortMethod.HealingDone);
                     }
                     if (rbHealingTaken.Checked)
                     {
-                        worked = rift.GenerateReport(LocalDB.Settings.FilterSettings.GetStatsSettings(), rChannel, Stats.eStatsSortMethod.HealingTaken);
+                        worked = rift.GenerateReport(LocalDB.Settings.FilterSettings.GetStatsSettings(), rChannel, GameLogParser.Stats.eStatsSortMethod.HealingTaken);
                     }
 
                     if (worked)
