@@ -158,8 +158,13 @@ namespace PluginInterface
         None = 0,
         Unknown = 0x00000001,
         General = 0x00000002,
+        Unholy = 0x00000020,
+        Poison = 0x00000040,
+        Holy = 0x00000080,
         Fire = 0x00000100,
         enNatureFire = Fire,
+        Frost = 0x00000400,
+        Electrical = 0x00000800,
         Shield = 0x00001000,
         Physical = 0x00008000,
     }

@@ -97,11 +97,11 @@ namespace VeldeDor.PluginInterface
                 case ePluginEntityType.DoNotUseThis: throw new Exception("Passed unsupported ePluginEntityType.DoNotUseThis is not supported");
                 case ePluginEntityType.Player:
                 case ePluginEntityType.NPC:
-                case ePluginEntityType.Pet:
                 case ePluginEntityType.NamedPet:
                     // The lookup takes the name together with that name's hash code.
                     ret = GameLogParser.EntityLists.GetEntityInformation(ref EntyInfo, EntyInfo.GetHashCode(), true);
                     break;
+                case ePluginEntityType.Pet:
                 case ePluginEntityType.ChildNPC:
                     {
                         // Expects "Name(Owner)". For "Wolf(Bob)", the start is 4 and the end is 8,
