@@ -20,29 +20,24 @@ namespace Sound_Warning
             InitializeComponent();
 
             // Setup action types
-            int TotalActionTypes = Enum.GetValues(typeof(ePluginActionType)).Length;
-            // Starts at 1, so the enum member with value 0 is never offered. The cast assumes the
-            // members run 0..Length-1 with no gaps, and any member whose name begins with
-            // "Removed" is skipped as well.
-            for (int i = 1; i < TotalActionTypes; i++)
+            // Every member name but those of value 0, which is no action, and those beginning with
+            // "Removed".
+            foreach (string ActionName in Enum.GetNames(typeof(ePluginActionType)))
             {
-                ePluginActionType ActionType = (ePluginActionType)i;
-                if ( ActionType.ToString().StartsWith("Removed"))
+                if ((int)Enum.Parse(typeof(ePluginActionType), ActionName) == 0 || ActionName.StartsWith("Removed"))
                 {
                     continue;
                 }
 
-                cbActionType.Items.Add(ActionType.ToString());
+                cbActionType.Items.Add(ActionName);
             }
 
             // Setup damage types
-            int TotalDamageTypes = Enum.GetValues(typeof(ePluginDamageType)).Length;
-            // Unlike action types this starts at 0, so the value-0 damage type is listed first and
-            // becomes the default that ClearItems selects.
-            for (int i = 0; i < TotalDamageTypes; i++)
+            // Unlike action types this keeps value 0 (None), listed first, so it becomes the
+            // default that ClearItems selects.
+            foreach (string DmgName in Enum.GetNames(typeof(ePluginDamageType)))
             {
-                ePluginDamageType DmgType = (ePluginDamageType)i;
-                cbDamageType.Items.Add(DmgType.ToString());
+                cbDamageType.Items.Add(DmgName);
                 
             }
 

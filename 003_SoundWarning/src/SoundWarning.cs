@@ -55,32 +55,21 @@ namespace Sound_Warning
 
         public ePluginActionType GetActionTypeFromString( string Text )
         {
-            // Maps by name through casts 0..Length-1, so it only finds members whose values are
-            // contiguous from 0. Unmatched text yields General.
-            int TotalItems = Enum.GetValues(typeof(ePluginActionType)).Length;
-            for (int i = 0; i < TotalItems; i++)
+            // Maps a member name back to its value. Unmatched text yields General.
+            ePluginActionType ActionType;
+            if (Enum.TryParse(Text, out ActionType))
             {
-                ePluginActionType ActionType = (ePluginActionType)i;
-                string CurrActionType = ActionType.ToString();
-                if (CurrActionType == Text)
-                {
-                    return ActionType;
-                }
+                return ActionType;
             }
             return ePluginActionType.General;
         }
 
         public ePluginDamageType GetDmgTypeFromString(string Text)
         {
-            int TotalDamageTypes = Enum.GetValues(typeof(ePluginDamageType)).Length;
-            for (int i = 0; i < TotalDamageTypes; i++)
+            ePluginDamageType DmgType;
+            if (Enum.TryParse(Text, out DmgType))
             {
-                ePluginDamageType DmgType = (ePluginDamageType)i;
-                string CurrDmgType = DmgType.ToString();
-                if (CurrDmgType == Text)
-                {
-                    return DmgType;
-                }
+                return DmgType;
             }
             // Unknown text maps to None, which matching treats as "any damage type".
             return ePluginDamageType.None;
@@ -273,9 +262,8 @@ namespace Sound_Warning
                 for (int i = 0; i < this.gWarningList.Count; i++)
                 {
                     stSoundWarning Item = this.gWarningList[i];
-                    // Action types are tested as bit flags. A warning fires when it shares any bit
-                    // with the log line, not only on exact equality.
-                    if ((LogItem.ActionType & Item.ActionType) != ePluginActionType.None)
+                    // A warning fires only on lines of the very action type it names.
+                    if (LogItem.ActionType == Item.ActionType)
                     {
                         if (Item.DmgType != ePluginDamageType.None &&
                             Item.DmgType != LogItem.DamageType)
