@@ -48,7 +48,7 @@ namespace GuildStats_Shared_All
       {
         Monitor.Exit(gLockExtraInfo);
       }
-      string[] strArray = DmgTypes.Split(' ');
+      string[] strArray = DmgTypes.Split(',', ' ');
       eDamageType eDamageType1 = eDamageType.Unkown;
       foreach (string key in strArray)
       {
@@ -90,7 +90,7 @@ namespace GuildStats_Shared_All
       {
         Monitor.Exit(gLockExtraInfo);
       }
-      string[] strArray = DmgTypes.Split(' ');
+      string[] strArray = DmgTypes.Split(',', ' ');
       eExtraInfo eExtraInfo1 = eExtraInfo.None;
       foreach (string key in strArray)
       {

@@ -21,6 +21,8 @@ namespace GameLogParser.Parser
         // SecretWorld logs use the same file name pattern as AoC.
         case eGame.SecretWorld: return GetAoCLogFileDate(FileName);
         case eGame.SWTOR: return GetSWTORFileDate(FileName);
+        // WoW lines carry month and day; the parser takes only the year from this date.
+        case eGame.WoW: return new FileInfo(FileName).LastWriteTime.ToString("yyyy-MM-dd");
         default: throw new Exception("Unsupported game GetFileDate");
       }
     }
@@ -34,7 +36,7 @@ namespace GameLogParser.Parser
     }
     private static string GetSWTORFileDate(string FileName)
     {
-      String[] fileNameSplit = FileName.Split('_');
+      String[] fileNameSplit = Path.GetFileName(FileName).Split('_');
 
       if (fileNameSplit == null || fileNameSplit.Length < 2)
       {
@@ -64,7 +66,7 @@ namespace GameLogParser.Parser
       {
         // This keeps only the file name, so '-' characters in folder names do not affect the
         // split.
-        int Pos = FileName.LastIndexOf(@"\");
+        int Pos = FileName.LastIndexOfAny(new char[] { '\\', '/' });
 
         FileName = FileName.Substring(Pos + 1);
 

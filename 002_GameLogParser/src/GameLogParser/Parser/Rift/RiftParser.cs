@@ -419,17 +419,16 @@ public class RiftParser : iBaseParser
     {
         Monitor.Enter(gLockObjectLogFileDate);
         string s = gLogFileDate + " " + Text;
-        DateTime logTime = DateTime.Parse(s);
+        DateTime logTime = DateTime.Parse(s, System.Globalization.CultureInfo.GetCultureInfo("nb-NO"));
         if (gLastLogTime != DateTime.MinValue)
         {
             TimeSpan timeSpan = logTime - gLastLogTime;
             if (logTime < gLastLogTime && timeSpan.TotalHours < -22.0)
             {
-                // The new date uses a "dd.MM.yyyy " format, and DateTime.Parse reads it with the
-                // current culture.
+                // The new date uses the "dd.MM.yyyy " format of GetFileDate, which nb-NO reads.
                 LogFileDate = logTime.AddDays(1.0).ToString("dd.MM.yyyy ");
                 s = gLogFileDate + " " + Text;
-                logTime = DateTime.Parse(s);
+                logTime = DateTime.Parse(s, System.Globalization.CultureInfo.GetCultureInfo("nb-NO"));
             }
         }
         if (logTime > gLastLogTime)
@@ -846,7 +845,7 @@ public class RiftParser : iBaseParser
             {
                 case " T=N":
                     entInfoTemp = EntityLists.gNPCList.GetIndexFromID(iD);
-                    if (entInfoTemp.EntType == GuildStats_Shared_All.eEntityType.None)
+                    if (entInfoTemp.EntType == GuildStats_Shared_All.eEntityType.Error)
                     {
                         string Name2 = GetTextFromStringRemoveWhiteSpace(ref RawName);
                         entInfoTemp = EntityLists.gNPCList.GetIndexFromID(iD, ref Name2, AutoAdd: true);
@@ -854,7 +853,7 @@ public class RiftParser : iBaseParser
                     break;
                 case " T=P":
                     entInfoTemp = EntityLists.gHumanList.GetIndexFromID(iD);
-                    if (entInfoTemp.EntType == GuildStats_Shared_All.eEntityType.None)
+                    if (entInfoTemp.EntType == GuildStats_Shared_All.eEntityType.Error)
                     {
                         string Name3 = GetTextFromStringRemoveWhiteSpace(ref RawName);
                         entInfoTemp = EntityLists.gHumanList.GetIndexFromID(iD, ref Name3, AutoAdd: true);
@@ -862,7 +861,7 @@ public class RiftParser : iBaseParser
                     break;
                 case " T=X":
                     entInfoTemp = EntityLists.gNPCList.GetIndexFromID(iD);
-                    if (entInfoTemp.EntType == GuildStats_Shared_All.eEntityType.None)
+                    if (entInfoTemp.EntType == GuildStats_Shared_All.eEntityType.Error)
                     {
                         entInfoTemp = gLogStorage.StrangerList[0];
                     }

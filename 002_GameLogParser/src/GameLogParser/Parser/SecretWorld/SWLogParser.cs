@@ -838,7 +838,7 @@ namespace GameLogParser.Parser.SecretWorld
 
                 string BuffOwner = Line.Substring("Your ".Length, Index - "Your ".Length);
 
-                string HealAmount = Line.Substring(VictimIndex + " for ".Length);
+                string HealAmount = Line.Substring(VictimIndex + " for ".Length).Replace(" points", "");
 
                 if (HealAmount.EndsWith(".") == true)
                 {

@@ -331,6 +331,7 @@ namespace GameLogParser.Parser.UlfParser
 					tPos = Line.IndexOf("CurrentPlayer:");
 					if (tPos != -1)
 					{	string PlayerText = Line.Substring(tPos + "CurrentPlayer:".Length);
+						PlayerText = PlayerText.Remove(PlayerText.LastIndexOf('-'));	//"Name-Human" as LogWriterUlf writes it
 						stEntityInfo TempEntity = EntityLists.GetEntityInformation(ref PlayerText, eEntityType.Human, true);
 						// The raid list is only changed when the player differs from the one
 						// already seen; in a multi-file parse a new player clears the earlier
