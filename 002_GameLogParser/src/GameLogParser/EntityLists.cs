@@ -50,7 +50,7 @@ namespace GameLogParser
             string sName = "Unkown";
             stEntityInfo EntInfo = gHumanList.GetIndexFromID(EntityID,ref sName, false);
 
-            if (EntInfo.EntType != eEntityType.None)
+            if (EntInfo.EntType != eEntityType.Error)
                 return EntInfo;
 
             return gNPCList.GetIndexFromID(EntityID, ref sName, false);

@@ -902,7 +902,7 @@ public class RiftParser : iBaseParser
         }
         else
         {
-            if (OwnerEnt.EntType == GuildStats_Shared_All.eEntityType.None)
+            if (OwnerEnt.EntType == GuildStats_Shared_All.eEntityType.Error)
             {
                 OwnerEnt = gNoneEntity;
             }
