@@ -9,7 +9,6 @@ using GuildStats_Shared_All;
 using DataTransfer.Client;
 
 using QuickStarterShared;
-using MySufaceDatabase;
 
 using SolreRen.UtilityClasses;
 using SolreRen.ChangeLogger;
