@@ -64,7 +64,7 @@ namespace GameLogParser.Parser
       {
         // This keeps only the file name, so '-' characters in folder names do not affect the
         // split.
-        int Pos = FileName.LastIndexOf(@"\");
+        int Pos = FileName.LastIndexOfAny(new char[] { '\\', '/' });
 
         FileName = FileName.Substring(Pos + 1);
 
