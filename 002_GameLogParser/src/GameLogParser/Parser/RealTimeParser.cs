@@ -648,9 +648,14 @@ namespace GameLogParser.Parser
 
             while (true)
             {
+                long LineStart = FileReader.BaseStream.Position;
                 iLine = ParserUtils.GetNextLine(ref FileReader, null);
                 if (iLine == null || iLine.Length == 0)
                 {
+                    // A last line that the game has not finished writing is read again from its
+                    // start on the next call.
+                    if (iLine == null)
+                        FileReader.BaseStream.Position = LineStart;
                     break;
                 }
 
@@ -700,8 +705,9 @@ namespace GameLogParser.Parser
 
 
                 // Only combat lines involving a raid-list member move gLastRaidMemberCombat, which
-                // the encounter timeout compares against.
-                if (AoCLogUtils.IsCombatEvent(logItem.ActionType))
+                // the encounter timeout compares against. The SWTOR parser stores a line's damage
+                // itself and hands back the line's threat item.
+                if (AoCLogUtils.IsCombatEvent(logItem.ActionType) || logItem.ActionType == eActionType.Threat)
                 {
                     if (EntityLists.gRaidList.GetItemIndex(logItem.Attacker) != -1 ||
                         EntityLists.gRaidList.GetItemIndex(logItem.Victim) != -1)

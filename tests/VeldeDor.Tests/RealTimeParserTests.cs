@@ -1,0 +1,69 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using GameLogParser;
+using GameLogParser.LogUtilities;
+using GameLogParser.Parser;
+using GameLogParser.Parser.SWTOR;
+using GuildStats_Shared_All;
+using Xunit;
+
+namespace VeldeDor.Tests
+{
+    public class RealTimeParserTests
+    {
+        static string SWTorLine(int Damage)
+        {
+            return "[20:00:0" + (Damage % 10) + ".000] [@Rena] [Dummy {2857785339412480}] [Rifle Shot {801950222302048}] " +
+                "[ApplyEffect {836045448945477}: Damage {836045448945501}] (" + Damage + " energy {836045448940874}) <" + Damage + ">\r\n";
+        }
+
+        static int[] DamageDone(LogStorage Storage)
+        {
+            return Storage.Logs.ToArray().Where(Item => Item.ActionType == eActionType.Damage).Select(Item => Item.ActionValue).ToArray();
+        }
+
+        static bool WaitFor(Func<bool> Done)
+        {
+            for (int i = 0; i < 100 && !Done(); i++)
+                Thread.Sleep(100);
+            return Done();
+        }
+
+        [Fact]
+        public void LinesAppendedToTheNewestLogReachLogStorageAndAHalfWrittenLineWaitsForItsEnd()
+        {
+            string Folder = Path.Combine(Path.GetTempPath(), "rtlogs" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Folder);
+            string Log = Path.Combine(Folder, "combat_2024-05-01_20_00_00_000000.txt");
+            File.WriteAllText(Log, "");
+
+            DllSettings.Game = eGame.SWTOR;
+            LogStorage Storage = new LogStorage();
+            Storage.SetActiveGame(eGame.SWTOR);
+            SWTorParser Parser = new SWTorParser();
+            Parser.LogStorage = Storage;
+            RealTimeParser RealTime = new RealTimeParser(Parser);
+            RealTime.GameParser = eGame.SWTOR;
+            RealTime.LogFolderPath = Folder;
+            try
+            {
+                Thread.Sleep(1500);
+                string Half = SWTorLine(1002);
+                File.AppendAllText(Log, SWTorLine(1001) + Half.Substring(0, 40));
+                Assert.True(WaitFor(() => DamageDone(Storage).Length == 1));
+
+                File.AppendAllText(Log, Half.Substring(40) + SWTorLine(1003));
+                Assert.True(WaitFor(() => DamageDone(Storage).Length == 3));
+                Assert.Equal(new[] { 1001, 1002, 1003 }, DamageDone(Storage));
+                Assert.Equal(eRealTimeParserStatus.FoundLogFile, RealTime.CurrentParserStatus);
+            }
+            finally
+            {
+                RealTime.Dispose();
+                Directory.Delete(Folder, true);
+            }
+        }
+    }
+}
