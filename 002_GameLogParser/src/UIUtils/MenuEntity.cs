@@ -15,8 +15,7 @@ namespace UIUtils
     {
         #region "Properties"
         /// <summary>
-        /// EntityListChanged is the flag a subscriber receives. Nothing in this class raises the
-        /// event.
+        /// EntityListChanged is the flag a subscriber receives. Every click raises the event.
         /// </summary>
         public delegate void dMenuClicked(bool EntityListChanged);
         private event dMenuClicked eMenuClicked;
@@ -148,20 +147,14 @@ namespace UIUtils
         {
             string ResultString;
 
-            // Cleared before any check, so every click marks the menu closed, even when the entity
-            // text cannot be parsed.
+            // Cleared before any check, so every click marks the menu closed, even when no entity
+            // name was stored.
             this.gMenuIsOpen = false;
             if (string.IsNullOrEmpty(this.gEntInfo)) return;
 
             System.Windows.Forms.MenuItem Item = (System.Windows.Forms.MenuItem)sender;
+            // The stored text is the bare entity name that BuildAndShowMenu looked up.
             ResultString = this.gEntInfo;
-
-            // The stored text is expected to have a prefix ending in ')' followed by one separator
-            // character. For "(12) Bob" the ')' sits at index 3 and removing 5 characters leaves
-            // "Bob". With no ')' or nothing after the separator, the click does nothing.
-            int PosOfEndingParen = ResultString.IndexOf(')');
-            if (PosOfEndingParen == -1 || PosOfEndingParen + 2 >= ResultString.Length) return;
-            ResultString = ResultString.Remove(0, PosOfEndingParen + 2);
 
             // The entity type is looked up again at click time, so an action only runs if the type
             // still matches the one shown in the menu.
@@ -223,6 +216,10 @@ namespace UIUtils
                     VeldeDor.MainWindow.gLogStorage.PartyListGenerator.ReDoPartyMemberChecks();
                 }
             }
+
+            // Type, KoS and group changes alter the entity lists that the windows show.
+            if (eMenuClicked != null)
+                eMenuClicked(Item.Text.StartsWith("Set as") || Item.Text.EndsWith("KoS") || Item.Text.EndsWith(" member"));
 
             string cmd = Item.Text;
             if (cmd == "Death report in Raid or group channel")
