@@ -18,6 +18,9 @@ namespace StubServers
             {
                 switch (Name)
                 {
+                    case "logsync":
+                        new LogSyncServer().Start("127.0.0.1", 4806);
+                        break;
                     default:
                         Console.WriteLine("unknown server: " + Name);
                         return 1;

@@ -1,0 +1,84 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Threading;
+using GameLogParser;
+using GameLogParser.LogUtilities;
+using GameLogParser.Parser;
+using GuildStats_Shared_All;
+using StubServers;
+using Xunit;
+
+namespace VeldeDor.Tests
+{
+    public class LogSyncTests
+    {
+        static stEntityInfo Player(string Name)
+        {
+            return new stEntityInfo(EntityLists.gHumanList.GetItemIndex(ref Name, Name.GetHashCode(), true), eEntityType.Human);
+        }
+
+        static void AddHit(LogStorage Storage, string Attacker, int Damage)
+        {
+            string Target = "Sync Dummy", Ability = "Rifle Shot";
+            stLogItem Item = new stLogItem();
+            Item.LogTime = DateTime.Now;
+            Item.Attacker = Player(Attacker);
+            Item.Victim = new stEntityInfo(EntityLists.gNPCList.GetItemIndex(ref Target, Target.GetHashCode(), true), eEntityType.NPC);
+            Item.ActionType = eActionType.Damage;
+            Item.ActionValue = Damage;
+            Item.AbilityNameIndex = EntityLists.gAbilityList.GetAbilityIndex(ref Ability, true);
+            Item.EncounterID = -1;
+            Storage.AddLogItem(Item);
+        }
+
+        static LogSyncerClient Connect(LogStorage Storage, string Name)
+        {
+            Storage.SetActiveGame(eGame.SWTOR);
+            Storage.CurrentPlayer = Player(Name);
+            LogSyncerClient Client = new LogSyncerClient(Storage);
+            Client.cbStatusChange = (Status, Info) => { };
+            Client.cbLastRaidMemberTimeInCombat = Time => { };
+            Client.Connect("raid-night", "1.0.0.0", true);
+            return Client;
+        }
+
+        static string[] HitsBy(LogStorage Storage)
+        {
+            return Storage.Logs.ToArray().Where(Item => Item.ActionType == eActionType.Damage)
+                .Select(Item => EntityLists.GetEntityName(Item.Attacker) + " " + Item.ActionValue).OrderBy(Hit => Hit).ToArray();
+        }
+
+        [Fact]
+        public void TwoClientsWithTheSameSyncNameGetEachOthersLinesThroughTheServer()
+        {
+            Assert.Contains(IPAddress.Loopback, Dns.GetHostAddresses("logserver.example"));
+            DllSettings.Game = eGame.SWTOR;
+            ErrorLoggerRedirector.cbStateMessage += Message => { };
+            LogSyncServer Server = new LogSyncServer();
+            Server.Start("127.0.0.1", 4806);
+            LogStorage StorageA = new LogStorage(), StorageB = new LogStorage();
+            LogSyncerClient A = Connect(StorageA, "Alice"), B = Connect(StorageB, "Bob");
+            try
+            {
+                AddHit(StorageA, "Alice", 111);
+                AddHit(StorageB, "Bob", 222);
+                for (int i = 0; i < 100 && (HitsBy(StorageA).Length < 2 || HitsBy(StorageB).Length < 2); i++)
+                {
+                    Thread.Sleep(100);
+                    A.SyncLogs();
+                    B.SyncLogs();
+                }
+                Assert.Equal(new[] { "Alice 111", "Bob 222" }, HitsBy(StorageA));
+                Assert.Equal(new[] { "Alice 111", "Bob 222" }, HitsBy(StorageB));
+                Assert.Equal(2, B.ClientCount);
+            }
+            finally
+            {
+                A.Dispose();
+                B.Dispose();
+                Server.Stop();
+            }
+        }
+    }
+}
