@@ -43,6 +43,16 @@ namespace VeldeDor.Tests
             return Client;
         }
 
+        static void SyncUntil(LogSyncerClient A, LogSyncerClient B, Func<bool> Done)
+        {
+            for (int i = 0; i < 100 && !Done(); i++)
+            {
+                Thread.Sleep(100);
+                A.SyncLogs();
+                B.SyncLogs();
+            }
+        }
+
         static string[] HitsBy(LogStorage Storage)
         {
             return Storage.Logs.ToArray().Where(Item => Item.ActionType == eActionType.Damage)
@@ -63,15 +73,17 @@ namespace VeldeDor.Tests
             {
                 AddHit(StorageA, "Alice", 111);
                 AddHit(StorageB, "Bob", 222);
-                for (int i = 0; i < 100 && (HitsBy(StorageA).Length < 2 || HitsBy(StorageB).Length < 2); i++)
-                {
-                    Thread.Sleep(100);
-                    A.SyncLogs();
-                    B.SyncLogs();
-                }
+                SyncUntil(A, B, () => HitsBy(StorageA).Length == 2 && HitsBy(StorageB).Length == 2);
                 Assert.Equal(new[] { "Alice 111", "Bob 222" }, HitsBy(StorageA));
                 Assert.Equal(new[] { "Alice 111", "Bob 222" }, HitsBy(StorageB));
                 Assert.Equal(2, B.ClientCount);
+
+                // A group member found later is announced through the raid list, with every
+                // other name already numbered.
+                EntityLists.gRaidList.AddItem(Player("Carol"));
+                AddHit(StorageB, "Carol", 333);
+                SyncUntil(A, B, () => HitsBy(StorageA).Length == 3);
+                Assert.Contains("Carol 333", HitsBy(StorageA));
             }
             finally
             {

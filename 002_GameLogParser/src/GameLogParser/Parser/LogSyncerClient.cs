@@ -374,7 +374,9 @@ namespace GameLogParser.Parser
             {
                 gDataWaitingToBeSynced = true;
             }            
-            if (DataBeingSentOut == true)
+            // A group member queued by cbPartyMemberAdded goes out even when no line or new name
+            // needs sending.
+            if (DataBeingSentOut == true || gMsgSendBuffer.Length > 0)
             {             
                 eventSyncStatus(eSyncerStatusUpdate.SendingData, "");
                 gLastSuccessFullDataTransfer = DateTime.Now;
