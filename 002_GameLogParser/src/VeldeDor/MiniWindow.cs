@@ -1031,6 +1031,10 @@ namespace VeldeDor
 
         private void cbSyncerStatusUpdate(eSyncerStatusUpdate SyncStatus, string ExtraInformation)
         {
+            // Checked before marshalling: the syncer keeps reporting after this window has closed.
+            if (this.gUIClosing)
+                return;
+
             if (this.InvokeRequired)
             {
                 SyncStatusUpdate Method = new SyncStatusUpdate(cbSyncerStatusUpdate);
@@ -1038,9 +1042,6 @@ namespace VeldeDor
             }
             else
             {
-                if (this.gUIClosing)
-                    return;
-
                 // Hiding the box does not stop the text updates below.
                 if (MainWindow.gRealTimeParser.ClientSyncMode == eSyncerStatusUpdate.NotUsing)
                     this.tbLogSyncStatus.Visible = false;
