@@ -82,6 +82,9 @@ namespace StubServers
                             break;
                         case eMsgType.AddRaidMember:
                             Number = "4" + GetNumber(Group.Entities, Text) + "¤" + Text;
+                            // The announcer is told the group's members again, as its parser
+                            // empties the raid list when it finds its own player.
+                            ToSender.AddRange(Group.Numbers.FindAll(Known => Known[0] == '4'));
                             break;
                         case eMsgType.AddLogLine:
                             ToOthers.Add(Item);
