@@ -51,13 +51,15 @@ namespace VeldeDor.Tests
             {
                 Thread.Sleep(1500);
                 string Half = SWTorLine(1002);
-                File.AppendAllText(Log, SWTorLine(1001) + Half.Substring(0, 40));
+                string Spend = "[20:00:00.500] [@Rena] [@Rena] [Rifle Shot {801950222302048}] [Spend {836045448945473}: energy {836045448938503}] (5)\r\n";
+                File.AppendAllText(Log, Spend + SWTorLine(1001) + Half.Substring(0, 40));
                 Assert.True(WaitFor(() => DamageDone(Storage).Length == 1));
 
                 File.AppendAllText(Log, Half.Substring(40) + SWTorLine(1003));
                 Assert.True(WaitFor(() => DamageDone(Storage).Length == 3));
                 Assert.Equal(new[] { 1001, 1002, 1003 }, DamageDone(Storage));
-                Assert.Equal(eRealTimeParserStatus.FoundLogFile, RealTime.CurrentParserStatus);
+                // The mini window refreshes only when the group's last combat moves on.
+                Assert.Equal(new TimeSpan(20, 0, 3), RealTime.LastRaidMemberCombat.TimeOfDay);
             }
             finally
             {
