@@ -6,9 +6,10 @@ using System.Net.Sockets;
 namespace SolreRen.UtilityClasses
 {
     /// <summary>
-    /// Tells whether another running program already claimed a name. The claim is a listening
-    /// loopback port made from the name, held until the process ends; a named Mutex or a file opened
-    /// without sharing is only seen inside its own process under Mono.
+    /// Tells whether another running program of the same user already claimed a name. The claim
+    /// is a listening loopback port made from the name and the user's application data folder,
+    /// held until the process ends; a named Mutex or a file opened without sharing is only seen
+    /// inside its own process under Mono.
     /// </summary>
     public static class SingleAppInstance
     {
@@ -18,7 +19,7 @@ namespace SolreRen.UtilityClasses
         {
             // A hash of our own, as String.GetHashCode may differ between runtimes.
             int Hash = 0;
-            foreach (char Letter in AppName)
+            foreach (char Letter in AppName + Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData))
                 Hash = (Hash * 31 + Letter) % 10000;
 
             TcpListener Listener = new TcpListener(IPAddress.Loopback, 39000 + Hash);
