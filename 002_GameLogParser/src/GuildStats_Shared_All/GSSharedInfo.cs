@@ -206,7 +206,7 @@ namespace GuildStats_Shared_All
         }
 
         /// <summary>
-        /// True for AoC, Rift, SWTOR, SecretWorld and AnyGame; WoW and every other value give
+        /// True for AoC, Rift, WoW, SWTOR, SecretWorld and AnyGame; every other value gives
         /// false. True here does not mean the lookups above accept the value, because they throw
         /// for AnyGame.
         /// </summary>
@@ -217,6 +217,7 @@ namespace GuildStats_Shared_All
                 case eGame.AoC:
                 case eGame.Rift:
                 case eGame.AnyGame:
+                case eGame.WoW:
                 case eGame.SWTOR:
                 case eGame.SecretWorld:
                     return true;

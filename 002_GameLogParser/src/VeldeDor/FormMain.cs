@@ -469,6 +469,11 @@ namespace VeldeDor
                 }
                 iParser.LogStorage = iLogStorage;
             }
+            else if (LocalDB.Settings.SelectedGame == eGame.WoW)
+            {
+                iParser = new GameLogParser.Parser.WoW.WoWLogParser();
+                iParser.LogStorage = iLogStorage;
+            }
 
             // The file date is set only when a parser was found and a path was given.
             if (iParser != null && !String.IsNullOrEmpty(LogFile))

@@ -749,6 +749,17 @@ namespace VeldeDor
             LocalDB.Settings.FilterSettings.MergePetsWithOwners = cbMergePetsWithOwners.Checked;
         }
 
+        private void cbHideInactivePlayers_CheckedChanged(object sender, EventArgs e)
+        {
+            LocalDB.Settings.FilterSettings.HideInactivePlayers = cbHideInactivePlayers.Checked;
+        }
+
+        private void nsTopXDisplayNum_ValueChanged(object sender, EventArgs e)
+        {
+            LocalDB.Settings.FilterSettings.TopXDisplayNum = (int)nsTopXDisplayNum.Value;
+            gStatsReGen = true;
+        }
+
         private void changeRemoveNonePartyPlayers(bool Value)
         {
             cbRemoveNonePartyPlayers.Checked = Value;

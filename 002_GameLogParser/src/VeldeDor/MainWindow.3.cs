@@ -138,7 +138,7 @@ namespace VeldeDor
 
 		private void dgEntityLists_MouseUp(object sender, MouseEventArgs e)
 		{
-			if(e.Button == MouseButtons.Left)
+			if(e.Button == MouseButtons.Left || e.Button == MouseButtons.Right)
 			{
 				DataGridView.HitTestInfo pHit = dgEntityLists.HitTest(e.X, e.Y);
 				int rowIndex = pHit.RowIndex;
@@ -149,6 +149,11 @@ namespace VeldeDor
 				string pName = (string)dgEntityLists.Rows[rowIndex].Cells[1].Value;
 				//Clean the name
 				pName = pName.Remove(0, pName.IndexOf(')') + 2);
+				if(e.Button == MouseButtons.Right)
+				{
+					gEntMenu.BuildAndShowMenu(pName).Show(dgEntityLists, e.Location);
+					return;
+				}
 				GeneratePrEntityStats(pName);
 			}
 		}
@@ -270,7 +275,7 @@ namespace VeldeDor
 			stLogFiles pLog;
 			pLog = new stLogFiles();
 
-			int pPos = FileName.LastIndexOf("\\");
+			int pPos = FileName.LastIndexOfAny(new char[] { '\\', '/' });
 			pLog.FullName = FileName;
 
 			if(pPos != -1)
@@ -282,7 +287,7 @@ namespace VeldeDor
 				pLog.ShortName = FileName;
 			}
 
-			if(!pLog.ShortName.EndsWith(".ulf"))
+			if(!pLog.ShortName.EndsWith(".zulf"))
 				if(LocalDB.Settings.SelectedGame == eGame.AoC)
 					if(!pLog.ShortName.StartsWith("CombatLog-") || !pLog.ShortName.EndsWith(".txt") || GameLogParser.Parser.ParserUtils.GetFileDate(pLog.FullName) == null)
 					{

@@ -902,7 +902,7 @@ namespace VeldeDor
             this.cbHideInactivePlayers.TabIndex = 21;
             this.cbHideInactivePlayers.Text = "Hide inactive players";
             this.cbHideInactivePlayers.UseVisualStyleBackColor = true;
-            this.cbHideInactivePlayers.CheckedChanged += new System.EventHandler(this.cbMergePetsWithOwners_CheckedChanged);
+            this.cbHideInactivePlayers.CheckedChanged += new System.EventHandler(this.cbHideInactivePlayers_CheckedChanged);
             // 
             // nsTopXDisplayNum
             // 
@@ -910,7 +910,7 @@ namespace VeldeDor
             this.nsTopXDisplayNum.Name = "nsTopXDisplayNum";
             this.nsTopXDisplayNum.Size = new System.Drawing.Size(36, 20);
             this.nsTopXDisplayNum.TabIndex = 26;
-            this.nsTopXDisplayNum.ValueChanged += new System.EventHandler(this.cbMergePetsWithOwners_CheckedChanged);
+            this.nsTopXDisplayNum.ValueChanged += new System.EventHandler(this.nsTopXDisplayNum_ValueChanged);
             // 
             // cbRemoveNonePartyPlayers
             // 

@@ -23,6 +23,7 @@ namespace VeldeDor.Forms
         private ControlSupportedGames gGameAoC;
         private ControlSupportedGames gGameSWTOR;
         private ControlSupportedGames gGameTSW;
+        private ControlSupportedGames gGameWoW;
 
 
         public SupportedGames()
@@ -107,6 +108,16 @@ namespace VeldeDor.Forms
             else
                 gGameTSW.Visible = false;
 
+            gGameWoW.Game = eGame.WoW;
+            stSupportedGames WoWItem = LocalDB.GetGameFolderItem(eGame.WoW);
+            if (WoWItem.Verified)
+            {
+                gGameWoW.ManualySetFolder = WoWItem.ManualySet;
+                gGameWoW.Folder = WoWItem.GameFolder;
+                gGameWoW.FolderColor = Color.Green;
+            }
+            else
+                gGameWoW.FolderColor = Color.Red;
 
             ResumeLayout();
         }
@@ -140,12 +151,13 @@ namespace VeldeDor.Forms
             this.gGameRift = new VeldeDor.Forms.Controls.ControlSupportedGames();
             this.gGameSWTOR = new VeldeDor.Forms.Controls.ControlSupportedGames();
             this.gGameTSW = new VeldeDor.Forms.Controls.ControlSupportedGames();
+            this.gGameWoW = new VeldeDor.Forms.Controls.ControlSupportedGames();
             this.SuspendLayout();
             // 
             // tbSettingGamesFolders
             // 
             this.tbSettingGamesFolders.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            this.tbSettingGamesFolders.Location = new System.Drawing.Point(9, 404);
+            this.tbSettingGamesFolders.Location = new System.Drawing.Point(9, 502);
             this.tbSettingGamesFolders.Multiline = true;
             this.tbSettingGamesFolders.Name = "tbSettingGamesFolders";
             this.tbSettingGamesFolders.ReadOnly = true;
@@ -156,7 +168,7 @@ namespace VeldeDor.Forms
             // linkLabel1
             // 
             this.linkLabel1.AutoSize = true;
-            this.linkLabel1.Location = new System.Drawing.Point(498, 404);
+            this.linkLabel1.Location = new System.Drawing.Point(498, 502);
             this.linkLabel1.Name = "linkLabel1";
             this.linkLabel1.Size = new System.Drawing.Size(79, 13);
             this.linkLabel1.TabIndex = 13;
@@ -205,11 +217,19 @@ namespace VeldeDor.Forms
             this.gGameTSW.Size = new System.Drawing.Size(568, 92);
             this.gGameTSW.TabIndex = 17;
             // 
+            // gGameWoW
+            // 
+            this.gGameWoW.Location = new System.Drawing.Point(12, 394);
+            this.gGameWoW.Name = "gGameWoW";
+            this.gGameWoW.Size = new System.Drawing.Size(568, 92);
+            this.gGameWoW.TabIndex = 18;
+            // 
             // SupportedGames
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.ClientSize = new System.Drawing.Size(589, 439);
+            this.ClientSize = new System.Drawing.Size(589, 537);
+            this.Controls.Add(this.gGameWoW);
             this.Controls.Add(this.gGameTSW);
             this.Controls.Add(this.gGameSWTOR);
             this.Controls.Add(this.gGameAoC);

@@ -99,6 +99,7 @@ namespace VeldeDor.Utils
             if (selMenu.Text.Equals("Delete"))
             {
                 MainWindow.gLogStorage.DeleteLogsRange(gSelectedEnc.Name);
+                if (eMenuClicked != null) { eMenuClicked(true); }
             }
         }
         

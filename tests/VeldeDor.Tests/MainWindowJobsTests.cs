@@ -1,0 +1,148 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Windows.Forms;
+using GameLogParser;
+using GameLogParser.LogUtilities;
+using GameLogParser.Parser.WoW;
+using GuildStats_Shared_All;
+using VeldeDor.PluginInterface;
+using Xunit;
+
+namespace VeldeDor.Tests
+{
+    /// <summary>
+    /// The main window's jobs, through its own handlers. The window is built from InitializeComponent
+    /// alone: its constructor exits when PluginInterface.dll is not beside the running exe, and under
+    /// the test runner that is the runner's folder.
+    /// </summary>
+    public class MainWindowJobsTests
+    {
+        /// <summary>Runs a handler; a dialog it opens (a message box) is closed and fails the test.</summary>
+        static object Call(object Obj, string Name, params object[] Args)
+        {
+            bool Dialog = false;
+            var Guard = new Timer { Interval = 2000 };
+            Guard.Tick += (s, e) => { foreach (Form F in Application.OpenForms.Cast<Form>().Where(x => x.Modal).ToList()) { Dialog = true; F.Close(); } };
+            Guard.Start();
+            try { return Obj.GetType().GetMethod(Name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Obj, Args); }
+            finally { Guard.Dispose(); Assert.False(Dialog, Name + " opened a dialog"); }
+        }
+
+        static T Get<T>(object Obj, string Name)
+        {
+            return (T)Obj.GetType().GetField(Name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Obj);
+        }
+
+        static MainWindow NewWindow(eGame Game)
+        {
+            LocalDB.SetDefaultSettings();
+            LocalDB.Settings.SelectedGame = Game;
+            EntityLists.ClearAllLists();
+            MainWindow.gPluginsHost = new PluginServices();
+            MainWindow.gLogStorage = new LogStorage();
+            MainWindow.gLogStorage.SetActiveGame(Game);
+            MainWindow Window = (MainWindow)FormatterServices.GetUninitializedObject(typeof(MainWindow));
+            typeof(Form).GetConstructor(Type.EmptyTypes).Invoke(Window, null);
+            Call(Window, "InitializeComponent");
+            typeof(MainWindow).GetField("gLogFiles", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Window, new List<stLogFiles>());
+            return Window;
+        }
+
+        static string TempDir()
+        {
+            string Dir = Path.Combine(Path.GetTempPath(), "vd_mw-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Dir);
+            return Dir;
+        }
+
+        static readonly string[] WoWLines = {
+            "3/15 20:15:01.000  SPELL_DAMAGE,0x0100000000000001,\"Bob\",0x511,0x0,0xF130001234000001,\"Goblin\",0xa48,0x0,133,\"Fireball\",0x4,100,0,4,0,0,0,nil,nil,nil",
+            "3/15 20:15:02.000  SPELL_DAMAGE,0x0100000000000002,\"Alice\",0x512,0x0,0xF130001234000001,\"Goblin\",0xa48,0x0,585,\"Smite\",0x2,60,0,2,0,0,0,nil,nil,nil",
+            "3/15 20:15:03.000  SPELL_DAMAGE,0x0100000000000001,\"Bob\",0x511,0x0,0xF130001234000001,\"Goblin\",0xa48,0x0,133,\"Fireball\",0x4,150,0,4,0,0,0,nil,nil,nil" };
+
+        /// <summary>
+        /// A new WoW user: picks WoW in the first-run dialog, sets its folder in Supported games, and
+        /// the main window starts on WoW (as MainWindow_Shown does) and parses a log the way its
+        /// parse job picks the parser.
+        /// </summary>
+        static MainWindow ParseWoWLog()
+        {
+            MainWindow Window = NewWindow(eGame.AoC);
+            using (var Info = new NewUserInfo())
+                Call(Info, "pbWoW_Click", null, EventArgs.Empty);
+            string Dir = TempDir();
+            File.WriteAllText(Path.Combine(Dir, "Wow.exe"), "");
+            using (var Games = new VeldeDor.Forms.SupportedGames())
+            {
+                Control Row = Games.Controls["gGameWoW"];
+                Row.Controls["tbFolder"].Text = Dir;
+                Call(Row, "bSave_Click", null, EventArgs.Empty);
+            }
+            Call(Window, "RebuildGamesMenu");
+            Call(Window, "DoGameSpesificChanges");
+
+            string Log = Path.Combine(Dir, "WoWCombatLog.txt");
+            File.WriteAllLines(Log, WoWLines);
+            GameLogParser.Parser.iBaseParser Parser = UIParserUtil.GetCorrectParser(ref MainWindow.gLogStorage, Log);
+            Assert.IsType<WoWLogParser>(Parser);
+            Parser.LogReadingStats = new stLogReadingStats();
+            Assert.True(Parser.ParseLog(Log));
+            Directory.Delete(Dir, true);
+            return Window;
+        }
+
+        static string[] Grid(MainWindow Window)
+        {
+            return Get<DataGridView>(Window, "dgEntityLists").Rows.Cast<DataGridViewRow>()
+                .Select(x => x.Cells[1].Value + " " + x.Cells[2].Value).ToArray();
+        }
+
+        [Fact]
+        public void WoWLogParsedFromTheMainWindowFillsTheGridAndThePlayersAbilities()
+        {
+            MainWindow Window = ParseWoWLog();
+            Call(Window, "GenerateTopXStats", MainWindow.gLogStorage.Logs);
+            Assert.Equal(new[] { "1) Bob 250", "2) Alice 60" }, Grid(Window));
+
+            Get<DataGridView>(Window, "dgEntityLists").Rows[0].Selected = true;
+            Call(Window, "GeneratePrEntityStats", "Bob");
+            Assert.Equal(new object[] { "Fireball - 250" }, Get<ListBox>(Window, "lbAbilities").Items.Cast<object>());
+            Window.Dispose();
+        }
+
+        /// <summary>MainWindow.Designer.cs wired both to the pet-merge handler, so neither was kept.</summary>
+        [Fact]
+        public void TopXAndHideInactivePlayersAreKeptAndTopXCutsTheGrid()
+        {
+            MainWindow Window = ParseWoWLog();
+            Get<NumericUpDown>(Window, "nsTopXDisplayNum").Value = 1;
+            Get<CheckBox>(Window, "cbHideInactivePlayers").Checked = false;
+            Assert.Equal(1, LocalDB.Settings.FilterSettings.TopXDisplayNum);
+            Assert.False(LocalDB.Settings.FilterSettings.HideInactivePlayers);
+
+            Call(Window, "GenerateTopXStats", MainWindow.gLogStorage.Logs);
+            Assert.Equal(new[] { "1) Bob 250" }, Grid(Window));
+            Window.Dispose();
+        }
+
+        /// <summary>Files dropped on the list (Linux paths, a saved .zulf), then one removed with Delete.</summary>
+        [Fact]
+        public void DroppedLogFilesAreListedByNameAndDeleteRemovesTheSelectedOne()
+        {
+            MainWindow Window = NewWindow(eGame.AoC);
+            var Data = new DataObject(DataFormats.FileDrop, new[] { "/home/bob/AoC/CombatLog-2011-03-15_2015.txt", "/home/bob/Saved.zulf" });
+            Call(Window, "MainWindow_DragDrop", null, new DragEventArgs(Data, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
+            ListBox Files = Get<ListBox>(Window, "lbLogFiles");
+            Assert.Equal(new object[] { "CombatLog-2011-03-15_2015.txt", "Saved.zulf" }, Files.Items.Cast<object>());
+
+            Files.SelectedIndex = 0;
+            Call(Window, "lbLogFiles_KeyUp", null, new KeyEventArgs(Keys.Delete));
+            Assert.Equal(new[] { "/home/bob/Saved.zulf" }, UIParserUtil.GetLogFilesArray(Get<List<stLogFiles>>(Window, "gLogFiles")));
+            Window.Dispose();
+        }
+    }
+}
