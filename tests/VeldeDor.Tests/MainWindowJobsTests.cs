@@ -69,7 +69,7 @@ namespace VeldeDor.Tests
         /// the main window starts on WoW (as MainWindow_Shown does) and parses a log the way its
         /// parse job picks the parser.
         /// </summary>
-        static MainWindow ParseWoWLog()
+        static MainWindow ParseWoWLog(params string[] Lines)
         {
             MainWindow Window = NewWindow(eGame.AoC);
             using (var Info = new NewUserInfo())
@@ -86,7 +86,7 @@ namespace VeldeDor.Tests
             Call(Window, "DoGameSpesificChanges");
 
             string Log = Path.Combine(Dir, "WoWCombatLog.txt");
-            File.WriteAllLines(Log, WoWLines);
+            File.WriteAllLines(Log, Lines.Length > 0 ? Lines : WoWLines);
             GameLogParser.Parser.iBaseParser Parser = UIParserUtil.GetCorrectParser(ref MainWindow.gLogStorage, Log);
             Assert.IsType<WoWLogParser>(Parser);
             Parser.LogReadingStats = new stLogReadingStats();
@@ -111,6 +111,32 @@ namespace VeldeDor.Tests
             Get<DataGridView>(Window, "dgEntityLists").Rows[0].Selected = true;
             Call(Window, "GeneratePrEntityStats", "Bob");
             Assert.Equal(new object[] { "Fireball - 250" }, Get<ListBox>(Window, "lbAbilities").Items.Cast<object>());
+            Window.Dispose();
+        }
+
+        /// <summary>Bob's Fireball hitting once a second for Damage, from second Start on.</summary>
+        static IEnumerable<string> Fight(int Start, int Damage)
+        {
+            return Enumerable.Range(Start, 12).Select(i => WoWLines[0].Replace("20:15:01", new DateTime(2011, 3, 15, 20, 15, 0).AddSeconds(i).ToString("HH:mm:ss")).Replace(",100,", "," + Damage + ","));
+        }
+
+        /// <summary>Right-click Delete on an encounter drops its lines, and the window shows the stats again.</summary>
+        [Fact]
+        public void DeletingAnEncounterShowsTheStatsWithoutIt()
+        {
+            MainWindow Window = ParseWoWLog(Fight(0, 100).Concat(Fight(60, 1000)).ToArray());
+            MainWindow.gLogStorage.GenEncounterList.DoEncounterGeneration();
+            Call(Window, "GenerateTopXStats", MainWindow.gLogStorage.Logs);
+            Assert.Equal(new[] { "1) Bob " + UIUtils.GetDamageString(13200) }, Grid(Window));
+            Assert.Equal(2, EntityLists.gEncounterList.Count);
+
+            var Menu = new VeldeDor.Utils.MenuEncounters();
+            Menu.cbMenuClicked += x => Call(Window, "cbEntityMenuClicked", x);
+            Menu.BuildAndShowMenu(0).MenuItems.Cast<MenuItem>().Single(x => x.Text == "Delete").PerformClick();
+            Assert.Equal(1, EntityLists.gEncounterList.Count);
+            int Left = MainWindow.gLogStorage.Logs.Where(x => x.ActionType == eActionType.Damage).Sum(x => x.ActionValue);
+            Assert.True(Left < 13200);
+            Assert.Equal(new[] { "1) Bob " + UIUtils.GetDamageString(Left) }, Grid(Window));
             Window.Dispose();
         }
 
