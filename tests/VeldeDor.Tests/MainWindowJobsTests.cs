@@ -155,6 +155,33 @@ namespace VeldeDor.Tests
             Window.Dispose();
         }
 
+        /// <summary>A language chosen for one game (SWTOR's French) is not carried to a game without it.</summary>
+        [Fact]
+        public void ChoosingAGameDropsAParserLanguageItHasNot()
+        {
+            MainWindow Window = NewWindow(eGame.SWTOR);
+            Call(Window, "bLanguageSelected", new ToolStripMenuItem("French"), EventArgs.Empty);
+            Assert.IsType<GameLogParser.Parser.SWTOR.SWTorParserFrench>(UIParserUtil.GetCorrectParser(ref MainWindow.gLogStorage, null));
+            Call(Window, "bGameSelected", new ToolStripMenuItem("AoC"), EventArgs.Empty);
+            Assert.IsType<GameLogParser.AoC.ParserAoCEnglish>(UIParserUtil.GetCorrectParser(ref MainWindow.gLogStorage, null));
+            Window.Dispose();
+        }
+
+        /// <summary>Removing the active character makes another one active, so closing does not put it back.</summary>
+        [Fact]
+        public void RemovingTheActiveCharacterNameActivatesAnother()
+        {
+            MainWindow Window = NewWindow(eGame.AoC);
+            LocalDB.Settings.CharNames = new List<string> { "Bob", "Carl" };
+            ComboBox Names = Get<ComboBox>(Window, "cbCharName");
+            Names.Items.AddRange(LocalDB.Settings.CharNames.ToArray());
+            Names.SelectedIndex = 0;
+            Call(Window, "bCharRemove_Click", null, EventArgs.Empty);
+            Assert.Equal(new[] { "Carl" }, LocalDB.Settings.CharNames);
+            Assert.Equal("Carl", LocalDB.Settings.ActivePlayer);
+            Window.Dispose();
+        }
+
         /// <summary>Files dropped on the list (Linux paths, a saved .zulf), then one removed with Delete.</summary>
         [Fact]
         public void DroppedLogFilesAreListedByNameAndDeleteRemovesTheSelectedOne()

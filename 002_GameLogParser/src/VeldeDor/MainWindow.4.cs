@@ -559,6 +559,9 @@ namespace VeldeDor
             LocalDB.Settings.CharNames.RemoveAt(i);
             cbCharName.Items.Clear();
             cbCharName.Items.AddRange(LocalDB.Settings.CharNames.ToArray());
+            // As after Add, the last name left becomes the active player, so the removed one is
+            // not put back by the closing handler.
+            cbCharName.SelectedIndex = cbCharName.Items.Count - 1;
         }
 
         private void llLogSyncDocs_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
@@ -905,6 +908,9 @@ namespace VeldeDor
             var list = new List<eLanguageList>();
             list.AddRange(Langs);
             list.AddRange(PlugLangs);
+            // A language chosen for another game falls back to this game's first one.
+            if (list.Count > 0 && !list.Contains(LocalDB.Settings.ParserLanguage))
+                LocalDB.Settings.ParserLanguage = list[0];
             foreach (var item in list)
             {
                 miParserLanguage.DropDownItems.Add(item.ToString(), null, bLanguageSelected);
