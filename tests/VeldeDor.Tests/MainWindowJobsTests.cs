@@ -62,7 +62,8 @@ namespace VeldeDor.Tests
         static readonly string[] WoWLines = {
             "3/15 20:15:01.000  SPELL_DAMAGE,0x0100000000000001,\"Bob\",0x511,0x0,0xF130001234000001,\"Goblin\",0xa48,0x0,133,\"Fireball\",0x4,100,0,4,0,0,0,nil,nil,nil",
             "3/15 20:15:02.000  SPELL_DAMAGE,0x0100000000000002,\"Alice\",0x512,0x0,0xF130001234000001,\"Goblin\",0xa48,0x0,585,\"Smite\",0x2,60,0,2,0,0,0,nil,nil,nil",
-            "3/15 20:15:03.000  SPELL_DAMAGE,0x0100000000000001,\"Bob\",0x511,0x0,0xF130001234000001,\"Goblin\",0xa48,0x0,133,\"Fireball\",0x4,150,0,4,0,0,0,nil,nil,nil" };
+            "3/15 20:15:03.000  SPELL_DAMAGE,0x0100000000000001,\"Bob\",0x511,0x0,0xF130001234000001,\"Goblin\",0xa48,0x0,133,\"Fireball\",0x4,150,0,4,0,0,0,nil,nil,nil",
+            "3/15 20:15:04.000  UNIT_DIED,0x0000000000000000,nil,0x80000000,0x80000000,0x0100000000000001,\"Bob\",0x511,0x0" };
 
         /// <summary>
         /// A new WoW user: picks WoW in the first-run dialog, sets its folder in Supported games, and
@@ -111,6 +112,9 @@ namespace VeldeDor.Tests
             Get<DataGridView>(Window, "dgEntityLists").Rows[0].Selected = true;
             Call(Window, "GeneratePrEntityStats", "Bob");
             Assert.Equal(new object[] { "Fireball - 250" }, Get<ListBox>(Window, "lbAbilities").Items.Cast<object>());
+
+            Get<RadioButton>(Window, "rbDeaths").Checked = true;
+            Assert.Equal(new[] { "1) Bob 1" }, Grid(Window));
             Window.Dispose();
         }
 
