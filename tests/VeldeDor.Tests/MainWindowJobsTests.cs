@@ -144,6 +144,30 @@ namespace VeldeDor.Tests
             Window.Dispose();
         }
 
+        /// <summary>SWTOR heals and threat carry no damage type, so the Stats tab shows one damage type tab.</summary>
+        [Fact]
+        public void SWTorPlayerStatsShowOnlyRealDamageTypes()
+        {
+            MainWindow Window = NewWindow(eGame.SWTOR);
+            GameLogParser.Parser.SWTor.SWTorStaticData.BuildHashedLists();
+            string Dir = TempDir(), Log = Path.Combine(Dir, "combat_2011-03-15_20_15_00_123456.txt");
+            File.WriteAllLines(Log, new[] {
+                "[20:15:00.000] [@Bob] [@Bob] [Fireball {800000000000001}] [Spend {836045448945473}: focus point {836045448940891}] (2)",
+                "[20:15:01.000] [@Bob] [Goblin {2816265890562048}] [Fireball {800000000000001}] [ApplyEffect {836045448945477}: Damage {836045448945501}] (100 energy {836045448940874}) <100>",
+                "[20:15:02.000] [@Bob] [@Alice] [Heal {800000000000002}] [ApplyEffect {836045448945477}: Heal {836045448945500}] (50) <25>" });
+            GameLogParser.Parser.iBaseParser Parser = UIParserUtil.GetCorrectParser(ref MainWindow.gLogStorage, Log);
+            Parser.LogReadingStats = new stLogReadingStats();
+            Assert.True(Parser.ParseLog(Log));
+            Directory.Delete(Dir, true);
+
+            Call(Window, "GenerateTopXStats", MainWindow.gLogStorage.Logs);
+            Get<DataGridView>(Window, "dgEntityLists").Rows[0].Selected = true;
+            Call(Window, "GeneratePrEntityStats", "Bob");
+            Assert.Equal(new[] { "Energy" }, Get<TabControl>(Window, "tcDamgeInfo").TabPages.Cast<TabPage>().Select(x => x.Text));
+            Assert.Contains("Damage done: 100" + Environment.NewLine, Get<TextBox>(Window, "tbStatsOverview").Text);
+            Window.Dispose();
+        }
+
         /// <summary>MainWindow.Designer.cs wired both to the pet-merge handler, so neither was kept.</summary>
         [Fact]
         public void TopXAndHideInactivePlayersAreKeptAndTopXCutsTheGrid()

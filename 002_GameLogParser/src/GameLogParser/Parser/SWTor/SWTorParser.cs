@@ -383,6 +383,7 @@ namespace GameLogParser.Parser.SWTOR
             string[] RawLines = Line.Split(new string[] { "] [" }, StringSplitOptions.RemoveEmptyEntries);
 
             TempLogItem.LogTime = GetLogTimeFromString(RawLines[0]);
+            TempLogItem.DamageType = eDamageType.None;
 
             // This filter also runs before any entity or ability is looked up, so lines outside
             // the window never add names to the global lists.
