@@ -497,12 +497,15 @@ namespace VeldeDor.Forms
 
         /// <summary>
         /// The finalizer runs on the finalizer thread and disposes the stats object this form
-        /// holds.
+        /// holds, if a build made one.
         /// </summary>
         ~ChartEntity()
         {
             this.gDPSInfo = null;
-            this.gStatsGenEntity.Dispose();
+            if (this.gStatsGenEntity != null)
+            {
+                this.gStatsGenEntity.Dispose();
+            }
         }
 
         /// <summary>
