@@ -68,6 +68,8 @@ namespace VeldeDor.PluginInterface
 
             ret.ActionValue = PluginLogItem.ActionValue;
             ret.DamageType = (eDamageType)PluginLogItem.DamageType;
+            // A plugin line of no damage type (0) is the host's None, as on the host's own heals.
+            if (PluginLogItem.DamageType == ePluginDamageType.None) ret.DamageType = eDamageType.None;
             if (!String.IsNullOrEmpty(PluginLogItem.AbilityName))
                 ret.AbilityNameIndex = GameLogParser.EntityLists.gAbilityList.GetAbilityIndex(ref PluginLogItem.AbilityName, true);
             else

@@ -25,7 +25,8 @@ namespace VeldeDor.PluginInterface
         /// unique within a single load pass.
         /// </summary>
         private int gLastPluginID = 0;
-        private int gActiveUIPluginID;
+        // -1 is no plugin, since 0 is the first plugin's ID.
+        private int gActiveUIPluginID = -1;
 
         private PluginParserHost gPluginParserHost;
 
@@ -65,7 +66,7 @@ namespace VeldeDor.PluginInterface
 
         /// <summary>
         /// Deactivates the plugin that currently owns the UI and activates the one asked for. If
-        /// the ID matches no plugin, the active ID becomes 0.
+        /// the ID matches no plugin, the active ID becomes -1.
         /// </summary>
         public void SetActivePluginUI(int PluginID)
         {
@@ -77,7 +78,7 @@ namespace VeldeDor.PluginInterface
 
             //if not we need to switch it
 
-            int HasFound = 0;
+            int HasFound = -1;
             foreach (AvailablePlugin Plugin in colAvailablePlugins)
             {
                 // The else-if means a plugin that is both the old and the requested one is only
@@ -93,8 +94,6 @@ namespace VeldeDor.PluginInterface
                 }
             }
 
-            // HasFound stays 0 when nothing matches. Since 0 is also the first plugin's ID, a
-            // missing ID looks the same as plugin 0.
             gActiveUIPluginID = HasFound;
         }
 
