@@ -214,8 +214,8 @@ namespace GameLogParser.LogUtilities
                 if ((LogItem.ExtraInfo & eExtraInfo.SyncedPlugins) == eExtraInfo.SyncedPlugins)
                 {
                     eventLogLine(LogItem);                  
-                    //Remove synced plugins, added syncedremote instead
-                    LogItem.ExtraInfo += 2; //NOTE - Hack! 2 a value of SyncedPlugins
+                    // Not SyncedRemote: the log sync server has not had the line yet.
+                    LogItem.ExtraInfo &= ~eExtraInfo.SyncedPlugins;
                 } 
             }
             //Skip duplicate logentry flag if multiplayer is set to false 
@@ -268,8 +268,8 @@ namespace GameLogParser.LogUtilities
                         if ((LogItem.ExtraInfo & eExtraInfo.SyncedPlugins) == eExtraInfo.SyncedPlugins)
                         {
                             eventLogLine(LogItem);
-                            //Remove synced plugins, added syncedremote instead
-                            LogItem.ExtraInfo += 2; //NOTE - Hack! 2 a value of SyncedPlugins
+                            // Not SyncedRemote: the log sync server has not had the line yet.
+                            LogItem.ExtraInfo &= ~eExtraInfo.SyncedPlugins;
                         }
                     }
                     // File ranges are always marked DuplicateChecked, whatever
@@ -308,8 +308,8 @@ namespace GameLogParser.LogUtilities
                 if ((LogItem.ExtraInfo & eExtraInfo.SyncedPlugins) == eExtraInfo.SyncedPlugins)
                 {
                     eventLogLine(LogItem);
-                    //Remove synced plugins, added syncedremote instead
-                    LogItem.ExtraInfo += 2; //NOTE - Hack! 2 a value of SyncedPlugins
+                    // Not SyncedRemote: the log sync server has not had the line yet.
+                    LogItem.ExtraInfo &= ~eExtraInfo.SyncedPlugins;
                 }
             }
             //Skip duplicate logentry flag if multiplayer is set to false 

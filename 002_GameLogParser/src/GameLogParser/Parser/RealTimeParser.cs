@@ -672,6 +672,8 @@ namespace GameLogParser.Parser
 
                 if (ok && gBaseParse.LogStorage.IsValidLogEntry(ref logItem, ref iLine))
                 {
+                    // A new line is handed on to the plugins when it reaches the log storage.
+                    logItem.ExtraInfo |= eExtraInfo.SyncedPlugins;
                     // While syncing, entries are buffered and flushed below instead of being added
                     // as each line is read.
                     if (gRealTimeLogSyncing)
