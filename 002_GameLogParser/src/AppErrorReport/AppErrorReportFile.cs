@@ -188,14 +188,12 @@ namespace AppErrorReport
 		   // is unused, with names from 0 to 499999.
 		   Random Rand = new Random();
 		   int RandInt = Rand.Next(0, 500000);
-		   // The ".Erf2" extension is matched by the "*.erf2" searches because Windows file name
-		   // matching ignores case.
-		   string FilePath = DirPath + @"\" + "ErrorReport_" + RandInt + @".Erf2";
+		   string FilePath = DirPath + @"\" + "ErrorReport_" + RandInt + @".erf2";
 
 		   while (File.Exists(FilePath) == true)
 		   {
 			   RandInt = Rand.Next(0, 500000);
-			   FilePath = DirPath + @"\" + "ErrorReport_" + RandInt +  @".Erf2";
+			   FilePath = DirPath + @"\" + "ErrorReport_" + RandInt +  @".erf2";
 		   }
 
 		   return FilePath;

@@ -60,8 +60,8 @@ namespace GameLogParser.Lists.Autoupdate
 
         #region Event Callers
         /// <summary>
-        /// Runs after parsing. A list that came from the Internet only reports status, while a
-        /// cached list raises the loaded callback.
+        /// Runs after parsing. A list that came from the Internet also reports status; a cached
+        /// or a downloaded list raises the loaded callback.
         /// </summary>
         void gWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
@@ -70,7 +70,7 @@ namespace GameLogParser.Lists.Autoupdate
                 if (this.eventStatus != null)
                     this.eventStatus("Done updating boss list from Internet");
             }
-            else if (this.eventLoaded != null)
+            if (this.eventLoaded != null)
                 this.eventLoaded();
         }
         #endregion
