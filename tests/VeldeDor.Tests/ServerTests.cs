@@ -54,11 +54,10 @@ namespace VeldeDor.Tests
         /// Speaks as PublishLogs does: its login line once connected, the package after
         /// "UserNameOk". Returns the server's replies.
         /// </summary>
-        static List<string> Publish(string Password, byte[] Package)
+        static List<string> Publish(DTClient Client, string Password, byte[] Package)
         {
             List<string> Replies = new List<string>();
             ManualResetEvent Done = new ManualResetEvent(false);
-            DTClient Client = new DTClient();
             Client.cbOnConnect = () => Client.SendString(eGame.AoC + "|SendEventV2|version:" + MainWindow.gAppVersion + "|public_shared|" + Password + "|Raid night|True");
             Client.cbOnDisconnect = () => Done.Set();
             Client.cbOnError = Error => Done.Set();
@@ -79,9 +78,9 @@ namespace VeldeDor.Tests
 
         /// <summary>
         /// A boss fight of 1200 lines parsed and split into encounters as UIParserUtil.ParseFile
-        /// does, then made into the package by LogTransferClient
+        /// does
         /// </summary>
-        static byte[] RaidPackage()
+        static List<stLogItem> ParseRaid()
         {
             DllSettings.Game = eGame.AoC;
             EntityLists.ClearAllLists();
@@ -107,8 +106,14 @@ namespace VeldeDor.Tests
             Storage.PartyListGenerator.DoPartyMemberChecks();
             Storage.SortList();
             Storage.GenEncounterList.DoEncounterGeneration();
+            return Storage.Logs;
+        }
 
-            LogTransferClient Transfer = new LogTransferClient();
+        /// <summary>
+        /// The package that LogTransferClient makes of the logs, as PublishLogs has it made
+        /// </summary>
+        static byte[] Package(LogTransferClient Transfer, List<stLogItem> Logs)
+        {
             ManualResetEvent Done = new ManualResetEvent(false);
             eLogParseUpdate Result = eLogParseUpdate.WorkProgress;
             Transfer.cbLogParseStatus = (Update, Info) =>
@@ -119,7 +124,7 @@ namespace VeldeDor.Tests
                     Done.Set();
                 }
             };
-            Transfer.SetLogData(Storage.Logs);
+            Transfer.SetLogData(Logs);
             Assert.True(Done.WaitOne(30000));
             Assert.Equal(eLogParseUpdate.LogParseSucceess, Result);
             return Transfer.GetTransferData();
@@ -128,11 +133,12 @@ namespace VeldeDor.Tests
         [Fact]
         public void PublishedRaidIsStoredWithItsEncountersAtTheAnsweredAddress()
         {
-            byte[] Package = RaidPackage();
+            byte[] Raid = Package(new LogTransferClient(), ParseRaid());
             PublishServer Server = new PublishServer(gFolder, 4801);
             try
             {
-                Assert.Equal(new[] { "UserNameOk", "LogsGottenOK", "DataProcessed|http://publish.veldedor.com/events/1" }, Publish("<public-shared-password>", Package));
+                Assert.Equal(new[] { "UserNameOk", "LogsGottenOK", "DataProcessed|http://publish.veldedor.com/events/1" },
+                    Publish(new DTClient(), "<public-shared-password>", Raid));
                 Assert.Contains("[Encounters:]\nStone Colossus - ", Stored("publish"));
             }
             finally
@@ -141,13 +147,21 @@ namespace VeldeDor.Tests
             }
         }
 
+        /// <summary>
+        /// PublishLogs lets the user publish again with the same DTClient and LogTransferClient
+        /// </summary>
         [Fact]
-        public void WrongPasswordIsAnsweredUserNameBad()
+        public void WrongPasswordIsAnsweredUserNameBadAndTheRetryPublishesTheRaidOnce()
         {
+            List<stLogItem> Logs = ParseRaid();
+            LogTransferClient Transfer = new LogTransferClient();
+            DTClient Client = new DTClient();
             PublishServer Server = new PublishServer(gFolder, 4801);
             try
             {
-                Assert.Equal(new[] { "UserNameBad" }, Publish("wrong", new byte[0]));
+                Assert.Equal(new[] { "UserNameBad" }, Publish(Client, "wrong", Package(Transfer, Logs)));
+                Assert.Equal("DataProcessed|http://publish.veldedor.com/events/1", Publish(Client, "<public-shared-password>", Package(Transfer, Logs)).Last());
+                Assert.Matches("\\[Encounters:\\]\nStone Colossus - [^\n]*\n\\[TimeInCombat:\\]", Stored("publish"));
             }
             finally
             {

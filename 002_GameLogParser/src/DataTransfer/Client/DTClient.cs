@@ -66,6 +66,7 @@ namespace DataTransfer.Client {
 			}
 			gTcpClient = new TcpClient();
 			gEncryptionStatus = eEncryptionStatus.NotSetup;
+			gUseCompression = false;
 			try {
 				gKillListenthread = false;
 				gTcpClient.Connect(ServerName, Port);

@@ -146,6 +146,12 @@ namespace VeldeDor.Publish
         /// </summary>
         public void SetLogData(List<stLogItem> RawLogs)
         {
+            // PublishLogs calls this again when the user retries, e.g. after a bad password
+            gLogList.Clear();
+            gEncounterList.Clear();
+            gEntityList.Clear();
+            gAbilityList.Clear();
+            gTimeInCombat.Clear();
             gWorkerthread = new Thread(WorkerSetLogs);
             gWorkerthread.Name = "Publish worker";
             gWorkerthread.Start(RawLogs);
