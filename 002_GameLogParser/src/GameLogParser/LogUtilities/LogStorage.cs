@@ -578,7 +578,7 @@ namespace GameLogParser.LogUtilities
                 }
                 return false;
             }
-            if (TempLogItem.Attacker.EntType == eEntityType.None || TempLogItem.Victim.EntType == eEntityType.Self)
+            if ((TempLogItem.Attacker.EntType == eEntityType.None && TempLogItem.ActionType != eActionType.Died) || TempLogItem.Victim.EntType == eEntityType.Self)
             {
                 if (!string.IsNullOrEmpty(LogLine))
                 {

@@ -217,8 +217,7 @@ namespace VeldeDor.IngameReports
             gLogs = null;
         }
         /// <summary>
-        /// Writes the death timeline of one entity. It reads gLogs without assigning it first, so
-        /// it uses whatever list the previous report left there.
+        /// Writes the death timeline of one entity, from every log (-1) or from one encounter.
         /// </summary>
         public void GenerateDeathReport(GuildStats_Shared_All.stEntityInfo EntInfo, eReportChannel ReportPlace)
         {
@@ -236,6 +235,7 @@ namespace VeldeDor.IngameReports
             }
             string Report;
             Report = BuildReportPlace(ReportPlace);
+            gLogs = gCurrentEncounter == -1 ? MainWindow.gLogStorage.Logs : MainWindow.gLogStorage.GetList(gCurrentEncounter);
             GenerateEntDeathReport(EntInfo, ref Report);
             string EntName;
 

@@ -100,9 +100,8 @@ namespace VeldeDor.IngameReports
             string ClipData;
             if (gCurrentEncounter != -1)
             {
-                // For a single encounter the line starts with the encounter name and no channel
-                // command is added.
-                ClipData = GameLogParser.EntityLists.gEncounterList.GetItem(gCurrentEncounter).Name + " - " + GenerateReport(ReportType) + GetFooterMsg();
+                // For a single encounter the encounter name follows the channel command.
+                ClipData = TitleInfo + GameLogParser.EntityLists.gEncounterList.GetItem(gCurrentEncounter).Name + " - " + GenerateReport(ReportType) + GetFooterMsg();
             }
             else
             {

@@ -36,7 +36,7 @@ namespace VeldeDor.Tabs
 
         DateTime gLastReportsTime;
         int gLastPartySize;
-        int gReportsEncounterID;
+        int gReportsEncounterID = -1;
         Utils.ExtendedToolTip gToolTip;
         int gLastLogCount;
         bool IsBuildingList = false;
