@@ -329,6 +329,7 @@ namespace GameLogParser.Lists {
                     gUnkownClassCount--;
                 }
 
+                lock (gQuickList) { gQuickList.Remove(TempEntity.Name); }
                 TempEntity.Name = "";
                 TempEntity.NameHash = int.MinValue;
 

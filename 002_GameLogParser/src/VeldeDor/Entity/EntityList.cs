@@ -450,7 +450,7 @@ namespace VeldeDor.Entity
             // eHumanClasses values and have no case of their own. The loop starts at 1 to match
             // the menu, which never offers value 0.
             int EntTotal = Enum.GetValues(typeof(eHumanClasses)).Length;
-            for (int EntIndex = 1; EntIndex < EntTotal; EntIndex++)
+            for (int EntIndex = 1; EntIndex <= EntTotal; EntIndex++)
             {
                 eHumanClasses HumanClass = (eHumanClasses)EntIndex;
                 if (Use.Text == HumanClass.ToString())
