@@ -287,7 +287,7 @@ namespace VeldeDor
 				pLog.ShortName = FileName;
 			}
 
-			if(!pLog.ShortName.EndsWith(".zulf"))
+			if(!pLog.ShortName.ToLower().EndsWith(".zulf"))
 				if(LocalDB.Settings.SelectedGame == eGame.AoC)
 					if(!pLog.ShortName.StartsWith("CombatLog-") || !pLog.ShortName.EndsWith(".txt") || GameLogParser.Parser.ParserUtils.GetFileDate(pLog.FullName) == null)
 					{

@@ -111,9 +111,9 @@ namespace VeldeDor
             if (!File.Exists(combatLog))
                 return;
 
-            // The file date string is parsed with the current culture. For example, a log dated
-            // the 5th of March becomes combatlog_3_5.txt. There is no padding and no year.
-            DateTime FileDate = DateTime.Parse(ParserUtils.GetFileDate(combatLog));
+            // The file date string is dd.MM.yyyy, read as RiftParser reads it. For example, a log
+            // dated the 5th of March becomes combatlog_3_5.txt. There is no padding and no year.
+            DateTime FileDate = DateTime.Parse(ParserUtils.GetFileDate(combatLog), System.Globalization.CultureInfo.GetCultureInfo("nb-NO"));
 
             string fileDest = fileName + "combatlog_" + FileDate.Month + "_" + FileDate.Day + ".txt";
 
