@@ -63,7 +63,7 @@ namespace VeldeDor
             Settings.ActivePlayer = "YourNameHere";
             Settings.SkipBetaBellow = new Version(0,0,0,1);
             Settings.HowToShowVersion = new Version(0,0,0,1);
-            Settings.GlobalHotKeys = true;
+            Settings.GlobalHotKeys = false;
             Settings.SaveUserNameAndPassword = false;
             Settings.PublishGuildOnlyEvent = false;
             Settings.PublishIncludeTrash = false;

@@ -28,7 +28,10 @@ namespace VeldeDor.Tabs
         {
             InitializeComponent();
 
-            InitGlobalHotkeys();
+            // Checking the box runs the CheckedChanged handler, which sets the hotkeys up
+            cbGlobalHotkeys.Checked = LocalDB.Settings.GlobalHotKeys;
+            if (!cbGlobalHotkeys.Checked)
+                InitGlobalHotkeys();
 
             gTooltip.SetToolTip(llLearnMoreOnline, 
                 "Global hotkeys was a feature added to VeldeDor to allow players to control GuildStats.NET while playing in" + Environment.NewLine + 
