@@ -84,7 +84,7 @@ namespace VeldeDor.Tests
                 Call(Row, "bSave_Click", null, EventArgs.Empty);
             }
             Call(Window, "RebuildGamesMenu");
-            Call(Window, "DoGameSpesificChanges");
+            Call(Window, "DoGameSpesificChanges", false);
 
             string Log = Path.Combine(Dir, "WoWCombatLog.txt");
             File.WriteAllLines(Log, Lines.Length > 0 ? Lines : WoWLines);
@@ -166,6 +166,40 @@ namespace VeldeDor.Tests
             Assert.Equal(new[] { "Energy" }, Get<TabControl>(Window, "tcDamgeInfo").TabPages.Cast<TabPage>().Select(x => x.Text));
             Assert.Contains("Damage done: 100" + Environment.NewLine, Get<TextBox>(Window, "tbStatsOverview").Text);
             Window.Dispose();
+        }
+
+        /// <summary>
+        /// A human's class, an NPC and a KoS entry are written on close and, after a restart, are
+        /// still there once the main window has started.
+        /// </summary>
+        [Fact]
+        public void LocalEntitySettingsSurviveARestart()
+        {
+            MainWindow Window = NewWindow(eGame.AoC);
+            string Bob = "Bob", Goblin = "Goblin", Alice = "Alice";
+            EntityLists.gHumanList.SetHumanClass(EntityLists.GetEntityInformation(ref Bob, eEntityType.Human, true).EntIndex, eHumanClasses.Necromancer);
+            EntityLists.GetEntityInformation(ref Goblin, eEntityType.NPC, true);
+            EntityLists.gKoSList.AddKoSEntry(Alice, "ganked me");
+            LocalDB.Settings.HowToShowVersion = typeof(MainWindow).Assembly.GetName().Version;
+            string Dir = TempDir();
+            File.WriteAllText(Path.Combine(Dir, "AgeOfConan.exe"), "");
+            LocalDB.Settings.SupportedGames.UpdateItem(new stSupportedGames { Game = eGame.AoC, GameFolder = Dir, Verified = true });
+            string FileName = Path.Combine(Dir, "AppData.xml");
+            LocalDB.WriteFile(FileName);
+            Window.Dispose();
+
+            Window = NewWindow(eGame.Error);
+            EntityLists.gAbilityList.UseQuickList = EntityLists.gHumanList.UseQuickList = false;   // as in a new process
+            foreach (string Field in new[] { "gAppDataFile", "gAppDataFileStable", "gAppDataFileBeta" })
+                typeof(MainWindow).GetField(Field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Window, FileName);
+            LocalDB.DataFileRead = false;
+            Call(Window, "MainWindow_Shown", null, EventArgs.Empty);
+            Assert.Equal(eGame.AoC, LocalDB.Settings.SelectedGame);
+            Assert.Equal(eHumanClasses.Necromancer, EntityLists.gHumanList.GetHumanClass(EntityLists.GetEntityInformation(ref Bob, eEntityType.Human).EntIndex));
+            Assert.Equal(eEntityType.NPC, EntityLists.GetEntityInformation(ref Goblin, Goblin.GetHashCode()).EntType);
+            Assert.Equal("ganked me", EntityLists.gKoSList.GetKoSReason(EntityLists.gHumanList.GetItemIndex(ref Alice, Alice.GetHashCode())));
+            Window.Dispose();
+            Directory.Delete(Dir, true);
         }
 
         /// <summary>MainWindow.Designer.cs wired both to the pet-merge handler, so neither was kept.</summary>

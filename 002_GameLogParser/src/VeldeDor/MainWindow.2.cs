@@ -636,7 +636,7 @@ namespace VeldeDor
                 }
 
                 RebuildGamesMenu();
-                DoGameSpesificChanges();
+                DoGameSpesificChanges(false);
 
                 if (LocalDB.Settings.SelectedGame != eGame.Error)
                 {

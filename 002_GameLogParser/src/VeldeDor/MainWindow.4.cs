@@ -728,14 +728,14 @@ namespace VeldeDor
                 miGame.DropDownItems[i].Visible = true;
             }
             //Do whatever game depencies we need to satisify
-            DoGameSpesificChanges();
+            DoGameSpesificChanges(true);
         }
 
         /// <summary>
         /// Resets all parsed state when the game or log format changes. The real-time parser is
         /// stopped first so it cannot add data into lists that are being cleared.
         /// </summary>
-        private void DoGameSpesificChanges()
+        private void DoGameSpesificChanges(bool GameChanged)
         {
             lbLogFiles.Items.Clear();
             gLogFiles.Clear();
@@ -748,8 +748,9 @@ namespace VeldeDor
             }
             //
             UIClearStats();
-            //Do this everytime we change a game/log format
-            GameLogParser.EntityLists.ClearAllLists();
+            //Do this everytime we change a game/log format; at start the lists hold what LocalDB read
+            if (GameChanged)
+                GameLogParser.EntityLists.ClearAllLists();
             gLogStorage.Clear();
             gLogStorage.ClearStranger();
             gbLogSync.Visible = false;

@@ -2130,7 +2130,7 @@ namespace VeldeDor
             if (MessageBox.Show(text, caption, MessageBoxButtons.YesNo) == DialogResult.Yes)
             {
                 // The log lines are cleared here. ClearLogsFromMemory clears them again and also
-                // clears the entity lists, but only once a generator exists.
+                // clears the encounters and the raid, but only once a generator exists.
                 MainWindow.gLogStorage.ClearLogLines();
                 if (gStatsGenTopX != null)
                     ClearLogsFromMemory();
@@ -2139,8 +2139,7 @@ namespace VeldeDor
 
         private void ClearLogsFromMemory()
         {
-            MainWindow.gLogStorage.ClearLogLines();
-            EntityLists.ClearAllLists();
+            MainWindow.gLogStorage.Clear();
             if (gStatsGenTopX != null)
             {
                 this.gLastLogCount = 0;
