@@ -134,7 +134,7 @@ namespace Sound_Warning
 
                 defaultWarning = new stSoundWarning(); ;
 
-                defaultWarning.DmgType = ePluginDamageType.enNatureFire;
+                defaultWarning.DmgType = ePluginDamageType.None;
                 defaultWarning.ActionType = ePluginActionType.enDeath;
                 defaultWarning.VictimType = ePluginEntityType.enPlayer;
                 // No victim name, so any player's death matches.

@@ -132,6 +132,28 @@ namespace VeldeDor.Tests
             File.Delete(WarningsFile);
         }
 
+        /// <summary>A new user's default warnings: a player's death fires "Human died".</summary>
+        [Fact]
+        public void DefaultHumanDiedWarningFiresOnADeath()
+        {
+            PluginServices Host = Start(null);
+            string Folder = TempFolder();
+            string Log = NewLog(Folder);
+            var RealTime = new RealTimeParser(UIParserUtil.GetCorrectParser(ref MainWindow.gLogStorage, Log)) { GameParser = eGame.AoC, LogFolderPath = Folder };
+            Thread.Sleep(1500);
+            File.AppendAllLines(Log, new[] { "[18:46:17] Bob ist gestorben." });
+            for (int i = 0; i < 100 && MainWindow.gLogStorage.Logs.Count < 1; i++)
+                Thread.Sleep(100);
+            RealTime.Dispose();
+            Directory.Delete(Folder, true);
+
+            var Warnings = Host.GetPlugin("Warnings").Instance;
+            Warnings.PluginUIActive = true;
+            Assert.Contains("Human died was triggered", Find(Warnings.MainInterface, "tbWarningsTriggered").Text);
+            Host.ClosePlugins();
+            File.Delete(WarningsFile);
+        }
+
         [Fact]
         public void WarningAddedInTheTabIsKeptAfterARestart()
         {

@@ -31,21 +31,61 @@ namespace VeldeDor.Tests
             return Done();
         }
 
-        [Fact]
-        public void LinesAppendedToTheNewestLogReachLogStorageAndAHalfWrittenLineWaitsForItsEnd()
+        static string NewLog(string Content)
         {
             string Folder = Path.Combine(Path.GetTempPath(), "rtlogs" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Folder);
             string Log = Path.Combine(Folder, "combat_2024-05-01_20_00_00_000000.txt");
-            File.WriteAllText(Log, "");
+            File.WriteAllText(Log, Content);
+            return Log;
+        }
 
+        static RealTimeParser NewRealTimeParser(LogStorage Storage)
+        {
             DllSettings.Game = eGame.SWTOR;
-            LogStorage Storage = new LogStorage();
             Storage.SetActiveGame(eGame.SWTOR);
             SWTorParser Parser = new SWTorParser();
             Parser.LogStorage = Storage;
-            RealTimeParser RealTime = new RealTimeParser(Parser);
-            RealTime.GameParser = eGame.SWTOR;
+            return new RealTimeParser(Parser) { GameParser = eGame.SWTOR };
+        }
+
+        /// <summary>Mini window, Settings, Change logs folder: the new folder's log is read from its start, the old one no more.</summary>
+        [Fact]
+        public void AfterAFolderChangeTheNewFoldersLogIsReadAndTheOldOneNoMore()
+        {
+            string OldLog = NewLog(""), NewFolderLog = NewLog(SWTorLine(1002));
+            LogStorage Storage = new LogStorage();
+            RealTimeParser RealTime = NewRealTimeParser(Storage);
+            RealTime.LogFolderPath = Path.GetDirectoryName(OldLog);
+            try
+            {
+                Thread.Sleep(1500);
+                File.AppendAllText(OldLog, SWTorLine(1001));
+                Assert.True(WaitFor(() => DamageDone(Storage).Length == 1));
+
+                RealTime.LogFolderPath = Path.GetDirectoryName(NewFolderLog);
+                Thread.Sleep(1500);
+                File.AppendAllText(NewFolderLog, SWTorLine(1003));
+                Assert.True(WaitFor(() => DamageDone(Storage).Length == 3));
+                File.AppendAllText(OldLog, SWTorLine(1004));
+                Thread.Sleep(2500);
+                Assert.Equal(new[] { 1001, 1002, 1003 }, DamageDone(Storage));
+            }
+            finally
+            {
+                RealTime.Dispose();
+                Directory.Delete(Path.GetDirectoryName(OldLog), true);
+                Directory.Delete(Path.GetDirectoryName(NewFolderLog), true);
+            }
+        }
+
+        [Fact]
+        public void LinesAppendedToTheNewestLogReachLogStorageAndAHalfWrittenLineWaitsForItsEnd()
+        {
+            string Log = NewLog(""), Folder = Path.GetDirectoryName(Log);
+
+            LogStorage Storage = new LogStorage();
+            RealTimeParser RealTime = NewRealTimeParser(Storage);
             RealTime.LogFolderPath = Folder;
             try
             {

@@ -18,6 +18,7 @@ namespace AppErrorReport
 
 		private DTClient gDTClient;
 		private bool gCloseAppWhenDone ;
+		private bool gShowGUI ;
 		private bool gSendtReportsAllOk ;
 		private bool gHasDoneBackgroundCheck ;
 		private string gUpdateURL;
@@ -121,6 +122,7 @@ namespace AppErrorReport
 
 		public void SendErrorReport(bool ShowGUI)
 		{
+			gShowGUI = ShowGUI;
 			// Reports on disk are loaded at most once per instance. A second load would append the
 			// same reports again to gSXMLErrorReports.
 			if (gHasDoneBackgroundCheck == false)
@@ -293,7 +295,8 @@ namespace AppErrorReport
 				// for a later retry.
 				DeleteOldReports();
 			}
-			if (gCloseAppWhenDone == true)
+			// With the window shown, the UI thread ends the program once the user closes it.
+			if (gCloseAppWhenDone == true && gShowGUI == false)
 			{
 				KillApp();
 			}

@@ -106,9 +106,9 @@ namespace VeldeDor
             // path separator.
             string fileName = LocalDB.GetGameFolder(eGame.Rift);
 
-            string combatLog = fileName;
-            combatLog += "combatlog.txt";
-            if (!File.Exists(combatLog))
+            // The game names its log CombatLog.txt; it is found whatever the letter case.
+            string combatLog = Directory.Exists(fileName) ? Array.Find(Directory.GetFiles(fileName), x => Path.GetFileName(x).Equals("combatlog.txt", StringComparison.OrdinalIgnoreCase)) : null;
+            if (combatLog == null)
                 return;
 
             // The file date string is dd.MM.yyyy, read as RiftParser reads it. For example, a log

@@ -199,25 +199,25 @@ namespace GameLogParser.Parser
                 this.gLogFolderPath = value;
                 gLastRealTimeFileNamePos = 0;
 
-                // Only the first assignment creates the watcher; later ones change the stored path
-                // and reset the read offset.
+                // Only the first assignment creates the watcher; each one points it at the new
+                // folder, and the log to follow is searched for there again.
                 if (this.gWatcher == null)
                 {
                     this.gWatcher = new FileSystemWatcher();
 
-                    this.gWatcher.Path = this.gLogFolderPath;
                     // Only LastWrite changes to .txt files raise OnChanged.
                     this.gWatcher.NotifyFilter = NotifyFilters.LastWrite;
                     this.gWatcher.Filter = "*.txt";
                     this.gWatcher.Changed += new FileSystemEventHandler(OnChanged);
-                    this.gWatcher.EnableRaisingEvents = true;
-                    gRealTimeLogFile = null;
-
-                    SetParserStatus(eRealTimeParserStatus.FoundLogFile, false);
-                    SetParserStatus(eRealTimeParserStatus.SearchingForFile, true);
-
-                    TriggerParserStatus();
                 }
+                this.gWatcher.Path = this.gLogFolderPath;
+                this.gWatcher.EnableRaisingEvents = true;
+                gRealTimeLogFile = null;
+
+                SetParserStatus(eRealTimeParserStatus.FoundLogFile, false);
+                SetParserStatus(eRealTimeParserStatus.SearchingForFile, true);
+
+                TriggerParserStatus();
             }
         }
 

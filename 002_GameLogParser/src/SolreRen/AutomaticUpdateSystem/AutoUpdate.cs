@@ -199,8 +199,6 @@ namespace SolreRen.AutomaticUpdateSystem
                 return;
             gIsDoingUpdateCheck = true;
 
-            gStatus = SolreRen.AutomaticUpdateSystems.WebUpdateCheck.UpdateCheckDone.CheckingForUpdate;
-
             if (gTotalHoursBetweenUpdates != 0 && File.Exists(gLastAutoupdateFile) == true && IsManualCheck == false)
             {
                 try
@@ -216,6 +214,8 @@ namespace SolreRen.AutomaticUpdateSystem
                 }
                 catch { }
             }
+
+            gStatus = SolreRen.AutomaticUpdateSystems.WebUpdateCheck.UpdateCheckDone.CheckingForUpdate;
 
             gWebUpdateCheck.UpdateURLs = gUpdateURLs.ToArray();
             gWebUpdateCheck.CurrentVersionNumber = gCurrentVersion;
