@@ -131,6 +131,65 @@ namespace VeldeDor.Tests
             return Stats.List.Select(x => EntityLists.GetEntityName(x.EntInfo) + " " + x.Value).ToArray();
         }
 
+        /// <summary>
+        /// Encounters of two AoC fights a minute apart, with three lines a second, whose last line
+        /// touches no group member (non-party lines kept): each fight is listed, "Trash 1" first,
+        /// with its own lines' damage.
+        /// </summary>
+        [Fact]
+        public void EachFightIsAnEncounterWithAllItsOwnLines()
+        {
+            Setup(eGame.AoC);
+            LocalDB.Settings.RemoveNonePartyLogItem = false;
+            var Lines = new System.Collections.Generic.List<string>();
+            var Expected = new System.Collections.Generic.List<(int, int)>();
+            foreach (int Start in new[] { 0, 60 })
+            {
+                string Mob = Start == 0 ? "Goblin" : "Orc";
+                for (int i = 0; i < 35; i++)
+                {
+                    string T = "[" + new DateTime(2011, 3, 15, 20, 15, 0).AddSeconds(Start + i).ToString("HH:mm:ss") + "] ";
+                    Lines.Add(T + "Your Fireball hits " + Mob + " for " + (100 + Start + i) + " fire damage.");
+                    Lines.Add(T + Mob + " hits you for " + (10 + i) + " physical damage.");
+                    Lines.Add(T + "Your Fireball hits " + Mob + " for 1 fire damage.");
+                }
+                Expected.Add((Enumerable.Range(0, 35).Sum(i => 101 + Start + i), Enumerable.Range(0, 35).Sum(i => 10 + i)));
+            }
+            Lines.Add("[20:16:40] Orc died.");
+            File.WriteAllLines(Path.Combine(Dir, "CombatLog-2011-03-15_2015.txt"), Lines);
+            Parse(Path.Combine(Dir, "CombatLog-2011-03-15_2015.txt"));
+
+            Assert.Equal(new[] { "Trash 1", "Trash 2" }, Enumerable.Range(0, EntityLists.gEncounterList.Count).Select(e => EntityLists.gEncounterList.GetItem(e).Name));
+            for (int e = 0; e < 2; e++)
+            {
+                var Damage = MainWindow.gLogStorage.GetList(e).Where(x => x.ActionType == eActionType.Damage).ToList();
+                Assert.Equal(Expected[e], (Damage.Where(x => x.Attacker == Ent("Bob")).Sum(x => x.ActionValue), Damage.Where(x => x.Victim == Ent("Bob")).Sum(x => x.ActionValue)));
+            }
+        }
+
+        /// <summary>
+        /// The raid chart's and a player chart's data, built as ChartRaid and ChartEntity build it:
+        /// the buckets' damage and healing add up to the log's.
+        /// </summary>
+        [Fact]
+        public void ChartBucketsAddUpToTheLog()
+        {
+            ParseAoC();
+            var Logs = MainWindow.gLogStorage.Logs;
+            Func<stLogItem, bool> InRaid(Func<stLogItem, stEntityInfo> Side) => x => EntityLists.gRaidList.GetItemIndex(Side(x)) != -1;
+            int Sum(Func<stLogItem, bool> Where) => Logs.Where(Where).Sum(x => x.ActionValue);
+            using (var Raid = new VeldeDor.Utils.ChartBuilder())
+            {
+                Raid.BuildChartData(ref Logs);
+                Assert.Equal((Sum(x => AoCLogUtils.IsAttackEvent(x.ActionType) && InRaid(y => y.Attacker)(x)), Sum(x => x.ActionType == eActionType.Heal && InRaid(y => y.Victim)(x))),
+                    (Raid.DPSList.Sum(x => x.RaidDPSDone), Raid.DPSList.Sum(x => x.RaidHPSTaken)));
+            }
+            var Bob = new VeldeDor.Utils.ChartBuilder(Ent("Bob"));
+            Bob.BuildChartData(ref Logs);
+            Assert.Equal((Sum(x => AoCLogUtils.IsAttackEvent(x.ActionType) && x.Attacker == Ent("Bob")), Sum(x => x.ActionType == eActionType.Heal && x.Attacker == Ent("Bob"))),
+                (Bob.DPSList.Sum(x => x.RaidDPSDone), Bob.DPSList.Sum(x => x.RaidHPSDone)));
+        }
+
         /// <summary>Stats tab "Report all ingame" with Guild: the script lands in the game's scripts folder and its command on the clipboard.</summary>
         [Fact]
         public void AoCReportAllIngameWritesTheScriptAndCopiesItsCommand()

@@ -202,6 +202,32 @@ namespace VeldeDor.Tests
             Directory.Delete(Dir, true);
         }
 
+        /// <summary>The Parse button on an AoC log with two bad lines, then on a clean log: the second parse has no failed lines.</summary>
+        [Fact]
+        public void ASecondParseOfACleanLogHasNoFailedLines()
+        {
+            MainWindow Window = NewWindow(eGame.AoC);
+            Get<DateTimePicker>(Window, "dtStartTime").Checked = Get<DateTimePicker>(Window, "dtEndTime").Checked = false;   // no date limits, as the shown window starts
+            LocalDB.Settings.ActivePlayer = "Bob";
+            GameLogParser.AoC.AoCStaticData.BuildHashedLists();
+            string Dir = TempDir(), Log = Path.Combine(Dir, "CombatLog-2011-03-15_2015.txt");
+            foreach (int Bad in new[] { 2, 0 })
+            {
+                File.WriteAllLines(Log, Enumerable.Range(0, 200).SelectMany(i =>
+                {
+                    string T = "[" + new DateTime(2011, 3, 15, 20, 15, 0).AddSeconds(i).ToString("HH:mm:ss") + "] ";
+                    return i < Bad ? new[] { T + "Your Fireball hits Goblin for 100 fire damage.", T + "This line is garbage " + i } : new[] { T + "Your Fireball hits Goblin for 100 fire damage." };
+                }));
+                Get<List<stLogFiles>>(Window, "gLogFiles").Clear();
+                Call(Window, "AddLogFile", Log);
+                Call(Window, "bParseLogs_Click", null, EventArgs.Empty);
+                Assert.Equal(200, MainWindow.gLogStorage.Logs.Count);
+                Assert.Equal(Bad, MainWindow.gLogStorage.BadLogStorage.List.Count);
+            }
+            Window.Dispose();
+            Directory.Delete(Dir, true);
+        }
+
         /// <summary>MainWindow.Designer.cs wired both to the pet-merge handler, so neither was kept.</summary>
         [Fact]
         public void TopXAndHideInactivePlayersAreKeptAndTopXCutsTheGrid()

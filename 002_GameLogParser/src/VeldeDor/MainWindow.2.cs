@@ -644,7 +644,7 @@ namespace VeldeDor
                 }
 
                 //Settings up events
-                LocalDB.Settings.FilterSettings.cbHideInactivePlayers += new stFilterSettings.ParmBool(changeHideInactivePlayers);
+                LocalDB.Settings.FilterSettings.cbPartyFilter         += new stFilterSettings.ParmBool(changeHideInactivePlayers);
                 LocalDB.Settings.FilterSettings.cbPartyFilter         += new stFilterSettings.ParmBool(changeRemoveNonePartyPlayers);
                 LocalDB.Settings.FilterSettings.cbMergePetsWithOwner  += new stFilterSettings.ParmBool(changeMergePetsWithOwners);
                 LocalDB.Settings.FilterSettings.cbHideSelfInflicted   += new stFilterSettings.ParmBool(changebHideSelfInflictedDmg);
@@ -780,7 +780,7 @@ namespace VeldeDor
 
         private void changeHideInactivePlayers(bool Value)
         {
-            cbHideInactivePlayers.Checked = Value;
+            cbPartyMembersOnly.Checked = Value;
 
             // With at most one known raid member, party membership is recomputed from the stored
             // logs, if there are any, before the filter is applied.

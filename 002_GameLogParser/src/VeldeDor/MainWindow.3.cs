@@ -356,6 +356,7 @@ namespace VeldeDor
 										, dtEndTime.Checked, dtEndTime.Value);
 
 			tcMain.Enabled = true;
+			CheckToEnableFailedLogLinesView();
 
 			if(pOk == false)
 			{
@@ -459,9 +460,9 @@ namespace VeldeDor
 		{
 			OpenFileDialog pOpenFile = new OpenFileDialog();
 			pOpenFile.CheckFileExists = true;
-			pOpenFile.Filter = "Combat logs(*.txt;*.zulf)|*.txt;*.zulf" +
+			pOpenFile.Filter = "Combat logs(*.txt;*.zulf)|*.txt;*.zulf;*.zULF" +
 								"|Text file|*.txt" +
-								"|Compressed Universal log format|*.zulf";
+								"|Compressed Universal log format|*.zulf;*.zULF";
 			pOpenFile.Multiselect = true;
 
 			string pInitFolder = LocalDB.GetLogsFolder(LocalDB.Settings.SelectedGame);

@@ -99,8 +99,7 @@ namespace GameLogParser.LogUtilities
         }
 
         /// <summary>
-        /// Only the core lists are cleared; plugin lines, their hashes and the plugin info are
-        /// kept.
+        /// The core and plugin lines are cleared; the plugin info is kept.
         /// </summary>
         public void Clear()
         {
@@ -108,6 +107,10 @@ namespace GameLogParser.LogUtilities
             gFailedLogLines.Clear();
             gFailedLogLinesHashes.Clear();
             Monitor.Exit(gFailedLogLinesHashes);
+            Monitor.Enter(gFailedPluginLogLinesHashes);
+            gFailedPluginLogLines.Clear();
+            gFailedPluginLogLinesHashes.Clear();
+            Monitor.Exit(gFailedPluginLogLinesHashes);
         }
 
         #endregion Public Methods

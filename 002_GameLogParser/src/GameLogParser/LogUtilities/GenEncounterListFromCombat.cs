@@ -107,10 +107,10 @@ namespace GameLogParser.LogUtilities {
 
             if(RemovePrevEncounter) {
               // Restart from the first line of the removed encounter so it is rebuilt whole;
-              // otherwise start from the last line already assigned.
+              // otherwise start after the last line already assigned.
               FirstLogIndex = NewEncounter.LogIndexes[0];
             } else {
-              FirstLogIndex = NewEncounter.LogIndexes[NewEncounter.LogIndexes.Count - 1];
+              FirstLogIndex = NewEncounter.LogIndexes[NewEncounter.LogIndexes.Count - 1] + 1;
             }
 
             NewEncounter = new stEncounter();
@@ -141,8 +141,9 @@ namespace GameLogParser.LogUtilities {
         }
 
         // Only lines that touch a group member or are engine markers take part in encounters; all
-        // other lines are skipped and get no encounter.
-        if(AttackerRaidIndex != -1 || VictimRaidIndex != -1 || CurrentLogItem.ActionType == eActionType.EncounterEnd || CurrentLogItem.ActionType == eActionType.EncounterStart) {
+        // other lines are skipped and get no encounter. The log's last line is let in, so it closes
+        // the open encounter.
+        if(AttackerRaidIndex != -1 || VictimRaidIndex != -1 || CurrentLogItem.ActionType == eActionType.EncounterEnd || CurrentLogItem.ActionType == eActionType.EncounterStart || i == gLogStorge.Logs.Count - 1) {
           UpdatePlayerStatus(
             EntityLists.gEncounterList.Count,
             AttackerRaidIndex, CurrentLogItem.Attacker,
@@ -168,8 +169,8 @@ namespace GameLogParser.LogUtilities {
               NewEncounter.Type = eEncounterType.Unkown;
               NewEncounter.LogIndexes = new List<int>();
               // The ID is the list count at the start, so it matches the position the encounter
-              // takes when appended.
-              NewEncounter.EncounterID = EntityLists.gEncounterList.Count;
+              // takes when appended; a resumed encounter keeps the position of the one it replaces.
+              NewEncounter.EncounterID = RemovePrevEncounter ? EntityLists.gEncounterList.Count - 1 : EntityLists.gEncounterList.Count;
 
               NewEncounter.LogIndexes.Add(i); //Mark the first event
             }
@@ -194,9 +195,11 @@ namespace GameLogParser.LogUtilities {
               NewEncounterTimeSpan = CurrentLogItem.LogTime - gLogStorge.Logs[NewEncounter.LogIndexes[0]].LogTime;
             }
 
+            // A time gap ends the encounter before this line, which opens the next one.
+            bool GapClose = CanSplitEncounter && EncounterTimeSpan.TotalSeconds > CurrentMinTimeBetweenEncounters;
             // The last log line always closes the open encounter so nothing is left pending at the
             // end of a pass.
-            if((   CanSplitEncounter && EncounterTimeSpan.TotalSeconds > CurrentMinTimeBetweenEncounters)
+            if(GapClose
                || (!CanSplitEncounter && CurrentLogItem.ActionType==eActionType.EncounterEnd)
                || (i==gLogStorge.Logs.Count-1)
                || (NewEncounterTimeSpan.TotalSeconds > MinTimeBetweenEncounters
@@ -220,11 +223,15 @@ namespace GameLogParser.LogUtilities {
               if((EncounterTimeSpan.TotalSeconds <= 2 && !TrashKilled) || TrashActions <= TrashKillAction * EntityLists.gRaidList.Count) {
                 EncounterInProgress = false;
                 gLastEncounterIndex--;
+                if(GapClose) {
+                  i--;
+                }
               } else {
                 DateTime CurrentLogTime = CurrentLogItem.LogTime;
                 // This moves the outer loop index forward, so lines sharing the closing timestamp
-                // are not scanned again as the start of a new encounter.
-                for(; i < gLogStorge.Logs.Count; i++) {
+                // are not scanned again as the start of a new encounter. After a time gap the
+                // closing line opens the next encounter, so it is scanned again.
+                for(; !GapClose && i < gLogStorge.Logs.Count; i++) {
                   //All events that happens in the exact moment marks the end of the encounter
                   if(gLogStorge.Logs[i].LogTime != CurrentLogTime) {
                     break;
@@ -232,17 +239,18 @@ namespace GameLogParser.LogUtilities {
                     NewEncounter.LogIndexes.Add(i);
                   }
                 }
+                i--;
 
                 int FirstEncounterIndex = NewEncounter.LogIndexes[0];
                 int LastEncounterIndex = NewEncounter.LogIndexes[NewEncounter.LogIndexes.Count - 1];
 
                 NewEncounter.LogIndexes.Clear();
                 // The list is rebuilt as the full range from first to last line, so lines that
-                // never passed the group filter also get this encounter's ID. The upper bound is
-                // exclusive, so the last line is not included.
-                for(int InnerEncloop = FirstEncounterIndex; InnerEncloop < LastEncounterIndex; InnerEncloop++) {
+                // never passed the group filter also get this encounter's ID.
+                for(int InnerEncloop = FirstEncounterIndex; InnerEncloop <= LastEncounterIndex; InnerEncloop++) {
                   NewEncounter.LogIndexes.Add(InnerEncloop);
                 }
+                NewEncounter.EndTime = gLogStorge.Logs[LastEncounterIndex].LogTime;
 
                  
                 if(BossEncounter || SubBossEncounter) {
@@ -257,13 +265,13 @@ namespace GameLogParser.LogUtilities {
                   }
                 } else if(PVPEncounter) {
                   NewEncounter.Type = eEncounterType.PVP;
-                  NewEncounter.Name = "PVP " + (gLastEncounterIndex + 1);
+                  NewEncounter.Name = "PVP " + gLastEncounterIndex;
                 } else if(TrashActions <= TrashKillAction * EntityLists.gRaidList.Count) {
                   NewEncounter.Type = eEncounterType.NoneCombat;
-                  NewEncounter.Name = "Resting encounter " + (gLastEncounterIndex + 1);
+                  NewEncounter.Name = "Resting encounter " + gLastEncounterIndex;
                 } else {
                   NewEncounter.Type = eEncounterType.Trash;
-                  NewEncounter.Name = "Trash " + (gLastEncounterIndex + 1);
+                  NewEncounter.Name = "Trash " + gLastEncounterIndex;
                 }
 
                 // Uses the death list built during this encounter, which is cleared after each

@@ -430,6 +430,7 @@ namespace GameLogParser.LogUtilities
             Monitor.Exit(gListLockObj);
             EntityLists.gEncounterList.Clear();
             EntityLists.gRaidList.Clear();
+            gBadLogStorage.Clear();
         }
         /// <summary>
         /// Removes all logs between two encounters

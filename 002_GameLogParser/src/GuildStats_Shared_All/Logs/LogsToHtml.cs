@@ -59,7 +59,7 @@ namespace GuildStats_Shared_All.Logs
           eDamageType damageType = LogList[index1].DamageType;
           DateTime logTime = LogList[index1].LogTime;
           short abilityNameIndex = (short) LogList[index1].AbilityNameIndex;
-          short num1 = (short) LogList[index1].ActionValue;
+          int num1 = LogList[index1].ActionValue;
           string str1 = logTime.ToLongTimeString();
           string damageString = GSStringUtils.GetDamageString((int) num1);
           string s1 = "";

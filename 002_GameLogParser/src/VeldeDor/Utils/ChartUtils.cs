@@ -165,6 +165,9 @@ namespace VeldeDor.Utils
                     }
                 }
             }
+            // The last bucket is still open; it goes into the list stamped with its start time.
+            NewItem.SampleTime = LastTimeStamep;
+            tmpList.Add(NewItem);
 
             //sort the samples by time
             tmpList.Sort(SortBasedOnTime);
