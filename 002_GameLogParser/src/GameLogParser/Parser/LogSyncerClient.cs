@@ -822,7 +822,7 @@ namespace GameLogParser.Parser
                         //So my thinking was that raid members are only humans so they can be matched correctly
                         //but thats not the case since parsers do build a human list on the fly and then that gets
                         //remaped to a NPC list.. 
-                        if (GSEntSelf.EntType != eEntityType.Human && GSEntSelf.EntType != eEntityType.Human && GSEntSelf.EntType != eEntityType.None)
+                        if (GSEntSelf.EntType != eEntityType.Human && GSEntSelf.EntType != eEntityType.None)
                         {
                             int ItemIndex = EntityLists.gHumanList.GetItemIndex(ref OwnerName, OwnerNameHashCode, true);
                             stEntityInfo EntNew = new stEntityInfo(ItemIndex, eEntityType.Human);
