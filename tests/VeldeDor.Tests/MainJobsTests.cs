@@ -154,6 +154,7 @@ namespace VeldeDor.Tests
                     Lines.Add(T + "Your Fireball hits " + Mob + " for 1 fire damage.");
                 }
                 Expected.Add((Enumerable.Range(0, 35).Sum(i => 101 + Start + i), Enumerable.Range(0, 35).Sum(i => 10 + i)));
+                if (Start == 0) Lines.Add("[20:15:35] Goblin died.");
             }
             Lines.Add("[20:16:40] Orc died.");
             File.WriteAllLines(Path.Combine(Dir, "CombatLog-2011-03-15_2015.txt"), Lines);
@@ -165,6 +166,13 @@ namespace VeldeDor.Tests
                 var Damage = MainWindow.gLogStorage.GetList(e).Where(x => x.ActionType == eActionType.Damage).ToList();
                 Assert.Equal(Expected[e], (Damage.Where(x => x.Attacker == Ent("Bob")).Sum(x => x.ActionValue), Damage.Where(x => x.Victim == Ent("Bob")).Sum(x => x.ActionValue)));
             }
+            Assert.Contains(MainWindow.gLogStorage.GetList(0), x => x.ActionType == eActionType.Died && x.Victim == Ent("Goblin"));
+
+            MainWindow.gLogStorage.DeleteLogsRange("Trash 1");
+            Assert.Equal(35 * 3 + 1, MainWindow.gLogStorage.Logs.Count);
+            Assert.Equal(1, EntityLists.gEncounterList.Count);
+            var Left = MainWindow.gLogStorage.GetList(0).Where(x => x.ActionType == eActionType.Damage).ToList();
+            Assert.Equal(Expected[1], (Left.Where(x => x.Attacker == Ent("Bob")).Sum(x => x.ActionValue), Left.Where(x => x.Victim == Ent("Bob")).Sum(x => x.ActionValue)));
         }
 
         /// <summary>

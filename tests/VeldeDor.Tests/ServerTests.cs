@@ -140,6 +140,11 @@ namespace VeldeDor.Tests
                 Assert.Equal(new[] { "UserNameOk", "LogsGottenOK", "DataProcessed|http://publish.veldedor.com/events/1" },
                     Publish(new DTClient(), "<public-shared-password>", Raid));
                 Assert.Contains("[Encounters:]\nStone Colossus - ", Stored("publish"));
+                // Bob and Alice fight from 20:15:00 to 20:19:59 in local encounter 0; so does the boss
+                string Times = Stored("publish").Substring(Stored("publish").IndexOf("[TimeInCombat:]"));
+                Assert.Contains("\n0#2£0£299£\n", Times);
+                Assert.Contains("\n1#2£0£299£\n", Times);
+                Assert.Matches("\n\\d+#6£0£299£\n", Times);
             }
             finally
             {

@@ -240,6 +240,7 @@ namespace AppErrorReport
                                  "this will help improve the product.","Crash report submitted");
                break;
          }
+         this.Close();
       }
 
       private void StartURL(string UpdateURL)

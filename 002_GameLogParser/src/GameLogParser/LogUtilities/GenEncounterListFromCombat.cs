@@ -45,6 +45,7 @@ namespace GameLogParser.LogUtilities {
       gRaidStatus.Clear();
       gLastEncounterIndex = 0;
       gIsCurrentPlayerDead = false;
+      gEncounterGenerationInfo.LastEncounterWasForced = false;
     }
 
     public stEncounterGenerationInfo EncounterGenInfo {
@@ -242,7 +243,8 @@ namespace GameLogParser.LogUtilities {
                 i--;
 
                 int FirstEncounterIndex = NewEncounter.LogIndexes[0];
-                int LastEncounterIndex = NewEncounter.LogIndexes[NewEncounter.LogIndexes.Count - 1];
+                // After a time gap the range runs up to the line before the one opening the next fight.
+                int LastEncounterIndex = GapClose ? i : NewEncounter.LogIndexes[NewEncounter.LogIndexes.Count - 1];
 
                 NewEncounter.LogIndexes.Clear();
                 // The list is rebuilt as the full range from first to last line, so lines that

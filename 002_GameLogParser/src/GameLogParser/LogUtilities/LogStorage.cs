@@ -442,12 +442,12 @@ namespace GameLogParser.LogUtilities
             int EncounterListIndex = EntityLists.gEncounterList.GetItemIndex(EncounterName);
             stEncounter Encounter = EntityLists.gEncounterList.GetItem(EncounterListIndex);
             Monitor.Enter(gListLockObj);
-            // Lines are removed from the first stored index up to, but not including, the last
-            // one. For example, indexes 10 through 25 remove 15 lines, from 10 to 24.
+            // Lines are removed from the first stored index up to and including the last one.
+            // For example, indexes 10 through 25 remove 16 lines.
             int StartIndex = Encounter.LogIndexes[0];
             int EndIndex = Encounter.LogIndexes[Encounter.LogIndexes.Count -1];
 
-            gLogList.RemoveRange(StartIndex, EndIndex - StartIndex);
+            gLogList.RemoveRange(StartIndex, EndIndex - StartIndex + 1);
             Monitor.Exit(gListLockObj);
             //Reset the selected encounter
             EntityLists.gEncounterList.SelectedEncounter = -1;

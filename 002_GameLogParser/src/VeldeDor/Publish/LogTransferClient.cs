@@ -392,6 +392,11 @@ namespace VeldeDor.Publish
                         if ((RawLogs[iCount].EncounterID != iPrevRemoteEncounterIndex))
                         {
                             m_cbLogParseStatus(eLogParseUpdate.WorkProgress, null);
+                            // Runs when an encounter changes: adds combat time for the entities
+                            // seen in the encounter just ended, under its own local index, then
+                            // the list is cleared for the new one. At the very first change the
+                            // list is empty.
+                            SyncActiviyEncounter(ref gVIPList, iPrevRemoteEncounterIndex, bCurrentLocalEncounterIndex, ref RawLogs);
                             var gTempEncounter = new stEncounter();
                             //Some errors some times put a -1, this fixes that
                             if (RawLogs[iCount].EncounterID == -1)
@@ -434,11 +439,6 @@ namespace VeldeDor.Publish
                                 gEncounterList.Add(gTempEncounter);
                             }
 
-                            // Runs when an encounter changes: adds combat time for the entities
-                            // seen in the encounter just ended, then clears the list for the new
-                            // one. At the very first change the list is empty.
-                            SyncActiviyEncounter(ref gVIPList, iPrevRemoteEncounterIndex, bCurrentLocalEncounterIndex, ref RawLogs);
-
                             //Last remote encounter id
                             iPrevRemoteEncounterIndex = RawLogs[iCount].EncounterID;
                             gVIPList.Clear();
@@ -473,6 +473,8 @@ namespace VeldeDor.Publish
                         }
                     }
                 }
+                //The log's last encounter never sees a change, so its time is added here
+                SyncActiviyEncounter(ref gVIPList, iPrevRemoteEncounterIndex, bCurrentLocalEncounterIndex, ref RawLogs);
                 // Sorting happens after the encounter pass because that pass needs the raw order
                 // to spot encounter changes.
                 gLogList.Sort(SortLogListBasedOnTime);
@@ -544,7 +546,7 @@ namespace VeldeDor.Publish
                 //Create new entries in list for encounter time
                 var iEntityIndexPerEncounter = GetTimeInCombatIndex(RemoteEntInfo, LocalEncounterIndex);
                 var iEntityIndexTotal = GetTimeInCombatIndex(RemoteEntInfo, -1);
-                var timeIncombat = ParserUtils.GetTimeInCombat(RemoteEntInfo, ref RawLogList, RemoteEncounterIndex);
+                var timeIncombat = ParserUtils.GetTimeInCombat(gEntityList[RemoteEntInfo.EntIndex].RemoteEntInfo, ref RawLogList, RemoteEncounterIndex);
                 // Fractional seconds are cut off, so 12.9 seconds counts as 12.
                 var iinCombatSecs = (int)timeIncombat.TotalSeconds;
 
