@@ -243,8 +243,9 @@ namespace GameLogParser.LogUtilities {
                 i--;
 
                 int FirstEncounterIndex = NewEncounter.LogIndexes[0];
-                // After a time gap the range runs up to the line before the one opening the next fight.
-                int LastEncounterIndex = GapClose ? i : NewEncounter.LogIndexes[NewEncounter.LogIndexes.Count - 1];
+                // The range runs up to the outer loop's line: the closing moment's last line or,
+                // after a time gap, the line before the one opening the next fight.
+                int LastEncounterIndex = i;
 
                 NewEncounter.LogIndexes.Clear();
                 // The list is rebuilt as the full range from first to last line, so lines that
