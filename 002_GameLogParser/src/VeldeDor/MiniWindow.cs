@@ -2130,7 +2130,7 @@ namespace VeldeDor
             if (MessageBox.Show(text, caption, MessageBoxButtons.YesNo) == DialogResult.Yes)
             {
                 // The log lines are cleared here. ClearLogsFromMemory clears them again and also
-                // clears the encounters and the raid, but only once a generator exists.
+                // clears the encounters, but only once a generator exists.
                 MainWindow.gLogStorage.ClearLogLines();
                 if (gStatsGenTopX != null)
                     ClearLogsFromMemory();
@@ -2139,7 +2139,9 @@ namespace VeldeDor
 
         private void ClearLogsFromMemory()
         {
-            MainWindow.gLogStorage.Clear();
+            // The group stays: the parsers and log sync name its members only once.
+            MainWindow.gLogStorage.ClearLogLines();
+            EntityLists.gEncounterList.Clear();
             if (gStatsGenTopX != null)
             {
                 this.gLastLogCount = 0;
