@@ -125,10 +125,10 @@ namespace VeldeDor.GermanParser
 		#region YouGetFallDamage
 		// [11:35:42] Ihr erleidet 45 Punkte Schaden durch Fallen.
 		// [10:52:39] Ihr erleidet Sturzschaden (kritisch)
-		public static DelegateParserExpression YouGetFallDamage = new DelegateParserExpression(@"^Ihr erleidet (?<krit>(kritischen ))?(?<damageType>[^ -]+)?[ -]?Schaden durch (?<actionValue>\d+)\.", PRIO_EXPR_WITH_PRONOUN, new MatchSuccessHandler(YouGetFallDamageHandler));
+		public static DelegateParserExpression YouGetFallDamage = new DelegateParserExpression(@"^Ihr erleidet (?<actionValue>\d+) Punkte (?<krit>(kritischen ))?(?<damageType>[^ -]+)?[ -]?Schaden durch Fallen\.", PRIO_EXPR_WITH_PRONOUN, new MatchSuccessHandler(YouGetFallDamageHandler));
 		/// <summary>
-		/// The pattern requires a number after "Schaden durch" and a period. The second sample
-		/// line, which has no number, does not match.
+		/// The pattern requires a number before "Punkte" and the words "Schaden durch Fallen" with a
+		/// period. The second sample line, which has no number, does not match.
 		/// </summary>
 		private static stPluginLogItem YouGetFallDamageHandler(stPluginLogItem logItem, Match logTextMatch, String playerName, String logtext)
 		{
