@@ -74,7 +74,7 @@ namespace AppErrorReport {
 						break;
 					}
 					Eq++;
-					int SecondLast = Lines[i].IndexOf('"', Eq + 1);
+					int SecondLast = Lines[i].IndexOf('"', Eq);
 					if (SecondLast == -1) {
 						break;
 					}
