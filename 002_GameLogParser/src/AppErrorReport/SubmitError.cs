@@ -31,7 +31,8 @@ namespace AppErrorReport
       internal delegate void BoolCB(bool WasSuccefull);
       internal event BoolCB gOnSubmitCompletion;
 
-		private SimpleXML gSXMLErrorReports ;
+		private SimpleXML gSXMLErrorReports = new SimpleXML();
+		private List<string> gLoadedReportFiles = new List<string>();
 
 		private eReturnUpdateType gUpdateType;
 
@@ -387,6 +388,7 @@ namespace AppErrorReport
 					try
 					{
 						stErrorReport[] ErrorReports = AppErrorReportFile.LoadFile(FilePath);
+						gLoadedReportFiles.Add(FilePath);
                   for (int i = 0; i < ErrorReports.Length; i++)
                   {
                      if (AppErrorReportFile.IsValidErrorReport(ErrorReports[i]) == true)
@@ -428,6 +430,10 @@ namespace AppErrorReport
 
 			foreach (string FilePath in ErrorReportFiles)
 			{
+				if (gLoadedReportFiles.Contains(FilePath) == false)
+				{
+					continue;
+				}
 				try
 				{
 					File.Delete(FilePath);
