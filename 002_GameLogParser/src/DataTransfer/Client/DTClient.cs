@@ -93,11 +93,15 @@ namespace DataTransfer.Client {
 
 		public void Dispose() {
 			CloseConnection();
-			Monitor.Enter(gNetworkStream);
+			if (gNetworkStream != null) {
+				Monitor.Enter(gNetworkStream);
+			}
 			gFullyConnected = false;
 			gWaitForDataThread = null;
 			gTcpClient = null;
-			gNetworkStream.Close();
+			if (gNetworkStream != null) {
+				gNetworkStream.Close();
+			}
 			if (gWaitForDataThread != null) {
 				gWaitForDataThread.Abort();
 				gWaitForDataThread = null;
@@ -111,7 +115,9 @@ namespace DataTransfer.Client {
 			if (gCompressor != null) {
 				gCompressor.Dispose();
 			}
-			Monitor.Exit(gNetworkStream);
+			if (gNetworkStream != null) {
+				Monitor.Exit(gNetworkStream);
+			}
 		}
 
 		#region Public Exposed
@@ -209,8 +215,9 @@ namespace DataTransfer.Client {
 			} else {
 				NewMsgSize = Encoding.ASCII.GetBytes(pData.Length.ToString() + "!");
 			}
+			bool LockTaken = false;
 			try {
-				Monitor.Enter(gNetworkStream);
+				Monitor.Enter(gNetworkStream, ref LockTaken);
 				gStats.RealDataSent += (pData.Length + NewMsgSize.Length);
 				gNetworkStream.Write(NewMsgSize, 0, NewMsgSize.Length);
 				if (pData.Length < 500000) {
@@ -239,7 +246,12 @@ namespace DataTransfer.Client {
 					} while (SendSize != 0);
 				}
 				Monitor.Exit(gNetworkStream);
+				LockTaken = false;
 			} catch (System.Exception e) {
+				if (LockTaken) {
+					Monitor.Exit(gNetworkStream);
+					LockTaken = false;
+				}
 				CallConnectionError(eErrorType.FailedToSendData, e.Message);
 			}
 		}
@@ -291,7 +303,11 @@ namespace DataTransfer.Client {
 
 				byte[] NewMsgSizeBuffer = new byte[20];
 				NewMsgSizeBuffer[0] = gConstBuffer[0];
-				NewMsgSizeBuffer[1] = gConstBuffer[1];
+				if (gBytesRec < 2 && !GetDataFromBuffer(1)) {
+					CloseConnection();
+					return;
+				}
+				NewMsgSizeBuffer[1] = gConstBuffer[gBytesRec - 1];
 				int CurIndex = 2;
 				bool FoundEnd;
 				int i;
@@ -333,6 +349,7 @@ namespace DataTransfer.Client {
 					return;
 				}
 				byte[] TotalBytes = new byte[MsgSize];
+				gBytesRec = 0;
 				//we are lucky to have the same amount bytes ! Wow
 				if (gBytesRec == MsgSize) {
 					if (BytesReceived == 0) {
@@ -394,6 +411,9 @@ namespace DataTransfer.Client {
 						if (gEncryptionStatus != eEncryptionStatus.NotSetup) {
 							gStats.RealDataReceived += TotalBytes.Length;
 							TotalBytes = DecryptData(ref TotalBytes);
+							if (TotalBytes == null) {
+								return;
+							}
 							if (gUseCompression && gFullyConnected) {
 								TotalBytes = DecompressData(ref TotalBytes, UncompressSize);
 							}
