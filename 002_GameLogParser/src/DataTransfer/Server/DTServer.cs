@@ -618,7 +618,7 @@ namespace DataTransfer.Server
 
                     DTServer.gDTServerInstance.eventOnConnectCallback(pClient.ClientID, pClient.RemoteEndPoint);
                 }
-                else if (DataStr.Equals("NoEncryptOk"))
+                else if (DataStr.Equals("NoEncryptOk") && !DTServer.gDTServerInstance.gUseEncryption)
                 {
                     pClient.ClientIsSetup = true;
                     DTServer.gDTServerInstance.eventOnConnectCallback(pClient.ClientID, pClient.RemoteEndPoint);
