@@ -219,12 +219,14 @@ namespace DataTransfer.Server
                 {
                     eventSpeedUpdate(gClientID, pData.Length + NewMessageSize.Length, 0);
                 }
-                
-                Monitor.Exit(gNetworkStream);
             }
             catch (Exception err)
             {
                 DTServer.FireOnError(gClientID, eErrorType.SendingDataFailed, "Failed to send data, critical error closing connection", err);
+            }
+            finally
+            {
+                Monitor.Exit(gNetworkStream);
             }
         }
 
@@ -244,7 +246,12 @@ namespace DataTransfer.Server
                 }
                 Byte[] NewMsgSizeBuffer = new Byte[20];
                 NewMsgSizeBuffer[0] = gConstBuffer[0];
-                NewMsgSizeBuffer[1] = gConstBuffer[1];
+                if (gBytesRec < 2 && GetDataFromBuffer(1) == false)
+                {
+                    DTServer.DisconnectClient(this);
+                    return;
+                }
+                NewMsgSizeBuffer[1] = gConstBuffer[gBytesRec - 1];
                 int Count = 2;
 
                 bool Found;
@@ -302,7 +309,7 @@ namespace DataTransfer.Server
 
 
 
-                if (gBytesRec != MsgSize) //try to get more data
+                if (MsgSize >= 0) //try to get more data
                 {
                     //our buffer is to small to recive all the data in one call, use a new loop
                     while (gClient != null && gClient.Client.Connected)
