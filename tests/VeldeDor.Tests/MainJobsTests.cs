@@ -226,7 +226,7 @@ namespace VeldeDor.Tests
                 for (int i = 0; i < 100 && Encounters.Items.Count < 3; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(50); }
                 Field<RadioButton>(Tab, "rbReportGuild").Checked = true;
                 Call(Tab, "bReportIngameAllWisper_Click", null, EventArgs.Empty);
-                Assert.Equal("/guild Dmg done: 1) Bob (54%-DPS:67) 2) Alice (45%-DPS:56)  (www.raidreport.example)", Clipboard.GetText());
+                Assert.Equal("/guild Dmg done: 1) Bob (54%-DPS:132) 2) Alice (45%-DPS:112)  (www.raidreport.example)", Clipboard.GetText());
 
                 Encounters.SelectedIndex = 1;
                 Field<RadioButton>(Tab, "rbHealingDone").Checked = true;

@@ -82,16 +82,16 @@ namespace GameLogParser.AoC
                     TimeSpan TimeSinceLastAttack = LogList[Index].LogTime - LastTime;
 
                     // A gap of more than 7 seconds ends the stretch. Example: a start at 0s,
-                    // events up to 20s, then the next at 30s. The span is measured to 30s, which
-                    // is 30 seconds, and 7 is taken off, adding 23 seconds.
+                    // events up to 20s, then the next at 30s. The span is measured to the last
+                    // event at 20s, adding 20 seconds.
                     if (TimeSinceLastAttack.TotalSeconds > 7)//Longest gap between attack with combat acitve, is a real 6 second mob
                     {
                         AreInCombat = false;
 
-                        LastTime = LogList[Index].LogTime;
                         TimeSpan tTimeInCombat = LastTime - StartTime;
+                        LastTime = LogList[Index].LogTime;
 
-                        double RemainTime = tTimeInCombat.TotalSeconds - 7;
+                        double RemainTime = tTimeInCombat.TotalSeconds;
                         TimeInCombat += RemainTime;
                     }
                     else
