@@ -12,7 +12,7 @@ namespace GameLogParser
     public class EventDispatcher
     {
         /// <summary>
-        /// The Queue and the flags are shared between threads without a lock.
+        /// The Queue is guarded by a lock on itself; the flags are shared between threads without a lock.
         /// </summary>
         static Queue<EventToDispatch> gList = new Queue<EventToDispatch>();
         static volatile Thread gWorker;
@@ -27,7 +27,8 @@ namespace GameLogParser
                 E.Parms = Parms;
 
             // The event is queued even after Dispose, but no worker is started for it then.
-            gList.Enqueue(E);
+            lock (gList)
+                gList.Enqueue(E);
 
             // No more after we call close
             if (gDisposing) 
@@ -59,7 +60,10 @@ namespace GameLogParser
 
             while (gKillWorker == false)
             {
-                if (gList.Count == 0)
+                int Pending;
+                lock (gList)
+                    Pending = gList.Count;
+                if (Pending == 0)
                 {
                     Timeout++;
                     if (Timeout > 20000)
@@ -74,7 +78,9 @@ namespace GameLogParser
                 else // There are items
                 {
                     LoopCount++;
-                    var Evnt = gList.Dequeue();
+                    EventToDispatch Evnt;
+                    lock (gList)
+                        Evnt = gList.Dequeue();
                     // Foreach Event
                     foreach (Delegate D in Evnt.Del)
                     {
