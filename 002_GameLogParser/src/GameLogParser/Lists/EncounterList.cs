@@ -232,8 +232,14 @@ namespace GameLogParser.Lists
         public void Remove(int Index)
         {
             Monitor.Enter(this.gObjectLock);
-            this.gList.RemoveAt(Index);
-            Monitor.Exit(this.gObjectLock);
+            try
+            {
+                this.gList.RemoveAt(Index);
+            }
+            finally
+            {
+                Monitor.Exit(this.gObjectLock);
+            }
         }
 
         public void Clear()
@@ -251,8 +257,6 @@ namespace GameLogParser.Lists
             if (this.eventEncounterListCleared != null)
             {
                 this.eventEncounterListCleared();
-                Delegate[] Delgs = this.eventEncounterListCleared.GetInvocationList();
-                EventDispatcher.AddEvent(Delgs, null);
             }
             // The selection is reset before the items are removed. This raises the
             // selection-changed callback with -1 unless -1 was already selected.
