@@ -193,7 +193,9 @@ namespace GameLogParser.Lists {
                   // Dictionary.Add throws if the name is already in the quick map, so adding a
                   // duplicate name while UseQuickList is on fails here after the list has already
                   // grown.
-                  gQuickList.Add(TempHuman.Name, index);
+                  lock (gQuickList) {
+                    gQuickList.Add(TempHuman.Name, index);
+                  }
                 }
 
                 // up the revision index as we just added a new human
@@ -298,6 +300,7 @@ namespace GameLogParser.Lists {
                     lock (gList) {
                         gList.Add(NewHuman);
                         var index = gList.Count - 1;
+                        gListRevision++;
                         if (gUseQuickList) {
                           lock (gQuickList) {
                             gQuickList.Add(NewHuman.Name, index);
