@@ -184,7 +184,10 @@ namespace GameLogParser.Lists
                     {
                         stEntityNPC[] tmp = new stEntityNPC[r + 1];
                         for (int i = 0; i < tmp.Length; i++)
+                        {
                             tmp[i].Name = "Emty row item added";
+                            tmp[i].EntityID = new List<ulong>();
+                        }
                         this.gList.AddRange(tmp);
                     }
                 }
