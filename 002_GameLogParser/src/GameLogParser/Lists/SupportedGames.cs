@@ -47,8 +47,8 @@ namespace GameLogParser.Lists
             // The lock is taken with Enter and Exit, not lock. An exception between them leaves
             // the list locked.
             Monitor.Enter(gList);
-            // IndexOf uses the struct's Equals, so an item is replaced only if it matches field by
-            // field. If it differs at all, including in folders, it is added as a new entry.
+            // IndexOf uses the struct's Equals, which compares only the game, so an existing entry
+            // for the same game is replaced; otherwise the item is added as a new entry.
             int Index = gList.IndexOf(GameItem);
             if (Index != -1)
             {
