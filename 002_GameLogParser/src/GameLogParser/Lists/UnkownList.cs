@@ -110,12 +110,20 @@ namespace GameLogParser.Lists {
     }
 
     /// <summary>
-    /// The slot is blanked rather than removed so later indexes stay stable; the name stays in the
-    /// dictionary and still maps to this index.
+    /// The slot is blanked rather than removed so later indexes stay stable; the name is removed
+    /// from the dictionary so it can be added again.
     /// </summary>
     public void Remove(int Index) {
       lock(gList) {
         AoCConstants.stEntityHuman iM = gList[Index];
+        if(iM.Name != null) {
+          lock(gQuickList) {
+            int MappedIndex;
+            if(gQuickList.TryGetValue(iM.Name, out MappedIndex) && MappedIndex == Index) {
+              gQuickList.Remove(iM.Name);
+            }
+          }
+        }
         iM.Name = "";
         iM.NameHash = int.MinValue;
         gList[Index] = iM;
