@@ -160,6 +160,7 @@ namespace GameLogParser.LogUtilities {
               EncounterInProgress = true;
               LastCombatAction = CurrentLogItem.LogTime;
               BossEncounter = false;
+              SubBossEncounter = false;
               TrashKilled = false;
               BossKilled = false;
               // Every encounter starts as player versus player and loses that type once an NPC or
@@ -491,10 +492,10 @@ namespace GameLogParser.LogUtilities {
       // directly; new slots begin dead with no activity.
       if(MaxListIndex >= gRaidStatus.Count) {
         int StateSizeDiff = EntityLists.gRaidList.Count - gRaidStatus.Count;
-        stPlayerEncStatus NewStatus = new stPlayerEncStatus();
-        NewStatus.IsAlive = false;
-        NewStatus.LastActiviy = DateTime.MinValue;
         for(int i = 0; i < StateSizeDiff; i++) {
+          stPlayerEncStatus NewStatus = new stPlayerEncStatus();
+          NewStatus.IsAlive = false;
+          NewStatus.LastActiviy = DateTime.MinValue;
           gRaidStatus.Add(NewStatus);
         }
       }
