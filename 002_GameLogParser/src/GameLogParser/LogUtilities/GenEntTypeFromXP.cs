@@ -32,9 +32,9 @@ namespace GameLogParser.LogUtilities
                     continue;
 
                 stLogItem TempXPItem = gLogStorage.Logs[Index - 1];
-                // A death is skipped only when the item before it is neither XP nor marked PVPXP.
-                // Either one alone is enough.
-                if (TempXPItem.ActionType != eActionType.XPOrSkillPoints && (TempXPItem.ExtraInfo & eExtraInfo.PVPXP) != eExtraInfo.PVPXP) //From file test it is always first in the list
+                // A death is skipped when the item before it is not XP, or is XP marked PVPXP.
+                // Either one alone is enough to skip it.
+                if (TempXPItem.ActionType != eActionType.XPOrSkillPoints || (TempXPItem.ExtraInfo & eExtraInfo.PVPXP) == eExtraInfo.PVPXP) //From file test it is always first in the list
                     continue;
 
                 if (TempXPItem.LogTime != TempLogItem.LogTime)
