@@ -280,7 +280,7 @@ namespace GameLogParser.LogUtilities
                 return;
 
             // ability damage types comes across ways to late
-            if (EntityLists.gAbilityList.GetAbilityDamageType(TempLogItem.AbilityNameIndex) != eDamageType.Unkown && TempLogItem.Victim.EntType != TempLogItem.Attacker.EntType)
+            if (EntityLists.gAbilityList.GetAbilityDamageType(TempLogItem.AbilityNameIndex) == eDamageType.Unkown && TempLogItem.Victim.EntType != TempLogItem.Attacker.EntType)
             {
                 if (TempLogItem.AbilityNameIndex != -1 && TempLogItem.DamageType != eDamageType.None)
                     EntityLists.gAbilityList.SetAbilityDamageType(TempLogItem.AbilityNameIndex, TempLogItem.DamageType);
