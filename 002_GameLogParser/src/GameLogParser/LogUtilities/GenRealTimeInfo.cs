@@ -55,9 +55,9 @@ namespace GameLogParser.LogUtilities
 					FirstTime = true;
 				}
 
-				// TimeSpan.Seconds is the seconds part only, not the total. A gap of 1 minute 0.5
-				// seconds gives 0, so the loop does not stop there.
-				if ((MostRecentTime - gLogStorge.Logs[TempLogIndex].LogTime).Seconds > 1)
+				// TimeSpan.TotalSeconds is the whole gap, so any item more than a second older than
+				// the newest one stops the loop.
+				if ((MostRecentTime - gLogStorge.Logs[TempLogIndex].LogTime).TotalSeconds > 1)
 				{
 					break;
 				}
@@ -145,7 +145,7 @@ namespace GameLogParser.LogUtilities
 					Ret.Time = MostRecentTime;
 				}
 
-				if ((MostRecentTime - gLogStorge.Logs[TempLogIndex].LogTime).Seconds > 1)
+				if ((MostRecentTime - gLogStorge.Logs[TempLogIndex].LogTime).TotalSeconds > 1)
 				{
 					break;
 				}
