@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.IO;
 using System.Threading;
+using System.Linq;
 
 using DorbeRia_Shared_All;
 
@@ -542,12 +543,13 @@ namespace GameLogParser.LogUtilities
                 NewValue.WasKilled = false;
                 ReturnList.Add(NewValue);
             }
-            for (int iLoop = 0; iLoop < LogList.Count; ++iLoop)
+            for (int iLoop = 0; iLoop <= LogList.Count; ++iLoop)
             {
-                stSqlLogItem LogItem = LogList[iLoop];
-                // On an encounter change the gathered set is flushed; the line that starts a new
-                // encounter is not itself counted, and the last encounter is never flushed.
-                if (LogItem.EncounterID != CurrentEventIndex)
+                bool LastFlush = (iLoop == LogList.Count);
+                stSqlLogItem LogItem = LastFlush ? new stSqlLogItem() : LogList[iLoop];
+                // On an encounter change, and once after the last line, the gathered set is
+                // flushed.
+                if (LastFlush || LogItem.EncounterID != CurrentEventIndex)
                 {
                     // spew info
                     for (int iDead = 0; iDead < CurrentKilledBossesInEvent.Count; ++iDead)
@@ -580,12 +582,13 @@ namespace GameLogParser.LogUtilities
                             }
                         }
                     }
+                    if (LastFlush)
+                        break;
                     CurrentEventIndex = LogItem.EncounterID;
                     CurrentHumansInEvent.Clear();
                     CurrentBossesInEvent.Clear();
                     CurrentKilledBossesInEvent.Clear();
                 }
-                else
                 {
                     if (LogItem.Attacker.EntType == eSqlEntityType.Human)
                     {
@@ -621,7 +624,7 @@ namespace GameLogParser.LogUtilities
         /// <summary>
         /// This will make a list of bosses in the event.
         /// </summary>
-        /// <returns>The end event may not be included so this may need to be called again.</returns>
+        /// <returns>The end event is included.</returns>
         public void BuildEncounterBossInfo()
         {
             List<int> CurrentBossesKilledInEncounter = new List<int>();
@@ -630,12 +633,12 @@ namespace GameLogParser.LogUtilities
             // Counts runs of logs, so the n-th run is written to the n-th encounter regardless of
             // EncounterID.
             int CurrentBossEncounterListIndex = 0;  // super bad but has to be
-            for (int iLoop = 0; iLoop < LogList.Count; ++iLoop)
+            for (int iLoop = 0; iLoop <= LogList.Count; ++iLoop)
             {
-                stSqlLogItem LogItem = LogList[iLoop];
-                // The last log also flushes, but the flush comes before that log is counted, so
-                // its data is lost.
-                if ((LogItem.EncounterID != CurrentEncounterIndex) || ((iLoop == (LogList.Count - 1))))
+                bool LastFlush = (iLoop == LogList.Count);
+                stSqlLogItem LogItem = LastFlush ? new stSqlLogItem() : LogList[iLoop];
+                // One extra pass after the last log flushes the final encounter.
+                if (LastFlush || (LogItem.EncounterID != CurrentEncounterIndex))
                 {
                     stExtendedEncounter temp = gEncounterList[CurrentBossEncounterListIndex];
 
@@ -658,6 +661,8 @@ namespace GameLogParser.LogUtilities
                         }
                     }
                     gEncounterList[CurrentBossEncounterListIndex] = temp;
+                    if (LastFlush)
+                        break;
 
                     CurrentBossesInEncounter.Clear();
                     CurrentBossesKilledInEncounter.Clear();
@@ -815,8 +820,8 @@ namespace GameLogParser.LogUtilities
                     gEncounterList[iEncounter] = TempEncounter;
                 }
                 gLogParseStatus(eLogParseUpdate.WorkProgress, 0);
-                // List.Sort is not stable, so logs within one encounter may lose their time order.
-                LogList.Sort(SortByEncounterIndex);
+                // OrderBy is stable, so logs within one encounter keep their time order.
+                LogList = LogList.OrderBy(x => x.EncounterID).ToList();
                 gLogParseStatus(eLogParseUpdate.WorkProgress, 0);
                 gTimeInCombat.Sort(SortByEncounterIndex);
                 gLogParseStatus(eLogParseUpdate.WorkProgress, 0);
@@ -1237,6 +1242,8 @@ namespace GameLogParser.LogUtilities
 
             if (SQLLogItem.AbilityIndex != -1)
                 NewLogItem.AbilityNameIndex = gAbilityList[SQLLogItem.AbilityIndex].RemoteIndex;
+            else
+                NewLogItem.AbilityNameIndex = -1;
 
             NewLogItem.ActionType = SQLLogItem.ActionType;
 
