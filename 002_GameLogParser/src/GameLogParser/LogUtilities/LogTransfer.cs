@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.IO;
 using System.Threading;
+using System.Linq;
 
 using GuildStats_Shared_All;
 
@@ -542,12 +543,12 @@ namespace GameLogParser.LogUtilities
                 NewValue.WasKilled = false;
                 ReturnList.Add(NewValue);
             }
-            for (int iLoop = 0; iLoop < LogList.Count; ++iLoop)
+            for (int iLoop = 0; iLoop <= LogList.Count; ++iLoop)
             {
-                stSqlLogItem LogItem = LogList[iLoop];
-                // On an encounter change the gathered set is flushed; the line that starts a new
-                // encounter is not itself counted, and the last encounter is never flushed.
-                if (LogItem.EncounterID != CurrentEventIndex)
+                stSqlLogItem LogItem = (iLoop < LogList.Count) ? LogList[iLoop] : default(stSqlLogItem);
+                // On an encounter change, and after the last log, the gathered set is flushed; the
+                // line that starts a new encounter is then counted.
+                if ((iLoop == LogList.Count) || (LogItem.EncounterID != CurrentEventIndex))
                 {
                     // spew info
                     for (int iDead = 0; iDead < CurrentKilledBossesInEvent.Count; ++iDead)
@@ -584,8 +585,9 @@ namespace GameLogParser.LogUtilities
                     CurrentHumansInEvent.Clear();
                     CurrentBossesInEvent.Clear();
                     CurrentKilledBossesInEvent.Clear();
+                    if (iLoop == LogList.Count)
+                        break;
                 }
-                else
                 {
                     if (LogItem.Attacker.EntType == eSqlEntityType.Human)
                     {
@@ -630,12 +632,11 @@ namespace GameLogParser.LogUtilities
             // Counts runs of logs, so the n-th run is written to the n-th encounter regardless of
             // EncounterID.
             int CurrentBossEncounterListIndex = 0;  // super bad but has to be
-            for (int iLoop = 0; iLoop < LogList.Count; ++iLoop)
+            for (int iLoop = 0; iLoop <= LogList.Count; ++iLoop)
             {
-                stSqlLogItem LogItem = LogList[iLoop];
-                // The last log also flushes, but the flush comes before that log is counted, so
-                // its data is lost.
-                if ((LogItem.EncounterID != CurrentEncounterIndex) || ((iLoop == (LogList.Count - 1))))
+                stSqlLogItem LogItem = (iLoop < LogList.Count) ? LogList[iLoop] : default(stSqlLogItem);
+                // After the last log has been counted, one more pass flushes the final encounter.
+                if ((iLoop == LogList.Count) || (LogItem.EncounterID != CurrentEncounterIndex))
                 {
                     stExtendedEncounter temp = gEncounterList[CurrentBossEncounterListIndex];
 
@@ -663,6 +664,8 @@ namespace GameLogParser.LogUtilities
                     CurrentBossesKilledInEncounter.Clear();
                     CurrentEncounterIndex = LogItem.EncounterID;
                     CurrentBossEncounterListIndex++;
+                    if (iLoop == LogList.Count)
+                        break;
                 }
                 {
                     GuildStats_Shared_All.eEntityType Attacker;
@@ -815,8 +818,8 @@ namespace GameLogParser.LogUtilities
                     gEncounterList[iEncounter] = TempEncounter;
                 }
                 gLogParseStatus(eLogParseUpdate.WorkProgress, 0);
-                // List.Sort is not stable, so logs within one encounter may lose their time order.
-                LogList.Sort(SortByEncounterIndex);
+                // OrderBy is stable, so logs within one encounter keep their time order.
+                LogList = LogList.OrderBy(x => x.EncounterID).ToList();
                 gLogParseStatus(eLogParseUpdate.WorkProgress, 0);
                 gTimeInCombat.Sort(SortByEncounterIndex);
                 gLogParseStatus(eLogParseUpdate.WorkProgress, 0);
@@ -1237,6 +1240,8 @@ namespace GameLogParser.LogUtilities
 
             if (SQLLogItem.AbilityIndex != -1)
                 NewLogItem.AbilityNameIndex = gAbilityList[SQLLogItem.AbilityIndex].RemoteIndex;
+            else
+                NewLogItem.AbilityNameIndex = -1;
 
             NewLogItem.ActionType = SQLLogItem.ActionType;
 
