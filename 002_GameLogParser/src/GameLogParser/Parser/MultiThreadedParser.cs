@@ -150,7 +150,7 @@ namespace GameLogParser.Parser
 
                 // Batches of 501 lines are handed over under both locks to keep locking rare. The
                 // batch is also flushed when reading stops, so the tail is never lost.
-                if (LocalLogText.Count > 500 || string.IsNullOrEmpty(nLine))
+                if (LocalLogText.Count > 500 || nLine == null)
                 {
                     Monitor.Enter(gMTLogText);
                     Monitor.Enter(gMTLogTextStatus);
@@ -167,7 +167,7 @@ namespace GameLogParser.Parser
                 }
 
             }
-            while (!string.IsNullOrEmpty(nLine));
+            while (nLine != null);
             sr.Close();
 
             gMTDoneReadingFiles = true;
@@ -208,6 +208,7 @@ namespace GameLogParser.Parser
                 // finishes.
                 if (gMTAbortParsing) return;
 
+                bool DoneReading = gMTDoneReadingFiles;
                 Monitor.Enter(gMTLogText);
                 Monitor.Enter(gMTLogTextStatus);
                 LogItemIndex = -1;
@@ -230,7 +231,7 @@ namespace GameLogParser.Parser
                 if (LogItemIndex == -1)
                 {
                     //Reached the end
-                    if (gMTDoneReadingFiles)
+                    if (DoneReading)
                     {
                         return;
                     }
