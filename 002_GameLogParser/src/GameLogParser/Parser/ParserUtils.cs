@@ -224,7 +224,7 @@ namespace GameLogParser.Parser
     /// <param name="fStream"></param>
     /// <param name="Enc"></param>
     /// <returns>string when a line could be read</returns>
-    public static string GetNextLine(ref StreamReader fStream, Encoding Enc = null)
+    public static string GetNextLine(ref StreamReader fStream, Encoding Enc = null, bool WaitForLineEnd = false)
     {
       if (Enc == null)
       {
@@ -255,8 +255,12 @@ namespace GameLogParser.Parser
             fStream.BaseStream.Position += 1;
             bEol = true;
             break;
-          // End of stream returns null, and the caller uses this to stop reading.
-          case -1: return null; // Stream ended
+          // End of stream returns null when nothing was collected, or when the caller waits for the
+          // end of a line still being written; the caller uses this to stop reading.
+          case -1:
+            if (I == 0 || WaitForLineEnd) return null; // Stream ended
+            bEol = true;
+            break;
           default:
             break;
         }

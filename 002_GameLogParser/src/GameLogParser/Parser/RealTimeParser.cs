@@ -649,7 +649,7 @@ namespace GameLogParser.Parser
             while (true)
             {
                 long LineStart = FileReader.BaseStream.Position;
-                iLine = ParserUtils.GetNextLine(ref FileReader, null);
+                iLine = ParserUtils.GetNextLine(ref FileReader, null, true);
                 if (iLine == null || iLine.Length == 0)
                 {
                     // A last line that the game has not finished writing is read again from its

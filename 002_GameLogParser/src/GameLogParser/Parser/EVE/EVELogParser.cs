@@ -787,7 +787,7 @@ namespace GameLogParser.Parser.EVE
 
             // Stops at an empty line, which is possibly a partly written line, so it is re-read on
             // the next change.
-            while ((Line = ParserUtils.GetNextLine(ref sr)) != null && Line.Length != 0)
+            while ((Line = ParserUtils.GetNextLine(ref sr, null, true)) != null && Line.Length != 0)
             {
                 try
                 { 
