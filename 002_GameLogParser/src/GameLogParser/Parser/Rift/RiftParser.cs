@@ -103,7 +103,7 @@ public class RiftParser : iBaseParser
     /// The copy shares the same LogStorage and progress callback. gLogReadingStats is assigned, not
     /// constructed, so the counters start from this instance's current values.
     /// </summary>
-    public iBaseParser CopyInstance()
+    public virtual iBaseParser CopyInstance()
     {
         RiftParser riftParser = new RiftParser();
         riftParser.cbProgressFileParse = gProgressFileParse;

@@ -13,10 +13,10 @@ public class RiftParserGerman : RiftParser
 	}
 
     /// <summary>
-    /// This hides the base method rather than overriding it, so a call through iBaseParser or
-    /// RiftParser runs RiftParser.CopyInstance and produces an English parser.
+    /// This overrides the base method, so a call through iBaseParser or
+    /// RiftParser runs this CopyInstance and produces a German parser.
     /// </summary>
-    new public iBaseParser CopyInstance()
+    public override iBaseParser CopyInstance()
 	{
         ProgressFileParse tempPFP = cbProgressFileParse;
 
