@@ -129,7 +129,7 @@ namespace GameLogParser.Parser.Rift
             foreach (string Ability in gHumanVoidKnigt)
             { EntityLists.gAbilityList.AddItem(Ability, GuildStats_Shared_All.eHumanClasses.Warrior); }
             foreach (string Ability in gHumanRiftBlade)
-            { EntityLists.gAbilityList.AddItem(Ability, GuildStats_Shared_All.eHumanClasses.Rogue); }
+            { EntityLists.gAbilityList.AddItem(Ability, GuildStats_Shared_All.eHumanClasses.Warrior); }
             foreach (string Ability in gHumanParagon)
             { EntityLists.gAbilityList.AddItem(Ability, GuildStats_Shared_All.eHumanClasses.Warrior); }
             foreach (string Ability in gHumanRanger)
