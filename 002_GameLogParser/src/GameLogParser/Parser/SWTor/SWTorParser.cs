@@ -1240,17 +1240,20 @@ namespace GameLogParser.Parser.SWTOR
                         SubLines[0] = SubLines[0].Remove(SubLines[0].Length - 1);
                         NewLogItem.ExtraInfo = eExtraInfo.CriticalHit;
                     }
+                    if (SubLines.Length > 2 && SubLines[2].EndsWith("*"))
+                        NewLogItem.ExtraInfo = eExtraInfo.CriticalHit;
                     NewLogItem.ActionValue = Int32.Parse(SubLines[0]);
 
                     // (-1307 energy {836045448940874}* ~0) {836045448945511}: (-0 {836045448945511}) <319>
                     string DmgType = SubLines[1].ToLower();
 
-                    switch (DmgType)
+                    // The outcome keyword, when present, follows the damage type id.
+                    string OutcomeType = DmgType;
+                    if (SubLines.Length > 3 && SubLines[3].StartsWith("-"))
+                        OutcomeType = SubLines[3].ToLower();
+
+                    switch (OutcomeType)
                     {
-                        // Generic
-                        case "-coup":
-                        case "-déviation":
-                            break;
                         // Miss
                         case "-verfehlt":
                         case "-miss":
@@ -1287,8 +1290,10 @@ namespace GameLogParser.Parser.SWTOR
                             NewLogItem.DamageType = eDamageType.None;
                             NewLogItem.ActionType = eActionType.Dodged;
                             break;
-                        // These absorbed keywords have no leading "-", unlike the others, so they
-                        // only match when that token is written without it.
+                        // These absorbed keywords match with or without a leading "-".
+                        case "-absorbiert":
+                        case "-absorption":
+                        case "-absorbed":
                         case "absorbiert":
                         case "absorption":
                         case "absorbed":
@@ -1308,6 +1313,9 @@ namespace GameLogParser.Parser.SWTOR
 
                         // Anything not listed is taken as a damage type. If it is unknown,
                         // GetDamageTypeFromString throws and the whole line fails.
+                        // Generic
+                        case "-coup":
+                        case "-déviation":
                         default:
                             NewLogItem.DamageType = GetDamageTypeFromString(DmgType);
                             break;
