@@ -166,12 +166,11 @@ namespace GameLogParser.Parser.WoW
                     }
 
                     // Giving up on the file needs both more than 2000 failures and a failure rate
-                    // above 90%. LinesReadTotal is only updated after the loop, so during the
-                    // first file it is zero and the division gives infinity. That means the
-                    // bail-out can trigger on the first file as soon as 2000 lines have failed.
+                    // above 90%. LinesReadTotal is only updated after the loop, so the lines read
+                    // so far in this file are added to it for the rate.
                     if(gLogReadingStats.LinesFailed > 2000)
                     {
-                        double FailedPercent = ((double)gLogReadingStats.LinesFailed / (double)gLogReadingStats.LinesReadTotal) * 100;
+                        double FailedPercent = ((double)gLogReadingStats.LinesFailed / ((double)gLogReadingStats.LinesReadTotal + (double)gLogReadingStats.LinesRead)) * 100;
                         if(FailedPercent > 90)
                         {
                             break;
@@ -463,7 +462,7 @@ namespace GameLogParser.Parser.WoW
             }
             else if (TempLogItem.ActionType == eActionType.Missed)
             {
-                string CastAbltiyName = LineContent[6];
+                string CastAbltiyName = "White damage";
                 GetDefensiveMode(ref TempLogItem, LineContent[9]);
                 TempLogItem.ActionValue = 0; 
                 TempLogItem.DamageType = eDamageType.None; 
@@ -504,7 +503,7 @@ namespace GameLogParser.Parser.WoW
             else if (TempLogItem.ActionType == eActionType.Missed)
             {
                 GetDefensiveMode(ref TempLogItem, LineContent[9]);
-                string CastAbltiyName = LineContent[6];
+                string CastAbltiyName = "White damage";
                 TempLogItem.AbilityNameIndex = EntityLists.gAbilityList.GetAbilityIndex(ref CastAbltiyName, true);
                 TempLogItem.ActionValue = 0; 
                 TempLogItem.DamageType = eDamageType.None; 
@@ -787,8 +786,8 @@ namespace GameLogParser.Parser.WoW
             return true;
         }
         /// <summary>
-        /// Eighteen fields. This damage layout reads the amount from index 9, and the ability name
-        /// from index 6, which is also the victim name field.
+        /// Eighteen fields. This damage layout reads the amount from index 9 and records the hit
+        /// under the White damage ability.
         /// </summary>
         private bool ParseLineLength18(ref stLogItem TempLogItem, ref string[] LineContent)
         {           
@@ -797,7 +796,7 @@ namespace GameLogParser.Parser.WoW
 
             if(TempLogItem.ActionType == eActionType.Damage)
             {
-                string AbltiyName = LineContent[6];
+                string AbltiyName = "White damage";
                 TempLogItem.AbilityNameIndex = EntityLists.gAbilityList.GetAbilityIndex(ref AbltiyName, true);
                 TempLogItem.ActionValue = int.Parse(LineContent[9]);
                 TempLogItem.DamageType = GetWoWSchool(LineContent[11]);
