@@ -482,6 +482,7 @@ namespace GameLogParser.Stats
 
 			gAttacksList.Clear();
 			gHealsList.Clear();
+			gDamageTypes.Clear();
 
 			gTotalDmgTaken = 0;
 			gTotalDmg = 0;
@@ -493,6 +494,11 @@ namespace GameLogParser.Stats
 			gBustHealingDone = 0;
 
 			gSelfInfilicteDamage = 0;
+
+			gOneMillionDmgTime = DateTime.MinValue;
+			gTwoMillionDmgTime = DateTime.MinValue;
+			gOneMillionHealTime = DateTime.MinValue;
+			gTwoMillionHealTime = DateTime.MinValue;
 
 			TempDamageForBurstDmg = 0;
 			TempHealingForBurstheal = 0;
@@ -522,6 +528,7 @@ namespace GameLogParser.Stats
 					{
 						if (EntityLists.gAbilityList.GetAbilityType(CurLog.AbilityNameIndex) == eAbilityType.Filtered)
 						{
+							if (CurLog.Attacker == gEntInfo)
 							switch (CurLog.ActionType)
 							{
 								case eActionType.Damage:
@@ -854,7 +861,7 @@ namespace GameLogParser.Stats
 									if (TempDamageForBurstDmg > gBurtDamageDone)
 										gBurtDamageDone = TempDamageForBurstDmg;
 
-									TempDamageForBurstDmg = 0;
+									TempDamageForBurstDmg = CurLog.ActionValue;
 								}
 								else
 								{
@@ -869,7 +876,7 @@ namespace GameLogParser.Stats
 									if (TempHealingForBurstheal > gBustHealingDone)
 										gBustHealingDone = TempHealingForBurstheal;
 
-									TempHealingForBurstheal = 0;
+									TempHealingForBurstheal = CurLog.ActionValue;
 								}
 								else
 								{
@@ -883,6 +890,11 @@ namespace GameLogParser.Stats
 				}
 
 			}
+
+			if (TempDamageForBurstDmg > gBurtDamageDone)
+				gBurtDamageDone = TempDamageForBurstDmg;
+			if (TempHealingForBurstheal > gBustHealingDone)
+				gBustHealingDone = TempHealingForBurstheal;
 
 			// Sort from highest to lowest total so that GetStatsString lists the top entries
 			// first.
