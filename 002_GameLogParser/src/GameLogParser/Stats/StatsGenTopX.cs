@@ -27,6 +27,7 @@ namespace GameLogParser.Stats
         private stEntityInfo gCurrentPlayer;
         private stEntityInfo[] gPartyList;
         private List<stTopXStats> gStatsList;
+        private List<stTopXStats> gAllStatsList;
         private eStatsSortMethod gStatsType;
         private DateTime gLastPlayerAction;
         stStatsSettings gGameStatsSettings;
@@ -39,6 +40,7 @@ namespace GameLogParser.Stats
         public StatsGenTopX()
         {
             gStatsList = new List<stTopXStats>();
+            gAllStatsList = gStatsList;
 
             this.gStartParseIndex = 0;
             this.gTotalValue = 0;
@@ -89,6 +91,8 @@ namespace GameLogParser.Stats
 
         public void ParseLogs(List<stLogItem> Logs)
         {
+            this.gStatsList = this.gAllStatsList;
+
             // Setting RequiresClearing starts over from line 0 on the next parse and drops all
             // totals.
             if (this.gRequiresClearing)
@@ -126,6 +130,9 @@ namespace GameLogParser.Stats
             }
             // Records where the next pass should start, so the same lines are not counted twice.
             this.gStartParseIndex = Logs.Count;
+
+            this.gAllStatsList = this.gStatsList;
+            this.gStatsList = new List<stTopXStats>(this.gAllStatsList);
 
             // Walks backwards to find the current player's latest action; index 0 is never
             // checked.
@@ -394,9 +401,9 @@ namespace GameLogParser.Stats
 
                 TempTimeSpan = CurrentBaseValue - Logs[i].LogTime;
 
-                // TimeSpan.Seconds is only the seconds part of the span, not the total, so a gap
-                // of a minute or more can still pass this check.
-                if (TempTimeSpan.Seconds > 1)
+                // The whole span in seconds is compared, so a gap of a minute or more also stops
+                // the scan.
+                if ((int)TempTimeSpan.TotalSeconds > 1)
                     break;
 
                 if (Logs[i].ActionValue == 0) continue;
