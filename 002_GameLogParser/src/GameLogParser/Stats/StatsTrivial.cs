@@ -271,10 +271,9 @@ namespace GameLogParser.Stats
                 }
 
                 // Rate per second over combat time, for example 600000 damage over 120 s gives
-                // 5000. A zero duration gives infinity or NaN, and the cast to int then gives an
-                // unspecified value.
-                int DPS = (int)(this.gPartyMembers[i].TotalDmg / this.gTimeInCombat[i].TotalSeconds);
-                int HPS = (int)(this.gPartyMembers[i].TotalHeal / this.gTimeInCombat[i].TotalSeconds);
+                // 5000. A zero duration gives a rate of zero.
+                int DPS = this.gTimeInCombat[i].TotalSeconds != 0 ? (int)(this.gPartyMembers[i].TotalDmg / this.gTimeInCombat[i].TotalSeconds) : 0;
+                int HPS = this.gTimeInCombat[i].TotalSeconds != 0 ? (int)(this.gPartyMembers[i].TotalHeal / this.gTimeInCombat[i].TotalSeconds) : 0;
 
                 if (DPS > this.gHighestDPS.Value)
                 {
