@@ -315,7 +315,9 @@ namespace GameLogParser
 
                 // A line whose action name is unknown gets eActionType.Error and is left out
                 // without being counted as failed.
-                if (Success && LogItem.ActionType != eActionType.Error)
+                if (Success && LogItem.ActionType != eActionType.Error &&
+                    (!gFilterLogsBasedOnTime || ((gFilterStartTime == DateTime.MinValue || LogItem.LogTime >= gFilterStartTime) &&
+                    (gFilterEndTime == DateTime.MinValue || LogItem.LogTime <= gFilterEndTime))))
                     gLogStorage.AddLogItem(LogItem);
 
                 if (eLogParse != null)
