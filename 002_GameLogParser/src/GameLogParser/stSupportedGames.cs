@@ -55,12 +55,12 @@ namespace GameLogParser
 
 
         /// <summary>
-        /// The hash covers every field, while Equals compares only Game, so two values that are
-        /// equal can hash differently.
+        /// The hash covers only Game, matching Equals, so two values that are
+        /// equal hash alike.
         /// </summary>
         public override int GetHashCode()
         {
-            return this.ToString().GetHashCode();
+            return this.Game.GetHashCode();
         }
 
 
