@@ -38,10 +38,10 @@ namespace GuildStats_Shared_All
     public static string GetDamageString(double Dmg)
     {
       string doubleString = GSStringUtils.GetDoubleString(Dmg);
-      int num1 = doubleString.IndexOf('.') + 1;
-      if (num1 == 0)
+      int num1 = doubleString.IndexOf('.');
+      if (num1 == -1)
         num1 = doubleString.Length;
-      if (doubleString.Length - num1 >= 2)
+      if (doubleString.Length - num1 >= 3)
         return doubleString;
       int num2 = 0;
       for (int index = num1; index > 0; --index)
