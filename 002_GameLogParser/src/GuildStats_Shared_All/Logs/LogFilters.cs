@@ -4,8 +4,8 @@ namespace GuildStats_Shared_All.Logs
 {
 
     /// <summary>
-    /// Orders by LogTime. At equal times it returns -1 when only y is a death, placing the
-    /// non-death first; all other equal-time pairs give 0.
+    /// Orders by LogTime. At equal times it returns -1 when only y is a death and 1 when only
+    /// x is a death, placing the non-death first; all other equal-time pairs give 0.
     /// </summary>
     public class LogFiltersCompare : IComparer<stLogItem>
     {
@@ -25,6 +25,10 @@ namespace GuildStats_Shared_All.Logs
                     (((y.ActionType == eActionType.Died)) && ((x.ActionType != eActionType.Died))))
                 {
                     return -1;
+                }
+                else if ((x.ActionType == eActionType.Died) && (y.ActionType != eActionType.Died))
+                {
+                    return 1;
                 }
                 else
                 {
