@@ -52,13 +52,9 @@ namespace GuildStats_Shared_All.Stats
       }
       if (flag)
       {
-        TimeSpan timeSpan2 = LogList[LogList.Count - 1].LogTime - dateTime2;
-        if (timeSpan2.TotalSeconds > 7.0)
-        {
-          TimeSpan timeSpan3 = dateTime2 - dateTime1;
-          timeSpan1 = timeSpan1.Add(timeSpan3);
-          flag = false;
-        }
+        TimeSpan timeSpan3 = dateTime2 - dateTime1;
+        timeSpan1 = timeSpan1.Add(timeSpan3);
+        flag = false;
       }
       return timeSpan1;
     }
