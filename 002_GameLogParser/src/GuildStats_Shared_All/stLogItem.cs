@@ -23,17 +23,17 @@ namespace GuildStats_Shared_All
             eExtraInfo ClientExtra1 = CleanExtraInfoSystemFlags(LogItem1.ExtraInfo);
             eExtraInfo ClientExtra2 = CleanExtraInfoSystemFlags(LogItem2.ExtraInfo);
 
-            if ((LogItem1.Attacker != LogItem2.Attacker) &&
+            if ((LogItem1.Attacker != LogItem2.Attacker) ||
                 (LogItem1.Victim != LogItem2.Victim))
             {
                 return false;
             }
-            if ((LogItem1.ActionType != LogItem2.ActionType) &&
+            if ((LogItem1.ActionType != LogItem2.ActionType) ||
                 (LogItem1.ActionValue != LogItem2.ActionValue))
             {
                 return false;
             }
-            if ((LogItem1.DamageType != LogItem2.DamageType) &&
+            if ((LogItem1.DamageType != LogItem2.DamageType) ||
                 (LogItem1.AbilityNameIndex != LogItem2.AbilityNameIndex))
             {
                 return false;
@@ -83,17 +83,17 @@ namespace GuildStats_Shared_All
         {
             eExtraInfo ClientExtra1 = CleanExtraInfoSystemFlags(LogItem1.ExtraInfo);
             eExtraInfo ClientExtra2 = CleanExtraInfoSystemFlags(LogItem2.ExtraInfo);
-            if ((LogItem1.Attacker != LogItem2.Attacker) &&
+            if ((LogItem1.Attacker != LogItem2.Attacker) ||
                 (LogItem1.Victim != LogItem2.Victim))
             {
                 return true;
             }
-            if ((LogItem1.ActionType != LogItem2.ActionType) &&
+            if ((LogItem1.ActionType != LogItem2.ActionType) ||
                 (LogItem1.ActionValue != LogItem2.ActionValue))
             {
                 return true;
             }
-            if ((LogItem1.DamageType != LogItem2.DamageType) &&
+            if ((LogItem1.DamageType != LogItem2.DamageType) ||
                 (LogItem1.AbilityNameIndex != LogItem2.AbilityNameIndex))
             {
                 return true;
