@@ -254,9 +254,9 @@ namespace SolreRen.AutomaticUpdateSystems
             }
             else
             {
-                // An unknown length combined with a file target also sets gWriteToMemoryBuffer, so
-                // the data stays in memory and the created file stays empty.
-                if (ContentLength == -1)
+                // An unknown length with a memory target sets gWriteToMemoryBuffer; with a file
+                // target each packet is written straight to the file.
+                if (ContentLength == -1 && gDownloadToMemory)
                 {
                     // Hvis vi ikke kender filen størrelse skriver vi til Memory Stream.
                     gWriteToMemoryBuffer = true;
@@ -279,7 +279,10 @@ namespace SolreRen.AutomaticUpdateSystems
             {
                 // After Stop, the worker returns here without any callback.
                 if (gStopDownload)
+                {
+                    CloseWriter(WBinaryFileWriter);
                     return;
+                }
 
                 int NumberOfBytesRead;
 
@@ -297,6 +300,7 @@ namespace SolreRen.AutomaticUpdateSystems
                         if (gWebReq != null)
                             gWebReq.Abort();
 
+                        CloseWriter(WBinaryFileWriter);
                         this.FireErrorCB(eDownloadStatus.FailedToReadFromRemoteSite);
                         return;
                     }
@@ -315,6 +319,7 @@ namespace SolreRen.AutomaticUpdateSystems
                         if (gWebReq != null)
                             gWebReq.Abort();
 
+                        CloseWriter(WBinaryFileWriter);
                         FireErrorCB(eDownloadStatus.FailedToReadFromRemoteSite);
                         return;
                     }
@@ -337,6 +342,7 @@ namespace SolreRen.AutomaticUpdateSystems
                             if (gWebReq != null)
                                 gWebReq.Abort();
 
+                            CloseWriter(WBinaryFileWriter);
                             FireErrorCB(eDownloadStatus.FailedToWriteToLocalFile);
                             return;
                         }
@@ -344,6 +350,19 @@ namespace SolreRen.AutomaticUpdateSystems
                 }
 
                 BytesGotten += NumberOfBytesRead;
+
+                if (NumberOfBytesRead == 0 && ContentLength != -1 && BytesGotten != ContentLength)
+                {
+                    if (gWebResp != null)
+                        gWebResp.Close();
+
+                    if (gWebReq != null)
+                        gWebReq.Abort();
+
+                    CloseWriter(WBinaryFileWriter);
+                    FireErrorCB(eDownloadStatus.FailedToReadFromRemoteSite);
+                    return;
+                }
 
                 // A zero-byte read means end of stream. When the length is known, the loop stops
                 // as soon as the byte count matches it.
@@ -358,11 +377,26 @@ namespace SolreRen.AutomaticUpdateSystems
 
             if (!gDownloadToMemory)
             {
-                if (AddContentToEof)
-                    WBinaryFileWriter.Write(gDownloadedContent, 0, gDownloadedContent.Length);
+                try
+                {
+                    if (AddContentToEof)
+                        WBinaryFileWriter.Write(gDownloadedContent, 0, gDownloadedContent.Length);
 
-                WBinaryFileWriter.Flush();
-                WBinaryFileWriter.Close();
+                    WBinaryFileWriter.Flush();
+                    WBinaryFileWriter.Close();
+                }
+                catch
+                {
+                    if (gWebResp != null)
+                        gWebResp.Close();
+
+                    if (gWebReq != null)
+                        gWebReq.Abort();
+
+                    CloseWriter(WBinaryFileWriter);
+                    FireErrorCB(eDownloadStatus.FailedToWriteToLocalFile);
+                    return;
+                }
             }
         
             // Clean up.
@@ -410,6 +444,18 @@ namespace SolreRen.AutomaticUpdateSystems
 
             // Throws NullReferenceException if no error callback has been set.
             this.cbOnError(gClientID, ET);
+        }
+
+        private static void CloseWriter(BinaryWriter Writer)
+        {
+            try
+            {
+                if (Writer != null)
+                    Writer.Close();
+            }
+            catch
+            {
+            }
         }
 
         #region Events And Delegates
