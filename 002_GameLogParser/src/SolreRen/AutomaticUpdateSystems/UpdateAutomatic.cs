@@ -261,6 +261,8 @@ namespace SolreRen.AutomaticUpdateSystems
 
         private void bCancel_Click(object sender, EventArgs e)
         {
+            if (gDownloader != null)
+                gDownloader.Dispose();
             Close();
         }
 
