@@ -253,9 +253,9 @@ namespace SolreRen.Controls
 				gLogFileWriter.WriteLine(LineText);
 			}
 
-			// Backslashes are doubled so the text is not read as RTF commands; braces are not
-			// escaped and can break the document.
-			LineText = LineText.Replace(@"\", @"\\");
+			// Backslashes are doubled and braces are escaped so the text is not read as RTF
+			// commands.
+			LineText = LineText.Replace(@"\", @"\\").Replace("{", @"\{").Replace("}", @"\}");
 
 			if (TextColor == Color.Red)
 			{
@@ -331,7 +331,7 @@ namespace SolreRen.Controls
 				gConsoleText.Remove(0, gConsoleText.Length);
 				// Marks where the first line begins, just past the header, so line trimming never
 				// cuts into it.
-				gStartSearchIndex = @"{\rtf1\ansi\ansicpg1252\deff0\deflang1033{\fonttbl{\f0\fnil\fcharset0 Microsoft Sans Serif;}}{\colortbl ;\red255\green0\blue0;\red0\green0\blue255;\red0\green175\0;\red255\green128\0;\red240\green210\blue0;\red255\green255\blue255;}\fs17 ".Length + 1;
+				gStartSearchIndex = @"{\rtf1\ansi\ansicpg1252\deff0\deflang1033{\fonttbl{\f0\fnil\fcharset0 Microsoft Sans Serif;}}{\colortbl ;\red255\green0\blue0;\red0\green0\blue255;\red0\green175\0;\red255\green128\0;\red240\green210\blue0;\red255\green255\blue255;}\fs17 ".Length;
 				gConsoleText.Append(@"{\rtf1\ansi\ansicpg1252\deff0\deflang1033{\fonttbl{\f0\fnil\fcharset0 Microsoft Sans Serif;}}{\colortbl ;\red255\green0\blue0;\red0\green0\blue255;\red0\green175\0;\red255\green128\0;\red240\green210\blue0;\red255\green255\blue255;}\fs17 ");
 			}
 		}
@@ -416,9 +416,9 @@ namespace SolreRen.Controls
 
 						if (B == @"\"[0] && C == @"c"[0] && D == @"f"[0])
 						{
-							// The 13 extra characters take in the \cfN\par plus "\r\n " prefix
+							// The 12 extra characters take in the \cfN\par plus "\r\n " prefix
 							// that starts the next line.
-							TempNextLineHit = i + 13 - gStartSearchIndex;
+							TempNextLineHit = i + 12 - gStartSearchIndex;
 							gConsoleText.Remove(gStartSearchIndex, TempNextLineHit);
 							break;
 						}
@@ -452,7 +452,9 @@ namespace SolreRen.Controls
 				return;
 			}
 
-			// Raw text is not counted as a line and is not escaped, so it never causes trimming.
+			// Raw text is not counted as a line, so it never causes trimming; backslashes and
+			// braces are escaped.
+			LineText = LineText.Replace(@"\", @"\\").Replace("{", @"\{").Replace("}", @"\}");
 			gConsoleText.Append(LineText);
 
 			string NewCode = gConsoleText.ToString() + gRTFDocEnder;
