@@ -84,6 +84,10 @@ namespace SolreRen.Controls
         {
             this.gTextBox = new System.Windows.Forms.TextBox();
             this.SuspendLayout();
+            this.gTextBox.Multiline = true;
+            this.gTextBox.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.gTextBox.Font = DefaultFont;
+            this.Controls.Add(this.gTextBox);
 
             this.ResumeLayout(false);
             this.PerformLayout();
@@ -166,8 +170,9 @@ namespace SolreRen.Controls
                 else
                 {
                     gUseConsoleOverride = false;
-                    // Setting false before any true leaves the overrider null, so Close throws.
-                    gConsoleOverrider.Close();
+                    // Close is skipped when no overrider was ever created.
+                    if (gConsoleOverrider != null)
+                        gConsoleOverrider.Close();
                 }
             }
 
