@@ -102,7 +102,11 @@ namespace SolreRen.UtilityClasses
                 if (!gFatalError && gFileStream != null)
                     gFileStream.Write(NewLine);
                 else
+                {
+                    if (gLogBuffer == null)
+                        gLogBuffer = new List<string>();
                     gLogBuffer.Add(NewLine);
+                }
             }
             catch
             {
@@ -130,7 +134,11 @@ namespace SolreRen.UtilityClasses
                 if (!gFatalError && gFileStream != null)
                     gFileStream.WriteLine(NewLine);
                 else
+                {
+                    if (gLogBuffer == null)
+                        gLogBuffer = new List<string>();
                     gLogBuffer.Add(NewLine);
+                }
             }
             catch
             {
@@ -184,6 +192,7 @@ namespace SolreRen.UtilityClasses
                 gFileStream = new StreamWriter(NewFilePath, gAppendLogFile);
                 gFileStream.AutoFlush = true;
                 gLastDayOfFileLog = DateTime.Now.Day;
+                gFatalError = false;
                 this.WriteOutLogBuffer();
             }
             catch
