@@ -100,9 +100,9 @@ namespace SolreRen.UtilityClasses
 
 			for (int i = 0; i < Lines.Length; i++)
 			{
-				// Lines of five characters or fewer are skipped and get no record, so line numbers
-				// can shift against the raw text.
-				if (Lines[i].Length > 5)
+				// Every line gets a record, except an empty last line left by a trailing newline,
+				// so line numbers match the raw text.
+				if (i < Lines.Length - 1 || Lines[i].Length > 0)
 				{
 					int LineNumber = AddLine();
 
