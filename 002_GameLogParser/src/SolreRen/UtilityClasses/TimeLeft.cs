@@ -89,9 +89,9 @@ namespace  SolreRen.UtilityClasses
     
             int TotalSecounds = ((int)tSpan2.TotalSeconds);
 
-            // A zero byte count in either sample, or under one whole second between the samples,
+            // A zero byte count in the end sample, or under one whole second between the samples,
             // keeps the previous speed.
-            if (gEndSample.Sample == 0 || gStartSample.Sample == 0 || TotalSecounds == 0)
+            if (gEndSample.Sample == 0 || TotalSecounds == 0)
                 return gLastBytesPrSec;
 
             // For example, 10,000 to 70,000 bytes over 30 seconds gives 2000 B/s.
