@@ -80,9 +80,9 @@ namespace SolreRen.UtilityClasses
 
             for (int a = 0; a < SplittedVersionString.Length; a++)
             {
-                // An empty part passes IsDigitOnly, so "1..2.3" is accepted here and then throws
-                // in new Version.
-                if (!(IsDigitOnly(SplittedVersionString[a])))
+                // An empty part passes IsDigitOnly, so it is rejected here before new Version
+                // sees it.
+                if (SplittedVersionString[a].Length == 0 || !(IsDigitOnly(SplittedVersionString[a])))
                     return false;
             }
 
