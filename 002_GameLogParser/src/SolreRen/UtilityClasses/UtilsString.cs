@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace SolreRen.UtilityClasses
 {
@@ -27,13 +28,17 @@ namespace SolreRen.UtilityClasses
             if (Value == null || Value.Length == 0)
                 return DefaultValue;
 
-            // Only digits and '.' pass, and double.Parse uses the current culture. With a comma
-            // culture, "1.5" may parse as 15, and "1.2.3" throws.
+            // Only digits and '.' pass, and the value is read with the invariant culture.
+            // Malformed values such as "1.2.3" give the default.
             for (int a = 0; a < Value.Length; a++)
                 if (!(char.IsDigit(Value[a]) || Value[a] == '.'))
                     return DefaultValue;
 
-            return double.Parse(Value);
+            double result;
+            if (!double.TryParse(Value, NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out result))
+                return DefaultValue;
+
+            return result;
         }
 
         public static long GetLongFromString(string Value, int DefaultValue)
