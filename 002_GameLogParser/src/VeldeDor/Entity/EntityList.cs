@@ -625,6 +625,10 @@ namespace VeldeDor.Entity
             DataGridViewRow Row = dgList.SelectedRows[0];
             string szCharName = (string)Row.Cells[1].Value;
             stEntityInfo Info = EntityLists.GetEntityInformation(ref szCharName, szCharName.GetHashCode(), false);
+            if (Info.EntType != eEntityType.Human)
+            {
+                return;
+            }
             EntityLists.gKoSList.SetKoSReason(Info.EntIndex, tbReason.Text);
             GenerateList();
         }
@@ -647,9 +651,12 @@ namespace VeldeDor.Entity
             using (DialogBoxTextBox DialogBox = new DialogBoxTextBox())
             {
                 DialogBox.Text = "Input player name";
-                DialogBox.ShowDialog();
+                if (DialogBox.ShowDialog() == DialogResult.Cancel)
+                {
+                    return;
+                }
                 string szPlayerName = DialogBox.InputText;
-                if (ValidPlayerNick(ref szPlayerName))
+                if (ValidPlayerNick(ref szPlayerName) && szPlayerName.Length != 0)
                 {
                     EntityLists.gKoSList.AddKoSEntry(szPlayerName, "");
                 }
