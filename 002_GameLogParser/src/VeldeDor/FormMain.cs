@@ -191,6 +191,14 @@ namespace VeldeDor
                 // A new parser is made for every file because the parser is chosen by file
                 // extension and holds that file's date.
                 gParser = GetCorrectParser(ref MainWindow.gLogStorage, FileName);
+                if (gParser == null)
+                {
+                    string Title = "No parser available";
+                    string Message = "There is no parser for the selected game and parser language, please select another parser language.";
+                    System.Windows.Forms.MessageBox.Show(Message, Title);
+                    SetStatusLineText("");
+                    return false;
+                }
 
                 // With several files the first one is parsed with MultiPlayerLogsFiles off, and
                 // the saved setting is put back for the rest. With a single file the flag is left
