@@ -598,6 +598,10 @@ namespace VeldeDor.Forms
 
         private void gPie_MouseDown(object sender, MouseEventArgs e)
         {
+            if (this.gWorkerLoadFirstView.IsBusy)
+            {
+                return;
+            }
             HitTestResult hitTestResult = this.gPie.HitTest(e.X, e.Y);
             if (hitTestResult.PointIndex != -1)
             {
@@ -799,6 +803,10 @@ namespace VeldeDor.Forms
         {
             // RunWorkerAsync returns at once, so the button is enabled again before the load has
             // finished.
+            if (this.gWorkerLoadFirstView.IsBusy)
+            {
+                return;
+            }
             this.bRefresh.Enabled = false;
             this.Build();
             this.bRefresh.Enabled = true;
