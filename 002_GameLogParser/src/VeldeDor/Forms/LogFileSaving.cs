@@ -25,6 +25,7 @@ namespace VeldeDor.Forms
         private LinkLabel llLearnMore;
         private LogWriterUlf gULFWriter;
         private string gFileName;
+        private bool gFileWritten;
 
         protected override void Dispose(bool disposing)
         {
@@ -166,6 +167,8 @@ namespace VeldeDor.Forms
         /// </summary>
         private void backgroundWorker1_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null || !gFileWritten)
+                MessageBox.Show(this, "The log file could not be written: " + (e.Error != null ? e.Error.Message : lStatus.Text), "Log file saving", MessageBoxButtons.OK, MessageBoxIcon.Error);
             this.Close();
         }
 
@@ -174,7 +177,7 @@ namespace VeldeDor.Forms
         /// </summary>
         private void backgroundWorker1_DoWork(object sender, DoWorkEventArgs e)
         {
-            gULFWriter.WriteLogFile(gFileName, MainWindow.gLogStorage);
+            gFileWritten = gULFWriter.WriteLogFile(gFileName, MainWindow.gLogStorage);
         }
 
         private void bSelectFile_Click(object sender, EventArgs e)
