@@ -186,8 +186,7 @@ namespace VeldeDor
                 find_index = LocalString.IndexOf(name);
                 int name_hash = name.GetHashCode();
 
-                // Unlike the human loop, there is no continue here. The same pass goes on to the
-                // type check and to adding the name.
+                // As in the human loop, the scan restarts after removing duplicates.
                 if (find_index != -1)
                 {
                     while (true)
@@ -201,6 +200,7 @@ namespace VeldeDor
                     }
                     X = 0;
                     LocalString.Clear();
+                    continue;
                 }
 
                 if (IsOldEntityInfomationWrong(EntityLists.gNPCList.GetEntInfoItem(X), ref name, name_hash))
