@@ -340,9 +340,9 @@ namespace VeldeDor
             if (Line.Contains("атаки."))
                 return true;
 
-            // This suffix also ends a Polish check, so a line like that counts as both Polish and
-            // Russian. Russian is tested later and wins.
-            if (Line.EndsWith("cięte."))
+            // This suffix also ends a Polish check, so a line that the Polish check matches is
+            // not counted as Russian here.
+            if (Line.EndsWith("cięte.") && !AoCLineHasPolishText(ref Line))
                 return true;
 
             return false;
