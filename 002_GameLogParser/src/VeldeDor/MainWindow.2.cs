@@ -239,9 +239,7 @@ namespace VeldeDor
                     LocalDB.AppStateTracking.AddLogLine("Doing internet boss list update to " + VerStr);
                     gAutoUpdateBossList.LoadList(VerStr);
                 }
-                // The offered version is stored even when no load was started, so after a newer
-                // version has been seen an older offered value lowers the stored one.
-                LocalDB.Settings.BossListVersion = Ver;
+                // The stored version changes only when a load finishes, in BossListLoaded.
             }
         }
 
@@ -645,7 +643,6 @@ namespace VeldeDor
 
                 //Settings up events
                 LocalDB.Settings.FilterSettings.cbPartyFilter         += new stFilterSettings.ParmBool(changeHideInactivePlayers);
-                LocalDB.Settings.FilterSettings.cbPartyFilter         += new stFilterSettings.ParmBool(changeRemoveNonePartyPlayers);
                 LocalDB.Settings.FilterSettings.cbMergePetsWithOwner  += new stFilterSettings.ParmBool(changeMergePetsWithOwners);
                 LocalDB.Settings.FilterSettings.cbHideSelfInflicted   += new stFilterSettings.ParmBool(changebHideSelfInflictedDmg);
                 LocalDB.Settings.FilterSettings.cbHideOverhealAndDamage += new stFilterSettings.ParmBool(changeHideOverHealAndOverDamage);
