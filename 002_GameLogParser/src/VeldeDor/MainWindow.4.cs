@@ -890,6 +890,7 @@ namespace VeldeDor
                         int ib = tcMain.Controls.IndexOfKey(sPluginTabName);
                         if (ib != -1)
                         {
+                            item.Instance.MainInterface.Parent.Controls.Remove(item.Instance.MainInterface);
                             tcMain.Controls[ib].Dispose();
                         }
                     }
