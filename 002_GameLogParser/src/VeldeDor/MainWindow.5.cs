@@ -233,7 +233,7 @@ namespace VeldeDor
         private void llEntityCharts_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             // Charts need at least one stored log and a current entity with a type.
-            if ((gLogStorage.Logs.Count == 0 || gCurrentEnt.EntType == eEntityType.None) || gCurrentEnt.EntType == eEntityType.None)
+            if (gLogStorage == null || gLogStorage.Logs.Count == 0 || gCurrentEnt.EntType == eEntityType.None)
                 return;
             
             Forms.ChartEntity frm = new Forms.ChartEntity(this.gCurrentEnt);
@@ -243,7 +243,7 @@ namespace VeldeDor
 
         private void llRaidCharts_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            if (gLogStorage.Logs.Count == 0)
+            if (gLogStorage == null || gLogStorage.Logs.Count == 0)
                 return;
             
             Forms.ChartRaid frm = new Forms.ChartRaid();
