@@ -1159,9 +1159,9 @@ namespace VeldeDor
                 return;
 
 
-            // && binds tighter than ||, so an empty grid switches to this view even when the
-            // window is already in the out-of-combat view.
-            if (!gOutOfCombatView && MainWindow.gLogStorage.Logs.Count > 0 || dgEntityLists.Rows.Count == 0)
+            // The switch happens only once, while the window is not yet in the out-of-combat
+            // view, and only when there are logs or the grid is empty.
+            if (!gOutOfCombatView && (MainWindow.gLogStorage.Logs.Count > 0 || dgEntityLists.Rows.Count == 0))
             {
                 gOutOfCombatView = true;
                 this.lStatusStrip.Text = "Viewing overview of last encounter";
@@ -1387,10 +1387,10 @@ namespace VeldeDor
             // again. Only the object in gStatsGenTopX at the end is passed to Monitor.Exit.
             if (gStatsGenTopX != null)
                 Monitor.Enter(gStatsGenTopX);
-            // The generator is rebuilt when the mode, the party filter, the party size or the pet
+            // The generator is rebuilt when the mode, the filter settings, the party size or the pet
             // merge setting differs from what it was built with.
             if (gStatsGenTopX == null || gStatsGenTopX.StatsType != gCurrentDmgMode || 
-                LocalDB.Settings.FilterSettings.PartyFilter != miHideNonePartyraidMembers.Checked || 
+                !gStatsGenTopX.GameStatsSettings.Equals(LocalDB.Settings.FilterSettings.GetStatsSettings()) || 
                 gStatsGenTopX.PartyList.Length != GameLogParser.EntityLists.gRaidList.Count ||
                 gStatsGenTopX.GameStatsSettings.MergePetsWithOwners != this.miMergePets.Checked)
             {
@@ -1691,13 +1691,13 @@ namespace VeldeDor
                 TimeSpan TimeMatched = GameLogParser.Parser.ParserUtils.GetTimeInCombat(EntInfo, ref LogList, Encounter);
                 
                 EntDpsInfo = new stDPSInfoEntity();
-                // Zero combat time gives an empty cell instead of a division by zero.
-                if (TimeMatched.TotalSeconds == 0.0)
+                // Less than one whole second of combat time gives an empty cell instead of a
+                // division by zero.
+                if ((int)TimeMatched.TotalSeconds == 0)
                     return "";
 
                 // This is an integer division by whole seconds. For example, 1000 over 2.9 seconds
-                // becomes 1000 / 2 = 500. A span shorter than one second gives a zero divisor,
-                // because the check above only catches exactly zero.
+                // becomes 1000 / 2 = 500.
                 Value = Value / (int)TimeMatched.TotalSeconds;
 
                 switch (gStatsGenTopX.StatsType)
@@ -2153,9 +2153,13 @@ namespace VeldeDor
         private void miEncounters_DropDownOpening(object sender, EventArgs e)
         {
             int EncounterCount = EntityLists.gEncounterList.Count;
+            miEncounter1.Visible = true;
+            miEncounter2.Visible = true;
+            miEncounter3.Visible = true;
+            miEncounter4.Visible = true;
 
             // With more than 4 encounters, the four newest are shown, newest first. Items hidden
-            // on an earlier opening are not made visible again here.
+            // on an earlier opening are made visible again above.
             if (EncounterCount > 4)
             {
                 miEncounter1.Text = EntityLists.gEncounterList.GetItem(EncounterCount - 1).Name;
@@ -2165,24 +2169,24 @@ namespace VeldeDor
                 return;
             }
 
-            // With N encounters, item k shows encounter N-k only when N > k, so the oldest
-            // encounter (index 0) is never listed here. For N = 3, only items 1 and 2 are shown.
-            if (EncounterCount > 1)
+            // With N encounters, item k shows encounter N-k only when N >= k, so the oldest
+            // encounter (index 0) is listed too. For N = 3, items 1 to 3 are shown.
+            if (EncounterCount > 0)
                 miEncounter1.Text = EntityLists.gEncounterList.GetItem(EncounterCount - 1).Name;
             else
                 miEncounter1.Visible = false;
 
-            if (EncounterCount > 2)
+            if (EncounterCount > 1)
                 miEncounter2.Text = EntityLists.gEncounterList.GetItem(EncounterCount - 2).Name;
             else
                 miEncounter2.Visible = false;
 
-            if (EncounterCount > 3)
+            if (EncounterCount > 2)
                 miEncounter3.Text = EntityLists.gEncounterList.GetItem(EncounterCount - 3).Name;
             else
                 miEncounter3.Visible = false;
 
-            if (EncounterCount > 4)
+            if (EncounterCount > 3)
                 miEncounter4.Text = EntityLists.gEncounterList.GetItem(EncounterCount - 4).Name;
             else
                 miEncounter4.Visible = false;
