@@ -364,17 +364,27 @@ namespace VeldeDor.PluginInterface
         private void AddPlugin(string FileName)
         {
             //load the assembly
-            Assembly Asm = Assembly.LoadFrom(FileName);
+            Assembly Asm;
+            Type[] AsmTypes;
+            try
+            {
+                Asm = Assembly.LoadFrom(FileName);
+                AsmTypes = Asm.GetTypes();
+            }
+            catch
+            {
+                return;
+            }
 
             Boolean gOKupdate = false;
             //go through this assembly and get all the types it has
             AvailablePlugin gpvAvailablePlugin = new AvailablePlugin();
             // Every type in the assembly is checked. A type can give a parser instance, a plugin
             // instance, or both.
-            foreach (Type Type in Asm.GetTypes())
+            foreach (Type Type in AsmTypes)
             {
-                //only use types that are public or do not require upcasting
-                if (Type.IsPublic || !Type.IsAbstract)
+                //only use types that can be created, abstract types are skipped
+                if (!Type.IsAbstract)
                 {
                     //always get the parser interface first, since if we are not able to use this plugin for parsing
                     //concat log files we cannot use it in the plugin interface
@@ -595,7 +605,10 @@ namespace VeldeDor.PluginInterface
             {
                 Application.ThreadException -= new System.Threading.ThreadExceptionEventHandler(Program.UnhandledExceptionCatcher);
                 
-                eventLogLinesSync(ConvertedItem);
+                if (eventLogLinesSync != null)
+                {
+                    eventLogLinesSync(ConvertedItem);
+                }
                 
                 Application.ThreadException += new System.Threading.ThreadExceptionEventHandler(Program.UnhandledExceptionCatcher);
             }
