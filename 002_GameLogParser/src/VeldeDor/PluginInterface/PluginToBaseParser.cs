@@ -187,7 +187,7 @@ namespace VeldeDor.PluginInterface
                 {
                     // The stream is only closed if it can still be read, so a stream the plugin
                     // has already closed is not closed a second time.
-                    if (stream != null && stream.BaseStream.CanRead)
+                    if (stream != null && stream.BaseStream != null && stream.BaseStream.CanRead)
                     {
                         stream.Close();
                     }
