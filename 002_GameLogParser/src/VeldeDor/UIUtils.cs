@@ -316,12 +316,12 @@ namespace VeldeDor
         {
             String Damage = GetDoubleString(Dmg);
 
-            int StringPos = Damage.IndexOf('.') + 1;
-            if (StringPos == 0)
+            int StringPos = Damage.IndexOf('.');
+            if (StringPos == -1)
                 StringPos = Damage.Length;
 
             //We round off at the last 2 points NO need to show more.
-            if (Damage.Length - StringPos >= 2)
+            if (Damage.Length - StringPos >= 3)
                 return Damage;
 
             //Split up the last string in a number of 3 and sepreated by ",".
