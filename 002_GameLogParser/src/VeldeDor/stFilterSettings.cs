@@ -34,8 +34,8 @@ namespace VeldeDor
         #endregion
 
         /// <summary>
-        /// MergePetsWithOwners is not compared, so two settings differing only in that flag count
-        /// as equal. A non-stFilterSettings argument throws on the cast, and null throws on the
+        /// Every flag, including MergePetsWithOwners, is compared. A non-stFilterSettings argument
+        /// throws on the cast, and null throws on the
         /// first property read.
         /// </summary>
         public override bool Equals(object obj)
@@ -50,6 +50,7 @@ namespace VeldeDor
             if (SettingRight.TopXDisplayNum != this.gTopXDisplayNum) { return false; }
             if (SettingRight.HideSelfInflicted != this.gHideSelfInflicted) { return false; }
             if (SettingRight.DoAbilityFilter != this.gDoAbilityFilter) { return false; }
+            if (SettingRight.MergePetsWithOwners != this.gMergePetsWithOwners) { return false; }
 
 
 
