@@ -146,6 +146,7 @@ namespace Sound_Warning
             this.tbAttackerName.Text = "";
             this.tbVictimName.Text = "";
             this.tbAbilityName.Text = "";
+            this.tbSoundToPlay.Text = "";
             // Assumes both combo boxes were filled in the constructor. Index 0 on an empty list
             // would throw.
             this.cbActionType.SelectedIndex = 0;
