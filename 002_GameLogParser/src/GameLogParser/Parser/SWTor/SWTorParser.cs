@@ -85,7 +85,7 @@ namespace GameLogParser.Parser.SWTOR
         /// and date filter. gLastLogTime, the current player and MultiFileParse are not copied, so
         /// each copy starts its own midnight check and player detection.
         /// </summary>
-        public iBaseParser CopyInstance()
+        public virtual iBaseParser CopyInstance()
         {
             iBaseParser NewInstance = new SWTorParser();
 

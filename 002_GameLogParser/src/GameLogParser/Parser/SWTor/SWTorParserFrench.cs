@@ -29,7 +29,7 @@ namespace GameLogParser.Parser.SWTOR
         /// Creates an empty instance of this parser
         /// </summary>
         /// <returns></returns>
-        public iBaseParser CopyInstance()
+        public override iBaseParser CopyInstance()
         {
             // The progress callback is saved first, so the new instance reports progress to the
             // same listener.

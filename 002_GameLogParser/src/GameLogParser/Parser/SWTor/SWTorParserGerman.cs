@@ -16,7 +16,7 @@ namespace GameLogParser.Parser.SWTOR
         /// <summary>
         /// Copy the current instance of the parser. The new instance's cbProgressFileParse is not a copy of the current cbProgressFileParse
         /// </summary>
-        public iBaseParser CopyInstance()
+        public override iBaseParser CopyInstance()
         {
             // The callback delegate is shared with the new instance, not copied.
             ProgressFileParse tProgressFileParse = this.cbProgressFileParse;
