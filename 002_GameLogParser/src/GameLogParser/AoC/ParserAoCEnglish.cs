@@ -293,9 +293,9 @@ namespace GameLogParser.AoC
                 // a file cannot stop the parse.
                 if (gLogReadingStats.LinesFailed > 500)
                 {
-                    // LinesReadTotal is maintained outside this class; if it were zero the
-                    // division would give infinity and break at once.
-                    double Value = gLogReadingStats.LinesFailed / (double)gLogReadingStats.LinesReadTotal * 100;
+                    // LinesReadTotal is maintained outside this class, so the lines read so far
+                    // in this file are added to it.
+                    double Value = gLogReadingStats.LinesFailed / ((double)gLogReadingStats.LinesReadTotal + (double)gLogReadingStats.LinesRead) * 100;
                     if (Value > 90)
                     {
                         //sanity check. if it's so many failed to read it's better to stop

@@ -249,7 +249,7 @@ public class RiftParser : iBaseParser
                 // Abort when more than 500 lines have failed and they make up over 90% of all
                 // lines read. For example, 600 failed out of 650 read is about 92%, so parsing
                 // stops.
-                if (gLogReadingStats.LinesFailed > 500 && (double)gLogReadingStats.LinesFailed / (double)gLogReadingStats.LinesReadTotal * 100.0 > 90.0)
+                if (gLogReadingStats.LinesFailed > 500 && (double)gLogReadingStats.LinesFailed / ((double)gLogReadingStats.LinesReadTotal + (double)gLogReadingStats.LinesRead) * 100.0 > 90.0)
                 {
                     break;
                 }

@@ -273,9 +273,9 @@ namespace GameLogParser.Parser.SWTOR
                     // read, while 501 out of 600 is 83.5% and does not.
                     if (gLogReadingStats.LinesFailed > 500)
                     {
-                        // LinesReadTotal is not raised in this class, so the rate depends on the
-                        // caller keeping it up to date.
-                        double FailedPercent = (double)gLogReadingStats.LinesFailed / (double)gLogReadingStats.LinesReadTotal * 100;
+                        // LinesReadTotal is not raised in this class, so the lines read so far in
+                        // this file are added to it for the rate.
+                        double FailedPercent = (double)gLogReadingStats.LinesFailed / ((double)gLogReadingStats.LinesReadTotal + (double)gLogReadingStats.LinesRead) * 100;
                         if (FailedPercent > 90)
                         {
                             break;

@@ -293,11 +293,11 @@ namespace GameLogParser.Parser.SecretWorld
                     }
 
                     // The early stop applies only after more than 2000 failures, and only when
-                    // failures exceed 90% of LinesReadTotal. This method adds to LinesReadTotal
-                    // only after its loop, so the ratio uses the totals from files read earlier.
+                    // failures exceed 90% of the lines read. This method adds to LinesReadTotal
+                    // only after its loop, so the lines read so far in this file are added to it.
                     if (gLogReadingStats.LinesFailed > 2000)
                     {
-                        if ((double)((double)gLogReadingStats.LinesFailed / (double)gLogReadingStats.LinesReadTotal) * 100 > 90)
+                        if ((double)((double)gLogReadingStats.LinesFailed / ((double)gLogReadingStats.LinesReadTotal + (double)gLogReadingStats.LinesRead)) * 100 > 90)
                         {
                             break;
                         }

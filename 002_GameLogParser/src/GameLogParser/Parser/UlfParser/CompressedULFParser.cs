@@ -253,7 +253,7 @@ namespace GameLogParser.Parser.UlfParser
 						// read have failed; e.g. 600 failed of 650 read is 92%, which stops the
 						// loop.
 						if (gLogReadingStats.LinesFailed > 500)
-						{	double Test = ((double)gLogReadingStats.LinesFailed / (double)gLogReadingStats.LinesReadTotal) * 100;
+						{	double Test = ((double)gLogReadingStats.LinesFailed / ((double)gLogReadingStats.LinesReadTotal + (double)gLogReadingStats.LinesRead)) * 100;
 							if (Test > 90)
 							{	break;
 							}
