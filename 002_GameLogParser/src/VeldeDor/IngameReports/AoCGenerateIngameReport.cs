@@ -863,9 +863,8 @@ namespace VeldeDor.IngameReports
                         if (CurrIndex == -1) continue;
                         double CalcedDPS;
                         // The value divided by combat seconds at the raid-list index. For example,
-                        // 90000 over 60 seconds gives 1500. Zero seconds produces infinity rather
-                        // than an exception.
-                        CalcedDPS = ((double)TempStat.Value / gTrivialStats.TimeInCombat[CurrIndex].TotalSeconds);
+                        // 90000 over 60 seconds gives 1500. Zero seconds gives a rate of zero.
+                        CalcedDPS = gTrivialStats.TimeInCombat[CurrIndex].TotalSeconds != 0 ? ((double)TempStat.Value / gTrivialStats.TimeInCombat[CurrIndex].TotalSeconds) : 0;
                         TempReport.Append(Counter + ") " + EntName + " - " + UIUtils.GetDamageString(TempStat.Value) + DPSHPSString + UIUtils.GetDamageString(CalcedDPS) + " (" + UIUtils.GetDoubleString(ValPercent) + "%)<br>");
                     }
                     else

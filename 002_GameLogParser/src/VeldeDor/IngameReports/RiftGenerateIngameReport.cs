@@ -190,8 +190,9 @@ namespace VeldeDor.IngameReports
                     continue;
 
                 // The rate uses this member's own combat time, looked up by raid list index. For
-                // example, 30000 over 120 s gives 250, printed as "1) Name (25%-DPS:250) ".
-                double DPS = (CI.Value / gTrivialStats.TimeInCombat[Index].TotalSeconds);
+                // example, 30000 over 120 s gives 250, printed as "1) Name (25%-DPS:250) ". A zero
+                // duration gives a rate of zero.
+                double DPS = gTrivialStats.TimeInCombat[Index].TotalSeconds != 0 ? (CI.Value / gTrivialStats.TimeInCombat[Index].TotalSeconds) : 0;
                 int IDPS = (int)DPS;
                 int IClassPerc = (int)ClassPerc;
                 sb.Append(Counter + ") " + EntityName + " (" + IClassPerc + "%-" + SecondValue + IDPS + ") ");
