@@ -637,8 +637,7 @@ namespace GameLogParser.Parser.EVE
             bool First = false;
             DateTime LastLogTime = DateTime.MinValue;
             // Walks back from the newest item and stops once an item is more than one second older
-            // than it. Seconds is only the seconds part of the TimeSpan, so items a whole minute
-            // apart still count. Index 0 is never visited.
+            // than it. Index 0 is never visited.
             for (int i = gLogItems.Count - 1; i > 0; i--)
             {
                 if (!First)
@@ -646,7 +645,7 @@ namespace GameLogParser.Parser.EVE
                     LastLogTime = gLogItems[i].LogTime;
                     First = true;
                 }
-                if ((LastLogTime - gLogItems[i].LogTime).Seconds > 1)
+                if ((LastLogTime - gLogItems[i].LogTime).TotalSeconds > 1)
                 {
                     break;
                 }
@@ -712,7 +711,7 @@ namespace GameLogParser.Parser.EVE
                     LastLogTime = gLogItems[i].LogTime;
                     First = true;
                 }
-                if ((LastLogTime - gLogItems[i].LogTime).Seconds > 1)
+                if ((LastLogTime - gLogItems[i].LogTime).TotalSeconds > 1)
                 {
                     break;
                 }
