@@ -69,6 +69,13 @@ namespace VeldeDor
 			{
 				gLogStorage.Clear();
 				GameLogParser.Parser.iBaseParser pBaseParser = UIParserUtil.GetCorrectParser(ref gLogStorage, null);
+				if(pBaseParser == null)
+				{
+					string caption = "No parser available";
+					string tex = "There is no parser for the selected game and parser language, please select another parser language.";
+					MessageBox.Show(tex, caption);
+					return;
+				}
 				EntityLists.gRaidList.RemovePlayersThatLeaveRaid = true;
 
 				string pGameFolder = LocalDB.GetLogsFolder(LocalDB.Settings.SelectedGame);
