@@ -187,13 +187,12 @@ namespace GameLogParser.Parser
           else // long pause, so we assume combat ended
           {
             InCombat = false;
-            End = LogList[i].LogTime;
             TimeSpan TimeSpanInCombat = End - StartTime;
-            // The span runs from the first combat event to the event after the pause, so it
-            // includes the whole gap. Taking off 7 seconds counts the pause as only the timeout.
-            // For example, combat from 10:00:00 with the next event at 10:00:30 gives 30 - 7 = 23
-            // seconds.
-            double CombatSeconds = TimeSpanInCombat.TotalSeconds - 7d; // 7 Seconds timeout
+            End = LogList[i].LogTime;
+            // The span runs from the first combat event to the last one before the pause, so the
+            // gap is not counted. For example, combat from 10:00:00 with the last event at
+            // 10:00:20 and the next at 10:00:30 gives 20 seconds.
+            double CombatSeconds = TimeSpanInCombat.TotalSeconds;
             TimeInCombat += CombatSeconds;
           }
         }
