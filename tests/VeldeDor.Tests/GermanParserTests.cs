@@ -67,6 +67,14 @@ namespace VeldeDor.Tests
         }
 
         [Fact]
+        public void FallDamageIsBookedOnThePlayer()
+        {
+            var Host = Parse(new GermanParserPlugin(), "[11:35:42] Ihr erleidet 45 Punkte Schaden durch Fallen.");
+
+            Assert.Equal(("Fallschaden", "Anna", "Anna", 45), (Host.Items[0].AbilityName, Host.Items[0].Attacker, Host.Items[0].Victim, Host.Items[0].ActionValue));
+        }
+
+        [Fact]
         public void PronounRulesTakeOnlyLinesWithAPronoun()
         {
             var Host = Parse(new GermanParserPlugin(),

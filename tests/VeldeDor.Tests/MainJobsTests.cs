@@ -176,6 +176,85 @@ namespace VeldeDor.Tests
         }
 
         /// <summary>
+        /// The encounter list cleared and built again, as the real-time parser does when the group
+        /// changes: each cleared handler runs once, before the rebuild, which numbers from "Trash 1".
+        /// </summary>
+        [Fact]
+        public void ClearedEncounterListRunsItsHandlersOnceBeforeTheRebuild()
+        {
+            ParseAoC();
+            int Runs = 0;
+            GameLogParser.Lists.EncounterList.NoParms Count = () => Runs++;
+            EntityLists.gEncounterList.cbEncounterListCleared += Count;
+            try
+            {
+                EntityLists.gEncounterList.Clear();
+                MainWindow.gLogStorage.GenEncounterList.DoEncounterGeneration();
+                System.Threading.Thread.Sleep(500);   // the event dispatcher's turn
+                Assert.Equal(1, Runs);
+                Assert.Equal("Trash 1", EntityLists.gEncounterList.GetItem(0).Name);
+            }
+            finally
+            {
+                EntityLists.gEncounterList.cbEncounterListCleared -= Count;
+            }
+        }
+
+        /// <summary>Local Database > View entity list: an unknown entity removed from the list comes back under its name when seen again.</summary>
+        [Fact]
+        public void RemovedUnknownEntityComesBackUnderItsName()
+        {
+            Setup(eGame.AoC);
+            string Zed = "Zed";
+            EntityLists.GetEntityInformation(ref Zed, Zed.GetHashCode(), true);
+            using (var List = new EntityList(EntityList.eEntityList.Unkowns))
+                Menu(List, "Zed", "Remove Entity from list");
+            Assert.Equal("Zed", EntityLists.GetEntityName(EntityLists.GetEntityInformation(ref Zed, Zed.GetHashCode(), true)));
+        }
+
+        /// <summary>
+        /// A fight with a sub boss, then a trash fight later on: the trash fight is named and
+        /// typed as trash, not after the sub boss.
+        /// </summary>
+        [Fact]
+        public void AFightAfterASubBossFightIsNotNamedAfterTheSubBoss()
+        {
+            Setup(eGame.AoC);
+            GameLogParser.Lists.EntityStaticList.AddSubBoss("Gate Warden", eGame.AoC);
+            var Lines = new System.Collections.Generic.List<string>();
+            foreach (int Start in new[] { 0, 120 })
+                for (int i = 0; i < 35; i++)
+                {
+                    string Mob = Start == 0 ? "Gate Warden" : "Orc", T = "[" + new DateTime(2011, 3, 15, 20, 15, 0).AddSeconds(Start + i).ToString("HH:mm:ss") + "] ";
+                    Lines.Add(T + "Your Fireball hits " + Mob + " for 100 fire damage.");
+                    Lines.Add(T + Mob + " hits you for 10 physical damage.");
+                    Lines.Add(T + "Your Fireball hits " + Mob + " for 1 fire damage.");
+                }
+            File.WriteAllLines(Path.Combine(Dir, "CombatLog-2011-03-15_2015.txt"), Lines);
+            Parse(Path.Combine(Dir, "CombatLog-2011-03-15_2015.txt"));
+
+            Assert.Equal(2, EntityLists.gEncounterList.Count);
+            Assert.Equal(eEncounterType.Boss, EntityLists.gEncounterList.GetItem(0).Type);
+            Assert.Equal((eEncounterType.Trash, "Trash 2"), (EntityLists.gEncounterList.GetItem(1).Type, EntityLists.gEncounterList.GetItem(1).Name));
+        }
+
+        /// <summary>
+        /// The mini window's live figures, as MiniWindow asks for them: a line a minute after the
+        /// fight counts alone, not with the fight's last lines.
+        /// </summary>
+        [Fact]
+        public void LiveDamageLeavesOutLinesAMinuteOlderThanTheNewest()
+        {
+            Setup(eGame.AoC);
+            var Lines = Enumerable.Range(0, 210).Select(i => "[" + new DateTime(2011, 3, 15, 20, 15, i / 6).ToString("HH:mm:ss") + "] Your Fireball hits Goblin for 100 fire damage.").ToList();
+            Lines.Add("[20:16:34] Your Fireball hits Goblin for 7 fire damage.");
+            File.WriteAllLines(Path.Combine(Dir, "CombatLog-2011-03-15_2015.txt"), Lines);
+            Parse(Path.Combine(Dir, "CombatLog-2011-03-15_2015.txt"));
+
+            Assert.Equal(7, MainWindow.gLogStorage.RealTimeInfo.RealTimeGetDPSInfo(Ent("Bob")).DPS);
+        }
+
+        /// <summary>
         /// The raid chart's and a player chart's data, built as ChartRaid and ChartEntity build it:
         /// the buckets' damage and healing add up to the log's.
         /// </summary>
@@ -212,6 +291,17 @@ namespace VeldeDor.Tests
             Assert.Contains("1) Bob - ", Script);
             Assert.Contains("1) Alice - last death: 20:15:40 (1)", Script);
             Assert.Equal("/VeldeDorAll.txt", Clipboard.GetText());
+        }
+
+        /// <summary>"Report all ingame" names the biggest burst: Bob's last four hits, which end the log.</summary>
+        [Fact]
+        public void AoCReportAllNamesTheBurstThatEndsTheLog()
+        {
+            ParseAoC();
+            var Report = new AoCGenerateIngameReport(LocalDB.GetGameFolder(eGame.AoC), LocalDB.Settings.FilterSettings.GetStatsSettings());
+            Report.CurrentEncounter = EntityLists.gEncounterList.SelectedEncounter;
+            Report.GenerateReport(eStatsSortMethod.All, eReportChannel.Guild);
+            Assert.Contains("Highest burst damage done: Bob - " + (156 + 157 + 158 + 159), File.ReadAllText(Path.Combine(Dir, "scripts", "VeldeDorAll.txt")));
         }
 
         /// <summary>The Reports tab for a game other than AoC: the report text goes on the clipboard, for the whole log until an encounter is picked.</summary>
@@ -292,6 +382,21 @@ namespace VeldeDor.Tests
             }
         }
 
+        /// <summary>Secret World in German has no parser: the parse tells so (its box is closed) and fails, with no crash.</summary>
+        [Fact]
+        public void ParseWithNoParserForTheGameAndLanguageFails()
+        {
+            Setup(eGame.SecretWorld);
+            LocalDB.Settings.ParserLanguage = eLanguageList.German;
+            string File = Path.Combine(Dir, "CombatLog.txt");
+            System.IO.File.WriteAllText(File, "");
+            var Guard = new Timer { Interval = 500 };
+            Guard.Tick += (s, e) => { foreach (Form F in Application.OpenForms.Cast<Form>().Where(x => x.Modal).ToList()) F.Close(); };
+            Guard.Start();
+            try { Assert.False(new UIParserUtil().ParseFile(new[] { File }, false, DateTime.MinValue, false, DateTime.MinValue)); }
+            finally { Guard.Dispose(); }
+        }
+
         /// <summary>File > Save Combat Log writes a .zULF that the window's parse reads back into the same stats.</summary>
         [Fact]
         public void SavedCombatLogParsesBackIntoTheSameStats()
@@ -308,6 +413,25 @@ namespace VeldeDor.Tests
             Setup(eGame.AoC);
             Parse(File);
             Assert.Equal(Stats, new[] { eStatsSortMethod.DamageDone, eStatsSortMethod.HealingDone, eStatsSortMethod.Deaths }.Select(TopX).ToArray());
+        }
+
+        /// <summary>File > Save Combat Log onto a path that cannot be written (a folder) tells the user so.</summary>
+        [Fact]
+        public void SavingACombatLogThatCannotBeWrittenTellsTheUser()
+        {
+            ParseAoC();
+            bool Told = false;
+            var Guard = new Timer { Interval = 500 };
+            Guard.Tick += (s, e) => { foreach (Form F in Application.OpenForms.Cast<Form>().Where(x => x.Modal).ToList()) { Told = true; F.Close(); } };
+            Guard.Start();
+            using (var Saving = new LogFileSaving())
+            {
+                Saving.GetType().GetField("gFileName", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Saving, Dir);
+                Call(Saving, "backgroundWorker1_DoWork", null, null);
+                Call(Saving, "backgroundWorker1_RunWorkerCompleted", null, new System.ComponentModel.RunWorkerCompletedEventArgs(null, null, false));
+            }
+            Guard.Dispose();
+            Assert.True(Told);
         }
 
         /// <summary>"View failed log lines" lists the lines that failed in the last parse.</summary>

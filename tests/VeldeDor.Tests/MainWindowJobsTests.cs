@@ -118,6 +118,35 @@ namespace VeldeDor.Tests
             Window.Dispose();
         }
 
+        /// <summary>The Stats tab writes a DPS of four digits and one decimal with its thousands comma in place.</summary>
+        [Fact]
+        public void PlayerStatsGroupTheThousandsOfADpsWithOneDecimal()
+        {
+            MainWindow Window = ParseWoWLog(WoWLines[0].Replace(",100,", ",1234,"), WoWLines[2].Replace(",150,", ",1235,"));
+            Call(Window, "GenerateTopXStats", MainWindow.gLogStorage.Logs);
+            Get<DataGridView>(Window, "dgEntityLists").Rows[0].Selected = true;
+            Call(Window, "GeneratePrEntityStats", "Bob");
+            Assert.Contains("Overall DPS: 1,234.5" + Environment.NewLine, Get<TextBox>(Window, "tbStatsOverview").Text);
+            Window.Dispose();
+        }
+
+        /// <summary>
+        /// A top 1 refreshed as lines come in, as the mini window refreshes it: Alice, cut off behind
+        /// Bob at first, leads with all her damage once her next hit is in.
+        /// </summary>
+        [Fact]
+        public void TopOneRefreshedAsLinesComeInKeepsTheDamageOfAPlayerCutOff()
+        {
+            MainWindow Window = ParseWoWLog(WoWLines[0], WoWLines[1], WoWLines[1].Replace("20:15:02", "20:15:03").Replace(",60,", ",150,"));
+            stStatsSettings Settings = LocalDB.Settings.FilterSettings.GetStatsSettings();
+            Settings.TopXDisplayNum = 1;
+            var Stats = new GameLogParser.Stats.StatsGenTopX { StatsType = GameLogParser.Stats.eStatsSortMethod.DamageDone, GameStatsSettings = Settings, PartyList = EntityLists.gRaidList.ToArray() };
+            Stats.ParseLogs(MainWindow.gLogStorage.Logs.GetRange(0, 2));
+            Stats.ParseLogs(MainWindow.gLogStorage.Logs);
+            Assert.Equal(new[] { "Alice 210" }, Stats.List.Select(x => EntityLists.GetEntityName(x.EntInfo) + " " + x.Value));
+            Window.Dispose();
+        }
+
         /// <summary>Bob's Fireball hitting once a second for Damage, from second Start on.</summary>
         static IEnumerable<string> Fight(int Start, int Damage)
         {
@@ -142,6 +171,28 @@ namespace VeldeDor.Tests
             Assert.True(Left < 13200);
             Assert.Equal(new[] { "1) Bob " + UIUtils.GetDamageString(Left) }, Grid(Window));
             Window.Dispose();
+        }
+
+        /// <summary>The mini window's Encounters menu lists every encounter up to four, newest first, each time it opens.</summary>
+        [Fact]
+        public void MiniWindowEncountersMenuListsTheOnlyEncounterAndLaterTheFourNewest()
+        {
+            EntityLists.ClearAllLists();
+            MiniWindow Mini = (MiniWindow)FormatterServices.GetUninitializedObject(typeof(MiniWindow));
+            typeof(Form).GetConstructor(Type.EmptyTypes).Invoke(Mini, null);
+            Call(Mini, "InitializeComponent");
+            Func<string[]> Shown = () => new[] { "miEncounter1", "miEncounter2", "miEncounter3", "miEncounter4" }
+                .Select(x => Get<ToolStripMenuItem>(Mini, x)).Where(x => x.Available).Select(x => x.Text).ToArray();
+
+            EntityLists.gEncounterList.AddItem(new stEncounter { Name = "Trash 1", LogIndexes = new List<int>() });
+            Call(Mini, "miEncounters_DropDownOpening", null, EventArgs.Empty);
+            Assert.Equal(new[] { "Trash 1" }, Shown());
+
+            for (int i = 2; i <= 5; i++)
+                EntityLists.gEncounterList.AddItem(new stEncounter { Name = "Trash " + i, LogIndexes = new List<int>() });
+            Call(Mini, "miEncounters_DropDownOpening", null, EventArgs.Empty);
+            Assert.Equal(new[] { "Trash 5", "Trash 4", "Trash 3", "Trash 2" }, Shown());
+            Mini.Dispose();
         }
 
         /// <summary>SWTOR heals and threat carry no damage type, so the Stats tab shows one damage type tab.</summary>
@@ -198,6 +249,29 @@ namespace VeldeDor.Tests
             Assert.Equal(eHumanClasses.Necromancer, EntityLists.gHumanList.GetHumanClass(EntityLists.GetEntityInformation(ref Bob, eEntityType.Human).EntIndex));
             Assert.Equal(eEntityType.NPC, EntityLists.GetEntityInformation(ref Goblin, Goblin.GetHashCode()).EntType);
             Assert.Equal("ganked me", EntityLists.gKoSList.GetKoSReason(EntityLists.gHumanList.GetItemIndex(ref Alice, Alice.GetHashCode())));
+            Window.Dispose();
+            Directory.Delete(Dir, true);
+        }
+
+        /// <summary>After the window's start, turning "party members only" on leaves "remove non-party players" off.</summary>
+        [Fact]
+        public void ThePartyFilterLeavesRemoveNonPartyPlayersAsItWas()
+        {
+            MainWindow Window = NewWindow(eGame.AoC);
+            LocalDB.Settings.HowToShowVersion = typeof(MainWindow).Assembly.GetName().Version;
+            string Dir = TempDir();
+            File.WriteAllText(Path.Combine(Dir, "AgeOfConan.exe"), "");
+            LocalDB.Settings.SupportedGames.UpdateItem(new stSupportedGames { Game = eGame.AoC, GameFolder = Dir, Verified = true });
+            EntityLists.gAbilityList.UseQuickList = EntityLists.gHumanList.UseQuickList = false;   // as in a new process
+            LocalDB.DataFileRead = true;   // settings already read
+            Call(Window, "MainWindow_Shown", null, EventArgs.Empty);
+            LocalDB.DataFileRead = false;
+            Get<CheckBox>(Window, "cbHideInactivePlayers").Checked = false;
+            Get<CheckBox>(Window, "cbPartyMembersOnly").Checked = false;
+            Get<CheckBox>(Window, "cbRemoveNonePartyPlayers").Checked = false;
+            Get<CheckBox>(Window, "cbPartyMembersOnly").Checked = true;
+            Assert.True(LocalDB.Settings.FilterSettings.PartyFilter);
+            Assert.False(LocalDB.Settings.RemoveNonePartyLogItem);
             Window.Dispose();
             Directory.Delete(Dir, true);
         }

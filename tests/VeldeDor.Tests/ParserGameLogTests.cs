@@ -137,6 +137,17 @@ namespace VeldeDor.Tests
             Check(Storage, Fireball);
         }
 
+        /// <summary>An outcome or a critical star after the damage type id, as in the parser's sample lines.</summary>
+        [Fact]
+        public void SWTorOutcomeAndCriticalAfterTheDamageTypeId()
+        {
+            LogStorage Storage = Parse(eGame.SWTOR, () => new SWTorParser(), "combat_2011-03-15_20_15_00_123456.txt", null,
+                "[20:15:01.000] [@Bob] [Goblin {2816265890562048}] [Fireball {800000000000001}] [ApplyEffect {836045448945477}: Damage {836045448945501}] (2722 elemental {836045448940875} -resist ~0) <0>",
+                "[20:15:02.000] [@Bob] [Goblin {2816265890562048}] [Fireball {800000000000001}] [ApplyEffect {836045448945477}: Damage {836045448945501}] (150 energy {836045448940874}* ~150) <150>");
+            Assert.Equal(new[] { "Resist None", "Damage CriticalHit" }, Storage.Logs.Where(x => x.ActionType != eActionType.Threat)
+                .Select(x => x.ActionType + " " + (x.ExtraInfo & eExtraInfo.CriticalHit)));
+        }
+
         [Fact]
         public void SecretWorld()
         {
@@ -147,14 +158,43 @@ namespace VeldeDor.Tests
             Check(Storage, "Damage Bob>Goblin White damage 100", "Damage Bob>Goblin Piezon Bullets 150", "Heal Bob>Alice Unkown heal 50");
         }
 
+        static readonly string[] WoWLines = {
+            "3/15 20:15:01.000  SPELL_DAMAGE,0x0100000000000001,\"Bob\",0x511,0x0,0xF130001234000001,\"Goblin\",0xa48,0x0,133,\"Fireball\",0x4,100,0,4,0,0,0,nil,nil,nil",
+            "3/15 20:15:02.000  SPELL_DAMAGE,0x0100000000000001,\"Bob\",0x511,0x0,0xF130001234000001,\"Goblin\",0xa48,0x0,133,\"Fireball\",0x4,150,0,4,0,0,0,nil,nil,nil",
+            "3/15 20:15:03.000  SPELL_HEAL,0x0100000000000001,\"Bob\",0x511,0x0,0x0100000000000002,\"Alice\",0x514,0x0,2061,\"Heal\",0x2,50,0,0,nil" };
+
         [Fact]
         public void WoW()
         {
-            LogStorage Storage = Parse(eGame.WoW, () => new WoWLogParser(), "WoWCombatLog.txt", null,
-                "3/15 20:15:01.000  SPELL_DAMAGE,0x0100000000000001,\"Bob\",0x511,0x0,0xF130001234000001,\"Goblin\",0xa48,0x0,133,\"Fireball\",0x4,100,0,4,0,0,0,nil,nil,nil",
-                "3/15 20:15:02.000  SPELL_DAMAGE,0x0100000000000001,\"Bob\",0x511,0x0,0xF130001234000001,\"Goblin\",0xa48,0x0,133,\"Fireball\",0x4,150,0,4,0,0,0,nil,nil,nil",
-                "3/15 20:15:03.000  SPELL_HEAL,0x0100000000000001,\"Bob\",0x511,0x0,0x0100000000000002,\"Alice\",0x514,0x0,2061,\"Heal\",0x2,50,0,0,nil");
+            LogStorage Storage = Parse(eGame.WoW, () => new WoWLogParser(), "WoWCombatLog.txt", null, WoWLines);
             Check(Storage, Fireball);
+        }
+
+        /// <summary>The window parses WoW through MultiThreadedParser, as FormMain.ParseFile does; a blank line does not end the file.</summary>
+        [Fact]
+        public void WoWMultiThreadedReadsPastABlankLine()
+        {
+            LogStorage Storage = Parse(eGame.WoW, () => new MultiThreadedParser(new WoWLogParser()), "WoWCombatLog.txt", null,
+                WoWLines[0], "", WoWLines[1], WoWLines[2]);
+            Check(Storage, Fireball);
+        }
+
+        [Fact]
+        public void WoWSwingDamageIsWhiteDamage()
+        {
+            LogStorage Storage = Parse(eGame.WoW, () => new WoWLogParser(), "WoWCombatLog.txt", null,
+                "3/15 20:15:01.000  SWING_DAMAGE,0x0100000000000001,\"Bob\",0x511,0x0,0xF130001234000001,\"Goblin\",0xa48,0x0,100,0,1,0,0,0,nil,nil,nil");
+            Assert.Equal("White damage", EntityLists.gAbilityList.GetAbilityName(Storage.Logs[0].AbilityNameIndex));
+        }
+
+        /// <summary>A first file with over 2000 unreadable lines among many good ones is read to its end.</summary>
+        [Fact]
+        public void WoWFirstFileWithManyFailedLinesIsReadToTheEnd()
+        {
+            string[] Lines = Enumerable.Range(1, 300).Select(i => WoWLines[0].Replace(",100,", "," + i + ","))
+                .Concat(Enumerable.Repeat("3/15 20:15:02.000  SPELL_DAMAGE,0x0100000000000001", 2001)).Concat(new[] { WoWLines[2] }).ToArray();
+            LogStorage Storage = Parse(eGame.WoW, () => new WoWLogParser(), "WoWCombatLog.txt", null, Lines);
+            Assert.Equal(eActionType.Heal, Storage.Logs.Last().ActionType);
         }
     }
 }

@@ -74,6 +74,53 @@ namespace VeldeDor.Tests
             Assert.True(Host.AvailablePlugins.Cast<VeldeDor.PluginInterface.Types.AvailablePlugin>().Single(P => P.Instance.PluginID == 0).Instance.PluginUIActive);
         }
 
+        /// <summary>A file in the Plugins folder that is no .NET library is passed over, and the plug-ins beside it load.</summary>
+        [Fact]
+        public void PluginsLoadBesideAFileThatIsNoLibrary()
+        {
+            Start(null).ClosePlugins();
+            string Folder = TempFolder();
+            Directory.CreateDirectory(Folder);
+            File.WriteAllText(Path.Combine(Folder, "Broken.dll"), "not a library");
+            foreach (string Dll in Directory.GetFiles(Bin + "/Plugins", "*.dll"))
+                File.Copy(Dll, Path.Combine(Folder, Path.GetFileName(Dll)));
+
+            PluginServices Host = new PluginServices();
+            Host.FindPlugins(Folder);
+            Assert.NotNull(Host.GetPlugin("German parser"));
+            Assert.NotNull(Host.GetPlugin("Warnings"));
+            Host.ClosePlugins();
+            Directory.Delete(Folder, true);
+            File.Delete(WarningsFile);
+        }
+
+        /// <summary>Add after choosing a warning with a sound: the new warning is saved without that sound.</summary>
+        [Fact]
+        public void WarningAddedAfterChoosingOneWithASoundHasNoSound()
+        {
+            string Sound = Path.Combine(Path.GetTempPath(), "vd_sound-" + Guid.NewGuid().ToString("N") + ".wav");
+            File.WriteAllText(Sound, "");
+            PluginServices Host = Start("Grükk hits|Grükk|||None|Damage|1|" + Sound + "\r\n");
+            Control Tab = Host.GetPlugin("Warnings").Instance.MainInterface;
+            Form Window = new Form();
+            Window.Controls.Add(Tab);
+            Window.Show();
+            ListBox List = (ListBox)Find(Tab, "lbSoundWarnings");
+            List.SelectedItem = "Grükk hits";
+            Assert.Equal(Sound, Find(Tab, "tbSoundToPlay").Text);
+            ((Button)Find(Tab, "bAdd")).PerformClick();
+            Find(Tab, "tbName").Text = "Bob hits";
+            Find(Tab, "tbAttackerName").Text = "Bob";
+            ((ComboBox)Find(Tab, "cbActionType")).SelectedItem = "Damage";
+            ((Button)Find(Tab, "bSave")).PerformClick();
+            List.SelectedItem = "Bob hits";
+            Assert.Equal("", Find(Tab, "tbSoundToPlay").Text);
+            Window.Close();
+            Host.ClosePlugins();
+            File.Delete(WarningsFile);
+            File.Delete(Sound);
+        }
+
         [Fact]
         public void GermanAoCLogParsesThroughThePluginIntoTheLogStorage()
         {

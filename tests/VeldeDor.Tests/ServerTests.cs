@@ -80,7 +80,7 @@ namespace VeldeDor.Tests
         /// A boss fight of 1200 lines parsed and split into encounters as UIParserUtil.ParseFile
         /// does
         /// </summary>
-        static List<stLogItem> ParseRaid()
+        static List<stLogItem> ParseRaid(bool EndsInTheFight = false)
         {
             DllSettings.Game = eGame.AoC;
             EntityLists.ClearAllLists();
@@ -91,7 +91,7 @@ namespace VeldeDor.Tests
             string Log = Path.Combine(Path.GetTempPath(), "vd_raid-" + Guid.NewGuid().ToString("N"), "CombatLog-2011-03-15_2015.txt");
             Directory.CreateDirectory(Path.GetDirectoryName(Log));
             File.WriteAllLines(Log, Enumerable.Range(0, 1200).Select(i => string.Format("[20:{0:00}:{1:00}] ", 15 + i / 240, i / 4 % 60) + Actions[i % 4])
-                .Concat(new[] { "[20:20:20] Your Heal heals Alice for 50." }));
+                .Concat(EndsInTheFight ? new string[0] : new[] { "[20:20:20] Your Heal heals Alice for 50." }));
 
             LogStorage Storage = new LogStorage();
             Storage.SetActiveGame(eGame.AoC);
@@ -150,6 +150,16 @@ namespace VeldeDor.Tests
             {
                 Server.Close();
             }
+        }
+
+        /// <summary>A raid whose log ends in the boss fight: the fight's time in combat goes into the package too.</summary>
+        [Fact]
+        public void PackageCountsTheTimeInCombatOfTheFightTheLogEndsIn()
+        {
+            LogTransferClient Transfer = new LogTransferClient();
+            Package(Transfer, ParseRaid(true));
+            var Times = (System.Collections.IList)typeof(LogTransferClient).GetField("gTimeInCombat", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Transfer);
+            Assert.Contains("0#2£0£299£", Times.Cast<object>().Select(x => x.ToString()));
         }
 
         /// <summary>
@@ -272,6 +282,40 @@ namespace VeldeDor.Tests
                 for (int i = 0; i < 100 && Directory.GetFiles(Saved).Length != 0; i++)
                     Thread.Sleep(100);
                 Assert.Empty(Directory.GetFiles(Saved));
+            }
+            finally
+            {
+                Server.Close();
+            }
+        }
+
+        [Fact]
+        public void ACrashReportSavedAfterTheReportsWereLoadedIsKeptWhenALaterSubmitIsAnswered()
+        {
+            ErrorReportServer Server = new ErrorReportServer(gFolder, 4501);
+            try
+            {
+                SubmitError Report = new SubmitError();
+                Report.HostApplicationDataFolder = Path.Combine(gFolder, "app");
+                Report.ApplicationName = "VeldeDor";
+                Report.ApplicationVersion = MainWindow.gAppVersion.ToString();
+                string Saved = Path.Combine(gFolder, "app", "ErrorReports");
+                ManualResetEvent Done = new ManualResetEvent(false);
+                Report.cbDoneWithSubmition = Ok => Done.Set();
+                Report.AddExeception(new IndexOutOfRangeException("Debug crash"), "UnhandledExceptionCatcher");
+                Report.SendErrorReport(false);
+                Assert.True(Done.WaitOne(20000));
+                for (int i = 0; i < 100 && Directory.GetFiles(Saved).Length != 0; i++)
+                    Thread.Sleep(100);
+
+                Report.AddExeception(new NullReferenceException("Second crash"), "UnhandledExceptionCatcher");
+                string Second = Directory.GetFiles(Saved).Single();
+                Done.Reset();
+                Report.SendErrorReport(false);
+                Assert.True(Done.WaitOne(20000));
+                for (int i = 0; i < 20 && File.Exists(Second); i++)
+                    Thread.Sleep(100);
+                Assert.True(File.Exists(Second));
             }
             finally
             {

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Net;
+using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using SolreRen.AutomaticUpdateSystems;
@@ -47,6 +48,62 @@ namespace VeldeDor.Tests
             Assert.Equal(Expected, Status);
             Assert.Equal(Stable, Check.NewStableVersion.Version.ToString());
             Assert.Equal("1.4", Check.GetExtraItemString("BossList Version"));
+        }
+
+        [Fact]
+        public void UpdateDownloadWithoutALengthIsWrittenToTheFile()
+        {
+            HttpListener Server = new HttpListener();
+            Server.Prefixes.Add("http://127.0.0.1:47832/update/");
+            Server.Start();
+            new Thread(() =>
+            {
+                HttpListenerContext Request = Server.GetContext();
+                Request.Response.SendChunked = true;
+                byte[] Answer = Encoding.UTF8.GetBytes("installer");
+                Request.Response.OutputStream.Write(Answer, 0, Answer.Length);
+                Request.Response.Close();
+            }).Start();
+
+            string FileName = Path.GetTempFileName();
+            var Done = new ManualResetEvent(false);
+            HttpDownloader Downloader = new HttpDownloader();
+            Downloader.cbOnDoneWorking = ClientID => Done.Set();
+            Downloader.cbOnError = (ClientID, Error) => Done.Set();
+            Downloader.DownloadFile("http://127.0.0.1:47832/update/setup.exe", FileName);
+            Assert.True(Done.WaitOne(20000));
+            Server.Close();
+
+            Assert.Equal(HttpDownloader.eDownloadStatus.SuccesfullDownloaded, Downloader.DownloadStatus);
+            Assert.Equal("installer", File.ReadAllText(FileName));
+            File.Delete(FileName);
+        }
+
+        [Fact]
+        public void AnswerCutShortOfItsLengthIsAnError()
+        {
+            TcpListener Server = new TcpListener(IPAddress.Loopback, 47833);
+            Server.Start();
+            new Thread(() =>
+            {
+                using (TcpClient Client = Server.AcceptTcpClient())
+                {
+                    NetworkStream Stream = Client.GetStream();
+                    Stream.Read(new byte[4096], 0, 4096);
+                    byte[] Answer = Encoding.ASCII.GetBytes("HTTP/1.0 200 OK\r\nContent-Length: 100\r\nConnection: close\r\n\r\nStable=\"1.3.0.0\"");
+                    Stream.Write(Answer, 0, Answer.Length);
+                }
+            }).Start();
+
+            var Done = new ManualResetEvent(false);
+            HttpDownloader Downloader = new HttpDownloader();
+            Downloader.cbOnDoneWorking = ClientID => Done.Set();
+            Downloader.cbOnError = (ClientID, Error) => Done.Set();
+            Downloader.Download("http://127.0.0.1:47833/autoupdate/checker.ashx");
+            Assert.True(Done.WaitOne(20000));
+            Server.Stop();
+
+            Assert.Equal(HttpDownloader.eDownloadStatus.FailedToReadFromRemoteSite, Downloader.DownloadStatus);
         }
 
         [Fact]
