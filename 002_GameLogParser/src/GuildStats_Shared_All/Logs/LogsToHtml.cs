@@ -34,7 +34,7 @@ namespace GuildStats_Shared_All.Logs
 
     public void Dispose()
     {
-      this.gHTMLText = (string) null;
+      this.gHTMLText = null;
     }
 
     public virtual string GetEntityName(stEntityInfo EntInfo)
@@ -49,206 +49,206 @@ namespace GuildStats_Shared_All.Logs
 
     public void GetDataFromLogs(ref List<stLogItem> LogList)
     {
-      StringBuilder stringBuilder = new StringBuilder(LogList.Count * 60);
-      for (int index1 = 0; index1 < LogList.Count; ++index1)
+      StringBuilder htmlBuilder = new StringBuilder(LogList.Count * 60);
+      for (int index = 0; index < LogList.Count; ++index)
       {
-        if (!this.gUseEntityFilter || !(this.gEntityFilter != LogList[index1].Attacker) || !(this.gEntityFilter != LogList[index1].Victim))
+        if (!this.gUseEntityFilter || !(this.gEntityFilter != LogList[index].Attacker) || !(this.gEntityFilter != LogList[index].Victim))
         {
-          eActionType actionType = LogList[index1].ActionType;
-          eEntityType entType2 = LogList[index1].Victim.EntType;
-          eDamageType damageType = LogList[index1].DamageType;
-          DateTime logTime = LogList[index1].LogTime;
-          short abilityNameIndex = (short) LogList[index1].AbilityNameIndex;
-          int num1 = LogList[index1].ActionValue;
-          string str1 = logTime.ToLongTimeString();
-          string damageString = GSStringUtils.GetDamageString((int) num1);
-          string s1 = "";
-          if (LogList[index1].Attacker.EntType != eEntityType.None)
-            s1 = this.GetEntityName(LogList[index1].Attacker);
-          string s2 = "";
-          if (LogList[index1].Victim.EntType != eEntityType.None)
-            s2 = this.GetEntityName(LogList[index1].Victim);
+          eActionType actionType = LogList[index].ActionType;
+          eEntityType victimType = LogList[index].Victim.EntType;
+          eDamageType damageType = LogList[index].DamageType;
+          DateTime logTime = LogList[index].LogTime;
+          short abilityNameIndex = (short) LogList[index].AbilityNameIndex;
+          int actionValue = LogList[index].ActionValue;
+          string timeText = logTime.ToLongTimeString();
+          string damageString = GSStringUtils.GetDamageString(actionValue);
+          string attackerName = "";
+          if (LogList[index].Attacker.EntType != eEntityType.None)
+            attackerName = this.GetEntityName(LogList[index].Attacker);
+          string victimName = "";
+          if (LogList[index].Victim.EntType != eEntityType.None)
+            victimName = this.GetEntityName(LogList[index].Victim);
           string str2;
-          string str3;
-          if ((int) abilityNameIndex > -1)
+          string abilityName;
+          if (abilityNameIndex > -1)
           {
-            str2 = this.GetAbilityName((int) abilityNameIndex);
-            str3 = str2;
+            str2 = this.GetAbilityName(abilityNameIndex);
+            abilityName = str2;
           }
           else
-            str3 = "";
+            abilityName = "";
           switch (actionType)
           {
             case eActionType.Died:
-              StringBuilder stringBuilder1 = new StringBuilder(512);
-              stringBuilder1.Append(str1 + "&nbsp");
-              stringBuilder1.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(s2, LogList[index1].Victim));
-              stringBuilder1.Append(" DIED<br/>");
-              stringBuilder.Append((object) stringBuilder1);
+              StringBuilder diedLine = new StringBuilder(512);
+              diedLine.Append(timeText + "&nbsp");
+              diedLine.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(victimName, LogList[index].Victim));
+              diedLine.Append(" DIED<br/>");
+              htmlBuilder.Append(diedLine);
               continue;
             case eActionType.Damage:
               if (damageType != eDamageType.None)
                 damageString = damageString + " (" + damageType.ToString() + ")";
-              StringBuilder stringBuilder2 = new StringBuilder(1024);
-              stringBuilder2.Append(str1 + "&nbsp");
-              stringBuilder2.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(s1, LogList[index1].Attacker));
-              stringBuilder2.Append(" attacked ");
-              stringBuilder2.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(s2, LogList[index1].Victim));
-              stringBuilder2.Append(" with " + str3 + " for " + damageString + "<br/>");
-              stringBuilder.Append((object) stringBuilder2);
+              StringBuilder damageLine = new StringBuilder(1024);
+              damageLine.Append(timeText + "&nbsp");
+              damageLine.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(attackerName, LogList[index].Attacker));
+              damageLine.Append(" attacked ");
+              damageLine.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(victimName, LogList[index].Victim));
+              damageLine.Append(" with " + abilityName + " for " + damageString + "<br/>");
+              htmlBuilder.Append(damageLine);
               continue;
             case eActionType.Heal:
-              StringBuilder stringBuilder3 = new StringBuilder(1024);
-              stringBuilder3.Append(str1 + "&nbsp");
-              stringBuilder3.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(s1, LogList[index1].Attacker));
-              stringBuilder3.Append(" healed ");
-              stringBuilder3.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(s2, LogList[index1].Victim));
-              stringBuilder3.Append(" with " + str3 + " for " + damageString + "<br/>");
-              stringBuilder.Append((object) stringBuilder3);
+              StringBuilder healLine = new StringBuilder(1024);
+              healLine.Append(timeText + "&nbsp");
+              healLine.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(attackerName, LogList[index].Attacker));
+              healLine.Append(" healed ");
+              healLine.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(victimName, LogList[index].Victim));
+              healLine.Append(" with " + abilityName + " for " + damageString + "<br/>");
+              htmlBuilder.Append(healLine);
               continue;
             case eActionType.Dodged:
-              StringBuilder stringBuilder4 = new StringBuilder(1024);
-              stringBuilder4.Append(str1 + "&nbsp");
-              stringBuilder4.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(s1, LogList[index1].Attacker));
-              stringBuilder4.Append(" dodged attack from ");
-              stringBuilder4.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(s2, LogList[index1].Victim));
-              stringBuilder4.Append("<br/>");
-              stringBuilder.Append((object) stringBuilder4);
+              StringBuilder dodgedLine = new StringBuilder(1024);
+              dodgedLine.Append(timeText + "&nbsp");
+              dodgedLine.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(attackerName, LogList[index].Attacker));
+              dodgedLine.Append(" dodged attack from ");
+              dodgedLine.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(victimName, LogList[index].Victim));
+              dodgedLine.Append("<br/>");
+              htmlBuilder.Append(dodgedLine);
               continue;
             case eActionType.Interrupted:
-              StringBuilder stringBuilder5 = new StringBuilder(1024);
-              stringBuilder5.Append(str1 + "&nbsp");
-              stringBuilder5.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(s1, LogList[index1].Attacker));
-              stringBuilder5.Append(" Interrupted attack from ");
-              stringBuilder5.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(s2, LogList[index1].Victim));
-              stringBuilder5.Append("<br/>");
-              stringBuilder.Append((object) stringBuilder5);
+              StringBuilder interruptedLine = new StringBuilder(1024);
+              interruptedLine.Append(timeText + "&nbsp");
+              interruptedLine.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(attackerName, LogList[index].Attacker));
+              interruptedLine.Append(" Interrupted attack from ");
+              interruptedLine.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(victimName, LogList[index].Victim));
+              interruptedLine.Append("<br/>");
+              htmlBuilder.Append(interruptedLine);
               continue;
             case eActionType.Buff:
-              StringBuilder stringBuilder6 = new StringBuilder(1024);
-              stringBuilder6.Append(str1 + "&nbsp");
-              stringBuilder6.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(s1, LogList[index1].Attacker));
-              stringBuilder6.Append(" buffed ");
-              stringBuilder6.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(s2, LogList[index1].Victim));
-              stringBuilder6.Append(" with " + str3 + "<br/>");
-              stringBuilder.Append((object) stringBuilder6);
+              StringBuilder buffLine = new StringBuilder(1024);
+              buffLine.Append(timeText + "&nbsp");
+              buffLine.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(attackerName, LogList[index].Attacker));
+              buffLine.Append(" buffed ");
+              buffLine.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(victimName, LogList[index].Victim));
+              buffLine.Append(" with " + abilityName + "<br/>");
+              htmlBuilder.Append(buffLine);
               continue;
             case eActionType.CastStart:
-              StringBuilder stringBuilder7 = new StringBuilder(1024);
-              stringBuilder7.Append(str1 + "&nbsp");
-              stringBuilder7.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(s1, LogList[index1].Attacker));
-              stringBuilder7.Append(" start casting " + str3 + " ");
-              if (entType2 != eEntityType.None)
-                stringBuilder7.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(s2, LogList[index1].Victim));
-              stringBuilder7.Append("<br/>");
-              stringBuilder.Append((object) stringBuilder7);
+              StringBuilder castStartLine = new StringBuilder(1024);
+              castStartLine.Append(timeText + "&nbsp");
+              castStartLine.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(attackerName, LogList[index].Attacker));
+              castStartLine.Append(" start casting " + abilityName + " ");
+              if (victimType != eEntityType.None)
+                castStartLine.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(victimName, LogList[index].Victim));
+              castStartLine.Append("<br/>");
+              htmlBuilder.Append(castStartLine);
               continue;
             case eActionType.Debuff:
-              StringBuilder stringBuilder8 = new StringBuilder(1024);
-              stringBuilder8.Append(str1 + "&nbsp");
-              stringBuilder8.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(s1, LogList[index1].Attacker));
-              stringBuilder8.Append(" debuff ");
-              if (entType2 != eEntityType.None)
-                stringBuilder8.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(s2, LogList[index1].Victim));
-              stringBuilder8.Append(" with " + str3 + "<br/>");
-              stringBuilder.Append((object) stringBuilder8);
+              StringBuilder debuffLine = new StringBuilder(1024);
+              debuffLine.Append(timeText + "&nbsp");
+              debuffLine.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(attackerName, LogList[index].Attacker));
+              debuffLine.Append(" debuff ");
+              if (victimType != eEntityType.None)
+                debuffLine.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(victimName, LogList[index].Victim));
+              debuffLine.Append(" with " + abilityName + "<br/>");
+              htmlBuilder.Append(debuffLine);
               continue;
             case eActionType.DebuffRemoved:
-              StringBuilder stringBuilder9 = new StringBuilder(1024);
-              stringBuilder9.Append(str1 + "&nbsp");
-              stringBuilder9.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(s1, LogList[index1].Attacker));
-              stringBuilder9.Append(" debuff removed from ");
-              if (entType2 != eEntityType.None)
-                stringBuilder9.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(s2, LogList[index1].Victim));
-              if (LogList[index1].AbilityNameIndex != -1)
-                stringBuilder9.Append(" (" + str3 + ")");
-              stringBuilder9.Append("<br/>");
-              stringBuilder.Append((object) stringBuilder9);
+              StringBuilder debuffRemovedLine = new StringBuilder(1024);
+              debuffRemovedLine.Append(timeText + "&nbsp");
+              debuffRemovedLine.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(attackerName, LogList[index].Attacker));
+              debuffRemovedLine.Append(" debuff removed from ");
+              if (victimType != eEntityType.None)
+                debuffRemovedLine.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(victimName, LogList[index].Victim));
+              if (LogList[index].AbilityNameIndex != -1)
+                debuffRemovedLine.Append(" (" + abilityName + ")");
+              debuffRemovedLine.Append("<br/>");
+              htmlBuilder.Append(debuffRemovedLine);
               continue;
             case eActionType.Parried:
-              StringBuilder stringBuilder10 = new StringBuilder(512);
-              stringBuilder10.Append(str1 + "&nbsp");
-              stringBuilder10.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(s1, LogList[index1].Attacker));
-              stringBuilder10.Append(" parried attack from ");
-              stringBuilder10.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(s2, LogList[index1].Victim));
-              stringBuilder10.Append("<br/>");
-              stringBuilder.Append((object) stringBuilder10);
+              StringBuilder parriedLine = new StringBuilder(512);
+              parriedLine.Append(timeText + "&nbsp");
+              parriedLine.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(attackerName, LogList[index].Attacker));
+              parriedLine.Append(" parried attack from ");
+              parriedLine.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(victimName, LogList[index].Victim));
+              parriedLine.Append("<br/>");
+              htmlBuilder.Append(parriedLine);
               continue;
             case eActionType.Blocked:
-              StringBuilder stringBuilder11 = new StringBuilder(512);
-              stringBuilder11.Append(str1 + "&nbsp");
-              stringBuilder11.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(s1, LogList[index1].Attacker));
-              stringBuilder11.Append(" blocked attack from ");
-              stringBuilder11.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(s2, LogList[index1].Victim));
-              stringBuilder11.Append("<br/>");
-              stringBuilder.Append((object) stringBuilder11);
+              StringBuilder blockedLine = new StringBuilder(512);
+              blockedLine.Append(timeText + "&nbsp");
+              blockedLine.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(attackerName, LogList[index].Attacker));
+              blockedLine.Append(" blocked attack from ");
+              blockedLine.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(victimName, LogList[index].Victim));
+              blockedLine.Append("<br/>");
+              htmlBuilder.Append(blockedLine);
               continue;
             case eActionType.Absorbed:
-              StringBuilder stringBuilder12 = new StringBuilder(512);
-              stringBuilder12.Append(str1 + "&nbsp");
-              stringBuilder12.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(s1, LogList[index1].Attacker));
-              stringBuilder12.Append(" absorbed damage from ");
-              stringBuilder12.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(s2, LogList[index1].Victim));
-              stringBuilder12.Append(" (" + damageString + ") <br/>");
-              stringBuilder.Append((object) stringBuilder12);
+              StringBuilder absorbedLine = new StringBuilder(512);
+              absorbedLine.Append(timeText + "&nbsp");
+              absorbedLine.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(attackerName, LogList[index].Attacker));
+              absorbedLine.Append(" absorbed damage from ");
+              absorbedLine.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(victimName, LogList[index].Victim));
+              absorbedLine.Append(" (" + damageString + ") <br/>");
+              htmlBuilder.Append(absorbedLine);
               continue;
             case eActionType.Cast:
-              StringBuilder stringBuilder13 = new StringBuilder(1024);
-              stringBuilder13.Append(str1 + "&nbsp");
-              stringBuilder13.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(s1, LogList[index1].Attacker));
-              stringBuilder13.Append(" cast  " + str3);
-              if (entType2 != eEntityType.None)
+              StringBuilder castLine = new StringBuilder(1024);
+              castLine.Append(timeText + "&nbsp");
+              castLine.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(attackerName, LogList[index].Attacker));
+              castLine.Append(" cast  " + abilityName);
+              if (victimType != eEntityType.None)
               {
-                stringBuilder13.Append(" on ");
-                stringBuilder13.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(s2, LogList[index1].Victim));
+                castLine.Append(" on ");
+                castLine.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(victimName, LogList[index].Victim));
               }
-              stringBuilder13.Append("<br />");
-              stringBuilder.Append((object) stringBuilder13);
+              castLine.Append("<br />");
+              htmlBuilder.Append(castLine);
               continue;
             case eActionType.LostMana:
-              StringBuilder stringBuilder14 = new StringBuilder(256);
-              stringBuilder14.Append(str1 + "&nbsp");
-              stringBuilder14.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(s1, LogList[index1].Attacker));
-              stringBuilder14.Append(" lost " + damageString + " mana<br />");
-              stringBuilder.Append((object) stringBuilder14);
+              StringBuilder lostManaLine = new StringBuilder(256);
+              lostManaLine.Append(timeText + "&nbsp");
+              lostManaLine.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(attackerName, LogList[index].Attacker));
+              lostManaLine.Append(" lost " + damageString + " mana<br />");
+              htmlBuilder.Append(lostManaLine);
               continue;
             case eActionType.LostStamina:
-              StringBuilder stringBuilder15 = new StringBuilder(256);
-              stringBuilder15.Append(str1 + "&nbsp");
-              stringBuilder15.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(s1, LogList[index1].Attacker));
-              stringBuilder15.Append(" lost " + damageString + " stamina<br />");
-              stringBuilder.Append((object) stringBuilder15);
+              StringBuilder lostStaminaLine = new StringBuilder(256);
+              lostStaminaLine.Append(timeText + "&nbsp");
+              lostStaminaLine.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(attackerName, LogList[index].Attacker));
+              lostStaminaLine.Append(" lost " + damageString + " stamina<br />");
+              htmlBuilder.Append(lostStaminaLine);
               continue;
             case eActionType.Evade:
-              StringBuilder stringBuilder16 = new StringBuilder(256);
-              stringBuilder16.Append(str1 + "&nbsp");
-              stringBuilder16.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(s1, LogList[index1].Attacker));
-              stringBuilder16.Append(" evade from attack ");
-              stringBuilder16.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(s2, LogList[index1].Victim));
-              stringBuilder16.Append("<br />");
-              stringBuilder.Append((object) stringBuilder16);
+              StringBuilder evadeLine = new StringBuilder(256);
+              evadeLine.Append(timeText + "&nbsp");
+              evadeLine.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(attackerName, LogList[index].Attacker));
+              evadeLine.Append(" evade from attack ");
+              evadeLine.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(victimName, LogList[index].Victim));
+              evadeLine.Append("<br />");
+              htmlBuilder.Append(evadeLine);
               continue;
             case eActionType.Immune:
-              StringBuilder stringBuilder17 = new StringBuilder(256);
-              stringBuilder17.Append(str1 + "&nbsp");
-              stringBuilder17.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(s1, LogList[index1].Attacker));
-              stringBuilder17.Append(" immune from attack ");
-              stringBuilder17.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(s2, LogList[index1].Victim));
-              stringBuilder17.Append("<br />");
-              stringBuilder.Append((object) stringBuilder17);
+              StringBuilder immuneLine = new StringBuilder(256);
+              immuneLine.Append(timeText + "&nbsp");
+              immuneLine.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(attackerName, LogList[index].Attacker));
+              immuneLine.Append(" immune from attack ");
+              immuneLine.Append(LogsToHtml.GetHtmlCodedLinkOfPlayer(victimName, LogList[index].Victim));
+              immuneLine.Append("<br />");
+              htmlBuilder.Append(immuneLine);
               continue;
             case eActionType.EncounterEnd:
-              stringBuilder.Append("Game logged encounter end");
+              htmlBuilder.Append("Game logged encounter end");
               continue;
             case eActionType.EncounterStart:
               break;
             default:
               continue;
           }
-          stringBuilder.Append("Game logged encounter start");
+          htmlBuilder.Append("Game logged encounter start");
         }
       }
-      this.gHTMLText = stringBuilder.ToString();
+      this.gHTMLText = htmlBuilder.ToString();
     }
 
     private static string GetHtmlCodedLinkOfPlayer(string EntName, stEntityInfo EntInfo)
@@ -265,16 +265,16 @@ namespace GuildStats_Shared_All.Logs
 
     private static string GetWebRGBFromColor(Color BaseColor)
     {
-      string str1 = BaseColor.R.ToString("X");
-      string str2 = BaseColor.G.ToString("X");
-      string str3 = BaseColor.B.ToString("X");
-      while (str1.Length < 2)
-        str1 = str1.Insert(0, "0");
-      while (str2.Length < 2)
-        str2 = str2.Insert(0, "0");
-      while (str3.Length < 2)
-        str3 = str3.Insert(0, "0");
-      return str1 + str2 + str3;
+      string redHex = BaseColor.R.ToString("X");
+      string greenHex = BaseColor.G.ToString("X");
+      string blueHex = BaseColor.B.ToString("X");
+      while (redHex.Length < 2)
+        redHex = redHex.Insert(0, "0");
+      while (greenHex.Length < 2)
+        greenHex = greenHex.Insert(0, "0");
+      while (blueHex.Length < 2)
+        blueHex = blueHex.Insert(0, "0");
+      return redHex + greenHex + blueHex;
     }
   }
 }
