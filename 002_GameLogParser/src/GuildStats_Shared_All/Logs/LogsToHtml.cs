@@ -68,12 +68,10 @@ namespace GuildStats_Shared_All.Logs
           string victimName = "";
           if (LogList[index].Victim.EntType != eEntityType.None)
             victimName = this.GetEntityName(LogList[index].Victim);
-          string str2;
           string abilityName;
           if (abilityNameIndex > -1)
           {
-            str2 = this.GetAbilityName(abilityNameIndex);
-            abilityName = str2;
+            abilityName = this.GetAbilityName(abilityNameIndex);
           }
           else
             abilityName = "";
