@@ -39,8 +39,8 @@ namespace GuildStats_Shared_All
           int length = Enum.GetValues(typeof (eDamageType)).Length;
           for (int index = 0; index < length; ++index)
           {
-            eDamageType eDamageType = (eDamageType) (1 << index);
-            GSUtilities.gDamageTypeList.Add(((object) eDamageType).ToString(), eDamageType);
+            eDamageType damageType = (eDamageType) (1 << index);
+            GSUtilities.gDamageTypeList.Add(((object) damageType).ToString(), damageType);
           }
         }
       }
@@ -48,28 +48,28 @@ namespace GuildStats_Shared_All
       {
         Monitor.Exit(gLockExtraInfo);
       }
-      string[] strArray = DmgTypes.Split(',', ' ');
-      eDamageType eDamageType1 = eDamageType.Unkown;
-      foreach (string key in strArray)
+      string[] typeNames = DmgTypes.Split(',', ' ');
+      eDamageType combinedType = eDamageType.Unkown;
+      foreach (string key in typeNames)
       {
-        eDamageType eDamageType2 = eDamageType.None;
-        if (GSUtilities.gDamageTypeList.TryGetValue(key, out eDamageType2))
+        eDamageType foundType = eDamageType.None;
+        if (GSUtilities.gDamageTypeList.TryGetValue(key, out foundType))
         {
-            if (eDamageType1 == eDamageType.Unkown)
-                eDamageType1 = eDamageType2;
+            if (combinedType == eDamageType.Unkown)
+                combinedType = foundType;
             else
             {
-                eDamageType eDamageType3 = eDamageType1 | eDamageType2;
-                eDamageType1 = eDamageType3;
+                eDamageType joinedType = combinedType | foundType;
+                combinedType = joinedType;
           }
         }
       }
-      return eDamageType1;
+      return combinedType;
     }
 
-    public static eExtraInfo GetExtraInfoFromString(string DmgTypes)
+    public static eExtraInfo GetExtraInfoFromString(string ExtraInfos)
     {
-      if (DmgTypes == "None" || DmgTypes == "#None#")
+      if (ExtraInfos == "None" || ExtraInfos == "#None#")
         return eExtraInfo.None;
       object gLockExtraInfo = GSUtilities.gLockExtraInfo;
       Monitor.Enter(gLockExtraInfo);
@@ -81,8 +81,8 @@ namespace GuildStats_Shared_All
           int length = Enum.GetValues(typeof (eExtraInfo)).Length;
           for (int index = 0; index < length; ++index)
           {
-            eExtraInfo eExtraInfo = (eExtraInfo) (1 << index);
-            GSUtilities.gExtraInfoList.Add(((object) eExtraInfo).ToString(), eExtraInfo);
+            eExtraInfo extraInfo = (eExtraInfo) (1 << index);
+            GSUtilities.gExtraInfoList.Add(((object) extraInfo).ToString(), extraInfo);
           }
         }
       }
@@ -90,15 +90,15 @@ namespace GuildStats_Shared_All
       {
         Monitor.Exit(gLockExtraInfo);
       }
-      string[] strArray = DmgTypes.Split(',', ' ');
-      eExtraInfo eExtraInfo1 = eExtraInfo.None;
-      foreach (string key in strArray)
+      string[] infoNames = ExtraInfos.Split(',', ' ');
+      eExtraInfo combinedInfo = eExtraInfo.None;
+      foreach (string key in infoNames)
       {
-        eExtraInfo eExtraInfo2 = eExtraInfo.None;
-        if (GSUtilities.gExtraInfoList.TryGetValue(key, out eExtraInfo2))
-          eExtraInfo1 |= eExtraInfo2;
+        eExtraInfo foundInfo = eExtraInfo.None;
+        if (GSUtilities.gExtraInfoList.TryGetValue(key, out foundInfo))
+          combinedInfo |= foundInfo;
       }
-      return eExtraInfo1;
+      return combinedInfo;
     }
 
     public static eActionType GetActionTypeFromString(string sActionType)
@@ -113,8 +113,8 @@ namespace GuildStats_Shared_All
           int length = Enum.GetValues(typeof (eActionType)).Length;
           for (int index = 1; index <= length; ++index)
           {
-            eActionType eActionType = (eActionType) index;
-            GSUtilities.gActionType.Add(((object) eActionType).ToString(), eActionType);
+            eActionType actionType = (eActionType) index;
+            GSUtilities.gActionType.Add(((object) actionType).ToString(), actionType);
           }
         }
       }
@@ -122,9 +122,9 @@ namespace GuildStats_Shared_All
       {
         Monitor.Exit(gLockActionList);
       }
-      eActionType eActionType1 = eActionType.Error;
-      if (GSUtilities.gActionType.TryGetValue(sActionType, out eActionType1))
-        return eActionType1;
+      eActionType foundType = eActionType.Error;
+      if (GSUtilities.gActionType.TryGetValue(sActionType, out foundType))
+        return foundType;
       return eActionType.Error;
     }
 
@@ -140,8 +140,8 @@ namespace GuildStats_Shared_All
           int length = Enum.GetValues(typeof (eEntityType)).Length;
           for (int index = 0; index < length; ++index)
           {
-            eEntityType eEntityType = (eEntityType) index;
-            GSUtilities.gEntityTypeList.Add(((object) eEntityType).ToString(), eEntityType);
+            eEntityType entityType = (eEntityType) index;
+            GSUtilities.gEntityTypeList.Add(((object) entityType).ToString(), entityType);
           }
         }
       }
@@ -149,9 +149,9 @@ namespace GuildStats_Shared_All
       {
         Monitor.Exit(gLockEntityType);
       }
-      eEntityType eEntityType1 = eEntityType.Error;
-      if (GSUtilities.gEntityTypeList.TryGetValue(EntType, out eEntityType1))
-        return eEntityType1;
+      eEntityType foundType = eEntityType.Error;
+      if (GSUtilities.gEntityTypeList.TryGetValue(EntType, out foundType))
+        return foundType;
       return eEntityType.Error;
     }
 
@@ -160,9 +160,9 @@ namespace GuildStats_Shared_All
       int length = Enum.GetValues(typeof (eGame)).Length;
       for (int index = 0; index < length; ++index)
       {
-        eGame eGame = (eGame) index;
-        if (((object) eGame).ToString() == sGame)
-          return eGame;
+        eGame game = (eGame) index;
+        if (((object) game).ToString() == sGame)
+          return game;
       }
       return eGame.Error;
     }
@@ -172,9 +172,9 @@ namespace GuildStats_Shared_All
       int length = Enum.GetValues(typeof (eLanguageList)).Length;
       for (int index = 0; index < length; ++index)
       {
-        eLanguageList eLanguageList = (eLanguageList) index;
-        if (((object) eLanguageList).ToString() == sLang)
-          return eLanguageList;
+        eLanguageList language = (eLanguageList) index;
+        if (((object) language).ToString() == sLang)
+          return language;
       }
       return eLanguageList.Unkown;
     }
@@ -215,50 +215,50 @@ namespace GuildStats_Shared_All
 
     public static byte[] Decompress(byte[] data)
     {
-      MemoryStream memoryStream1 = new MemoryStream(data);
-      GZipStream gzipStream = new GZipStream((Stream) memoryStream1, CompressionMode.Decompress);
-      MemoryStream memoryStream2 = new MemoryStream();
+      MemoryStream compressedStream = new MemoryStream(data);
+      GZipStream gzipStream = new GZipStream((Stream) compressedStream, CompressionMode.Decompress);
+      MemoryStream decompressedStream = new MemoryStream();
       byte[] buffer = new byte[4096];
       int count;
       while ((count = gzipStream.Read(buffer, 0, buffer.Length)) > 0)
-        memoryStream2.Write(buffer, 0, count);
-      return memoryStream2.ToArray();
+        decompressedStream.Write(buffer, 0, count);
+      return decompressedStream.ToArray();
     }
 
     public static string EncryptString(string InputText, string Password, string Salt)
     {
       RijndaelManaged rijndael = new RijndaelManaged();
       byte[] plainBytes = Encoding.Unicode.GetBytes(InputText);
-      byte[] bytes = Encoding.ASCII.GetBytes(Salt.Length.ToString());
-      PasswordDeriveBytes deriveBytes = new PasswordDeriveBytes(Password, bytes);
+      byte[] saltBytes = Encoding.ASCII.GetBytes(Salt.Length.ToString());
+      PasswordDeriveBytes deriveBytes = new PasswordDeriveBytes(Password, saltBytes);
       Password = (string) null;
-      bytes = (byte[]) null;
+      saltBytes = (byte[]) null;
       Salt = (string) null;
       ICryptoTransform encryptor = rijndael.CreateEncryptor(deriveBytes.GetBytes(32), deriveBytes.GetBytes(16));
-      MemoryStream memoryStream1 = new MemoryStream();
-      CryptoStream cryptoStream = new CryptoStream((Stream) memoryStream1, encryptor, CryptoStreamMode.Write);
+      MemoryStream encryptedStream = new MemoryStream();
+      CryptoStream cryptoStream = new CryptoStream((Stream) encryptedStream, encryptor, CryptoStreamMode.Write);
       cryptoStream.Write(plainBytes, 0, plainBytes.Length);
       cryptoStream.FlushFinalBlock();
-      byte[] array = memoryStream1.ToArray();
-      memoryStream1.Close();
+      byte[] encryptedBytes = encryptedStream.ToArray();
+      encryptedStream.Close();
       cryptoStream.Close();
-      string str3 = Convert.ToBase64String(array);
+      string str3 = Convert.ToBase64String(encryptedBytes);
       return str3;
     }
 
     public static string DecryptString(string InputText, string Password, string Salt)
     {
       RijndaelManaged rijndael = new RijndaelManaged();
-      byte[] inArray = Convert.FromBase64String(InputText);
+      byte[] encryptedBytes = Convert.FromBase64String(InputText);
       PasswordDeriveBytes deriveBytes = new PasswordDeriveBytes(Password, Encoding.ASCII.GetBytes(Salt.Length.ToString()));
       ICryptoTransform decryptor = rijndael.CreateDecryptor(deriveBytes.GetBytes(32), deriveBytes.GetBytes(16));
-      MemoryStream memoryStream = new MemoryStream(inArray);
-      CryptoStream cryptoStream = new CryptoStream((Stream) memoryStream, decryptor, CryptoStreamMode.Read);
-      byte[] stringArray = new byte[inArray.Length];
-      int count = cryptoStream.Read(stringArray, 0, stringArray.Length);
-      memoryStream.Close();
+      MemoryStream encryptedStream = new MemoryStream(encryptedBytes);
+      CryptoStream cryptoStream = new CryptoStream((Stream) encryptedStream, decryptor, CryptoStreamMode.Read);
+      byte[] plainBytes = new byte[encryptedBytes.Length];
+      int count = cryptoStream.Read(plainBytes, 0, plainBytes.Length);
+      encryptedStream.Close();
       cryptoStream.Close();
-      string str = Encoding.Unicode.GetString(stringArray, 0, count);
+      string str = Encoding.Unicode.GetString(plainBytes, 0, count);
       return str;
     }
   }
