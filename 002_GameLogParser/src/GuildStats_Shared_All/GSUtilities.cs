@@ -205,7 +205,7 @@ namespace GuildStats_Shared_All
     public static byte[] Compress(byte[] data)
     {
       MemoryStream memoryStream = new MemoryStream();
-      using (GZipStream gzipStream = new GZipStream((Stream) memoryStream, CompressionMode.Compress))
+      using (GZipStream gzipStream = new GZipStream(memoryStream, CompressionMode.Compress))
       {
         gzipStream.Write(data, 0, data.Length);
         gzipStream.Close();
@@ -216,7 +216,7 @@ namespace GuildStats_Shared_All
     public static byte[] Decompress(byte[] data)
     {
       MemoryStream compressedStream = new MemoryStream(data);
-      GZipStream gzipStream = new GZipStream((Stream) compressedStream, CompressionMode.Decompress);
+      GZipStream gzipStream = new GZipStream(compressedStream, CompressionMode.Decompress);
       MemoryStream decompressedStream = new MemoryStream();
       byte[] buffer = new byte[4096];
       int count;
@@ -231,12 +231,12 @@ namespace GuildStats_Shared_All
       byte[] plainBytes = Encoding.Unicode.GetBytes(InputText);
       byte[] saltBytes = Encoding.ASCII.GetBytes(Salt.Length.ToString());
       PasswordDeriveBytes deriveBytes = new PasswordDeriveBytes(Password, saltBytes);
-      Password = (string) null;
-      saltBytes = (byte[]) null;
-      Salt = (string) null;
+      Password = null;
+      saltBytes = null;
+      Salt = null;
       ICryptoTransform encryptor = rijndael.CreateEncryptor(deriveBytes.GetBytes(32), deriveBytes.GetBytes(16));
       MemoryStream encryptedStream = new MemoryStream();
-      CryptoStream cryptoStream = new CryptoStream((Stream) encryptedStream, encryptor, CryptoStreamMode.Write);
+      CryptoStream cryptoStream = new CryptoStream(encryptedStream, encryptor, CryptoStreamMode.Write);
       cryptoStream.Write(plainBytes, 0, plainBytes.Length);
       cryptoStream.FlushFinalBlock();
       byte[] encryptedBytes = encryptedStream.ToArray();
@@ -253,7 +253,7 @@ namespace GuildStats_Shared_All
       PasswordDeriveBytes deriveBytes = new PasswordDeriveBytes(Password, Encoding.ASCII.GetBytes(Salt.Length.ToString()));
       ICryptoTransform decryptor = rijndael.CreateDecryptor(deriveBytes.GetBytes(32), deriveBytes.GetBytes(16));
       MemoryStream encryptedStream = new MemoryStream(encryptedBytes);
-      CryptoStream cryptoStream = new CryptoStream((Stream) encryptedStream, decryptor, CryptoStreamMode.Read);
+      CryptoStream cryptoStream = new CryptoStream(encryptedStream, decryptor, CryptoStreamMode.Read);
       byte[] plainBytes = new byte[encryptedBytes.Length];
       int count = cryptoStream.Read(plainBytes, 0, plainBytes.Length);
       encryptedStream.Close();
