@@ -59,8 +59,7 @@ namespace GuildStats_Shared_All
                 combinedType = foundType;
             else
             {
-                eDamageType joinedType = combinedType | foundType;
-                combinedType = joinedType;
+                combinedType |= foundType;
           }
         }
       }
@@ -242,8 +241,7 @@ namespace GuildStats_Shared_All
       byte[] encryptedBytes = encryptedStream.ToArray();
       encryptedStream.Close();
       cryptoStream.Close();
-      string str3 = Convert.ToBase64String(encryptedBytes);
-      return str3;
+      return Convert.ToBase64String(encryptedBytes);
     }
 
     public static string DecryptString(string InputText, string Password, string Salt)
@@ -258,8 +256,7 @@ namespace GuildStats_Shared_All
       int count = cryptoStream.Read(plainBytes, 0, plainBytes.Length);
       encryptedStream.Close();
       cryptoStream.Close();
-      string str = Encoding.Unicode.GetString(plainBytes, 0, count);
-      return str;
+      return Encoding.Unicode.GetString(plainBytes, 0, count);
     }
   }
 }
