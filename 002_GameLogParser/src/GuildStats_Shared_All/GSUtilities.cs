@@ -40,7 +40,7 @@ namespace GuildStats_Shared_All
           for (int index = 0; index < length; ++index)
           {
             eDamageType damageType = (eDamageType) (1 << index);
-            GSUtilities.gDamageTypeList.Add(((object) damageType).ToString(), damageType);
+            GSUtilities.gDamageTypeList.Add(damageType.ToString(), damageType);
           }
         }
       }
@@ -81,7 +81,7 @@ namespace GuildStats_Shared_All
           for (int index = 0; index < length; ++index)
           {
             eExtraInfo extraInfo = (eExtraInfo) (1 << index);
-            GSUtilities.gExtraInfoList.Add(((object) extraInfo).ToString(), extraInfo);
+            GSUtilities.gExtraInfoList.Add(extraInfo.ToString(), extraInfo);
           }
         }
       }
@@ -113,7 +113,7 @@ namespace GuildStats_Shared_All
           for (int index = 1; index <= length; ++index)
           {
             eActionType actionType = (eActionType) index;
-            GSUtilities.gActionType.Add(((object) actionType).ToString(), actionType);
+            GSUtilities.gActionType.Add(actionType.ToString(), actionType);
           }
         }
       }
@@ -140,7 +140,7 @@ namespace GuildStats_Shared_All
           for (int index = 0; index < length; ++index)
           {
             eEntityType entityType = (eEntityType) index;
-            GSUtilities.gEntityTypeList.Add(((object) entityType).ToString(), entityType);
+            GSUtilities.gEntityTypeList.Add(entityType.ToString(), entityType);
           }
         }
       }
@@ -160,7 +160,7 @@ namespace GuildStats_Shared_All
       for (int index = 0; index < length; ++index)
       {
         eGame game = (eGame) index;
-        if (((object) game).ToString() == sGame)
+        if (game.ToString() == sGame)
           return game;
       }
       return eGame.Error;
@@ -172,7 +172,7 @@ namespace GuildStats_Shared_All
       for (int index = 0; index < length; ++index)
       {
         eLanguageList language = (eLanguageList) index;
-        if (((object) language).ToString() == sLang)
+        if (language.ToString() == sLang)
           return language;
       }
       return eLanguageList.Unkown;
