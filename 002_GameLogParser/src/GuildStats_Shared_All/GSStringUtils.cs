@@ -6,101 +6,101 @@ namespace GuildStats_Shared_All
   {
     public static string GetDoubleString(double Value)
     {
-      string str = Value.ToString();
-      int num = str.IndexOf('.');
-      if (num == -1)
+      string valueText = Value.ToString();
+      int separatorIndex = valueText.IndexOf('.');
+      if (separatorIndex == -1)
       {
-        num = str.IndexOf(',');
-        str = str.Replace(",", ".");
+        separatorIndex = valueText.IndexOf(',');
+        valueText = valueText.Replace(",", ".");
       }
-      if (num == -1 || num + 3 >= str.Length)
-        return str;
-      int startIndex = num + 3;
-      return str.Substring(0, startIndex);
+      if (separatorIndex == -1 || separatorIndex + 3 >= valueText.Length)
+        return valueText;
+      int startIndex = separatorIndex + 3;
+      return valueText.Substring(0, startIndex);
     }
 
     public static string GetDamageString(int Dmg)
     {
-      string str = Dmg.ToString();
-      int num1 = 0;
-      for (int index = str.Length; index > 0; --index)
+      string damageText = Dmg.ToString();
+      int digitCount = 0;
+      for (int index = damageText.Length; index > 0; --index)
       {
-        if (num1 == 3)
+        if (digitCount == 3)
         {
-          str = str.Insert(index, ",");
-          num1 = 0;
+          damageText = damageText.Insert(index, ",");
+          digitCount = 0;
         }
-        ++num1;
+        ++digitCount;
       }
-      return str;
+      return damageText;
     }
 
     public static string GetDamageString(double Dmg)
     {
       string doubleString = GSStringUtils.GetDoubleString(Dmg);
-      int num1 = doubleString.IndexOf('.');
-      if (num1 == -1)
-        num1 = doubleString.Length;
-      if (doubleString.Length - num1 >= 3)
+      int pointIndex = doubleString.IndexOf('.');
+      if (pointIndex == -1)
+        pointIndex = doubleString.Length;
+      if (doubleString.Length - pointIndex >= 3)
         return doubleString;
-      int num2 = 0;
-      for (int index = num1; index > 0; --index)
+      int digitCount = 0;
+      for (int index = pointIndex; index > 0; --index)
       {
-        if (num2 == 3)
+        if (digitCount == 3)
         {
           doubleString = doubleString.Insert(index, ",");
-          num2 = 0;
+          digitCount = 0;
         }
-        ++num2;
+        ++digitCount;
       }
       return doubleString;
     }
 
     public static string GetTimeSpanString(TimeSpan tSpan)
     {
-      string str = "";
+      string timeText = "";
       if (tSpan.Days != 0)
-        str = string.Concat(new object[3]
+        timeText = string.Concat(new object[3]
         {
           (object) "Days: ",
           (object) tSpan.Days,
           (object) " "
         });
       if (tSpan.Hours != 0)
-        str = string.Concat(new object[3]
+        timeText = string.Concat(new object[3]
         {
-          (object) str,
+          (object) timeText,
           (object) tSpan.Hours,
           (object) ":"
         });
       if (tSpan.Minutes < 10)
-        str = string.Concat(new object[3]
+        timeText = string.Concat(new object[3]
         {
-          (object) str,
+          (object) timeText,
           (object) "0",
           (object) tSpan.Minutes
         });
       else
-        str = string.Concat(new object[2]
+        timeText = string.Concat(new object[2]
         {
-          (object) str,
+          (object) timeText,
           (object) tSpan.Minutes
         });
       if (tSpan.Seconds < 10)
-        str = string.Concat(new object[3]
+        timeText = string.Concat(new object[3]
         {
-          (object) str,
+          (object) timeText,
           (object) ":0",
           (object) tSpan.Seconds
         });
       else
-        str = string.Concat(new object[3]
+        timeText = string.Concat(new object[3]
         {
-          (object) str,
+          (object) timeText,
           (object) ":",
           (object) tSpan.Seconds
         });
-      return str;
+      return timeText;
     }
   }
 }
