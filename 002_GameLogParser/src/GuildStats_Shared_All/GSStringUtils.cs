@@ -62,43 +62,43 @@ namespace GuildStats_Shared_All
       if (tSpan.Days != 0)
         timeText = string.Concat(new object[3]
         {
-          (object) "Days: ",
-          (object) tSpan.Days,
-          (object) " "
+          "Days: ",
+          tSpan.Days,
+          " "
         });
       if (tSpan.Hours != 0)
         timeText = string.Concat(new object[3]
         {
-          (object) timeText,
-          (object) tSpan.Hours,
-          (object) ":"
+          timeText,
+          tSpan.Hours,
+          ":"
         });
       if (tSpan.Minutes < 10)
         timeText = string.Concat(new object[3]
         {
-          (object) timeText,
-          (object) "0",
-          (object) tSpan.Minutes
+          timeText,
+          "0",
+          tSpan.Minutes
         });
       else
         timeText = string.Concat(new object[2]
         {
-          (object) timeText,
-          (object) tSpan.Minutes
+          timeText,
+          tSpan.Minutes
         });
       if (tSpan.Seconds < 10)
         timeText = string.Concat(new object[3]
         {
-          (object) timeText,
-          (object) ":0",
-          (object) tSpan.Seconds
+          timeText,
+          ":0",
+          tSpan.Seconds
         });
       else
         timeText = string.Concat(new object[3]
         {
-          (object) timeText,
-          (object) ":",
-          (object) tSpan.Seconds
+          timeText,
+          ":",
+          tSpan.Seconds
         });
       return timeText;
     }
