@@ -15,8 +15,7 @@ namespace GuildStats_Shared_All
       }
       if (separatorIndex == -1 || separatorIndex + 3 >= valueText.Length)
         return valueText;
-      int startIndex = separatorIndex + 3;
-      return valueText.Substring(0, startIndex);
+      return valueText.Substring(0, separatorIndex + 3);
     }
 
     public static string GetDamageString(int Dmg)
