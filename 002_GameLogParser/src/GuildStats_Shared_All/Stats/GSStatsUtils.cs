@@ -7,19 +7,19 @@ namespace GuildStats_Shared_All.Stats
   {
     public static TimeSpan GetTimeInCombat(stEntityInfo EntInfo, ref List<stLogItem> LogList, int EncounterID)
     {
-      TimeSpan timeSpan1 = new TimeSpan();
-      DateTime dateTime1 = DateTime.MinValue;
-      DateTime dateTime2 = DateTime.MinValue;
-      bool flag = false;
-      int num = EncounterID != -1 ? 1 : 0;
+      TimeSpan totalTime = new TimeSpan();
+      DateTime stretchStart = DateTime.MinValue;
+      DateTime lastActionTime = DateTime.MinValue;
+      bool inStretch = false;
+      int filterByEncounter = EncounterID != -1 ? 1 : 0;
       for (int index = 0; index < LogList.Count; ++index)
       {
-        if (num == 0 || (int) LogList[index].EncounterID == EncounterID)
+        if (filterByEncounter == 0 || LogList[index].EncounterID == EncounterID)
         {
           if (!(EntInfo != LogList[index].Attacker))
           {
-            stLogItem stLogItem = LogList[index];
-            switch (stLogItem.ActionType)
+            stLogItem logItem = LogList[index];
+            switch (logItem.ActionType)
             {
               case eActionType.Damage:
               case eActionType.Heal:
@@ -27,36 +27,36 @@ namespace GuildStats_Shared_All.Stats
               case eActionType.Debuff:
               case eActionType.Cast:
               case eActionType.CastStart:
-                flag = true;
-                if (dateTime1 == DateTime.MinValue)
+                inStretch = true;
+                if (stretchStart == DateTime.MinValue)
                 {
-                  dateTime1 = stLogItem.LogTime;
+                  stretchStart = logItem.LogTime;
                 }
                 else
                 {
-                  TimeSpan timeSpan2 = stLogItem.LogTime - dateTime2;
-                  if (timeSpan2.TotalSeconds > 7.0)
+                  TimeSpan pause = logItem.LogTime - lastActionTime;
+                  if (pause.TotalSeconds > 7.0)
                   {
-                    TimeSpan timeSpan4 = dateTime2 - dateTime1;
-                    if (timeSpan4.TotalSeconds > 7.0)
-                      timeSpan1 = timeSpan1.Add(timeSpan4);
-                    dateTime1 = DateTime.MinValue;
-                    flag = false;
+                    TimeSpan stretch = lastActionTime - stretchStart;
+                    if (stretch.TotalSeconds > 7.0)
+                      totalTime = totalTime.Add(stretch);
+                    stretchStart = DateTime.MinValue;
+                    inStretch = false;
                   }
                 }
-                dateTime2 = stLogItem.LogTime;
+                lastActionTime = logItem.LogTime;
                 break;
             }
           }
         }
       }
-      if (flag)
+      if (inStretch)
       {
-        TimeSpan timeSpan3 = dateTime2 - dateTime1;
-        timeSpan1 = timeSpan1.Add(timeSpan3);
-        flag = false;
+        TimeSpan stretch = lastActionTime - stretchStart;
+        totalTime = totalTime.Add(stretch);
+        inStretch = false;
       }
-      return timeSpan1;
+      return totalTime;
     }
 
     public static double GetPercentageOfTotal(int CurrentAmount, int TotalAmount)
