@@ -202,24 +202,24 @@ public class RiftParser : iBaseParser
         {
             return false;
         }
-        long num = srFile.BaseStream.Length;
-        int num2 = 0;
+        long fileLength = srFile.BaseStream.Length;
+        int lastPercent = 0;
         string nextLine;
         while ((nextLine = ParserUtils.GetNextLine(ref srFile, null)) != null)
         {
             // EncounterID starts at -1 for every line, so no value carries over between lines.
             GuildStats_Shared_All.stLogItem TempLogItem = default(GuildStats_Shared_All.stLogItem);
             TempLogItem.EncounterID = -1;
-            bool flag;
+            bool parsed;
             try
             {
-                flag = ParseLogLine(nextLine, ref TempLogItem);
+                parsed = ParseLogLine(nextLine, ref TempLogItem);
             }
             catch
             {
-                flag = false;
+                parsed = false;
             }
-            if (flag)
+            if (parsed)
             {
                 if (gLogStorage.IsValidLogEntry(ref TempLogItem, ref nextLine))
                 {
@@ -258,13 +258,13 @@ public class RiftParser : iBaseParser
             {
                 // Progress is a whole percentage of the byte position. It is reported only when it
                 // changes, so there are at most about 101 callbacks per file.
-                double num3 = srFile.BaseStream.Position;
-                double num4 = num3 / (double)num * 100.0;
-                int num5 = (int)num4;
-                if (num2 != num5)
+                double position = srFile.BaseStream.Position;
+                double percent = position / (double)fileLength * 100.0;
+                int wholePercent = (int)percent;
+                if (lastPercent != wholePercent)
                 {
-                    gProgressFileParse(num5);
-                    num2 = num5;
+                    gProgressFileParse(wholePercent);
+                    lastPercent = wholePercent;
                 }
             }
         }
@@ -279,11 +279,11 @@ public class RiftParser : iBaseParser
     public bool ParseLogLine(string Line, ref GuildStats_Shared_All.stLogItem TempLogItem)
     {
         gLogReadingStats.LinesRead++;
-        int num = Line.IndexOf(" ( ");
-        // The search starts at num + 1. When num is -1 this is 0, so the check below still catches
+        int start = Line.IndexOf(" ( ");
+        // The search starts at start + 1. When start is -1 this is 0, so the check below still catches
         // a missing opening bracket.
-        int i = Line.IndexOf(" ) ", num + 1);
-        if (num == -1 || i == -1)
+        int end = Line.IndexOf(" ) ", start + 1);
+        if (start == -1 || end == -1)
         {
             if (Line.EndsWith("Combat Begin"))
             {
@@ -302,20 +302,20 @@ public class RiftParser : iBaseParser
             TempLogItem.DamageType = GuildStats_Shared_All.eDamageType.None;
             TempLogItem.Attacker.EntType = GuildStats_Shared_All.eEntityType.None;
             TempLogItem.Victim.EntType = GuildStats_Shared_All.eEntityType.None;
-            num = Line.IndexOf(" Combat");
-            string Text = Line.Substring(0, num);
-            TempLogItem.LogTime = GetLogTimeFromString(Text);
+            start = Line.IndexOf(" Combat");
+            string markerTimeText = Line.Substring(0, start);
+            TempLogItem.LogTime = GetLogTimeFromString(markerTimeText);
             return true;
         }
-        // num - 1 leaves out the character before " ( ", so only the time text is passed on.
-        string Text2 = Line.Substring(0, num - 1);
-        TempLogItem.LogTime = GetLogTimeFromString(Text2);
-        num += " ( ".Length;
-        // i now points just past the ')' of " ) ", so Line2 ends with ')' and the space after it.
+        // start - 1 leaves out the character before " ( ", so only the time text is passed on.
+        string timeText = Line.Substring(0, start - 1);
+        TempLogItem.LogTime = GetLogTimeFromString(timeText);
+        start += " ( ".Length;
+        // end now points just past the ')' of " ) ", so fieldsText ends with ')' and the space after it.
         // Later searches for the message start here.
-        i++;
-        string Line2 = Line.Substring(num, i - num);
-        bool flag = ParseCombatLine(ref Line2, ref TempLogItem);
+        end++;
+        string fieldsText = Line.Substring(start, end - start);
+        bool parsed = ParseCombatLine(ref fieldsText, ref TempLogItem);
         switch (TempLogItem.ActionType)
         {
             case GuildStats_Shared_All.eActionType.Heal:
@@ -323,28 +323,28 @@ public class RiftParser : iBaseParser
                 {
                     // The overheal amount is the text between ". (" and "overheal)". It is stored
                     // as a second Heal item flagged OverHealing.
-                    int num2 = Line.IndexOf(". (", i);
-                    int num3 = Line.IndexOf("overheal)", i);
+                    int overhealStart = Line.IndexOf(". (", end);
+                    int overhealEnd = Line.IndexOf("overheal)", end);
                     if (Line.Contains(" critically heals "))
                     {
                         TempLogItem.ExtraInfo = GuildStats_Shared_All.eExtraInfo.CriticalHit;
                     }
-                    if (num2 > 0 && num3 > 0)
+                    if (overhealStart > 0 && overhealEnd > 0)
                     {
-                        num2 += ". (".Length;
-                        string s = Line.Substring(num2, num3 - num2);
-                        int actionValue = int.Parse(s);
-                        GuildStats_Shared_All.stLogItem TempLogItem2 = default(GuildStats_Shared_All.stLogItem);
-                        TempLogItem2 = TempLogItem;
-                        TempLogItem2.ActionValue = actionValue;
-                        TempLogItem2.ExtraInfo = GuildStats_Shared_All.eExtraInfo.OverHealing;
-                        TempLogItem2.ActionType = GuildStats_Shared_All.eActionType.Heal;
+                        overhealStart += ". (".Length;
+                        string overhealText = Line.Substring(overhealStart, overhealEnd - overhealStart);
+                        int actionValue = int.Parse(overhealText);
+                        GuildStats_Shared_All.stLogItem overhealItem = default(GuildStats_Shared_All.stLogItem);
+                        overhealItem = TempLogItem;
+                        overhealItem.ActionValue = actionValue;
+                        overhealItem.ExtraInfo = GuildStats_Shared_All.eExtraInfo.OverHealing;
+                        overhealItem.ActionType = GuildStats_Shared_All.eActionType.Heal;
                         string CurrLine = null;
                         // Validity is checked on the original item, but the overheal copy is the
                         // one that gets stored.
                         if (gLogStorage.IsValidLogEntry(ref TempLogItem, ref CurrLine))
                         {
-                            gLogStorage.AddLogItem(TempLogItem2);
+                            gLogStorage.AddLogItem(overhealItem);
                         }
                     }
                 }
@@ -352,20 +352,20 @@ public class RiftParser : iBaseParser
             case GuildStats_Shared_All.eActionType.Damage:
                 if (Line.EndsWith(")"))
                 {
-                    int num4 = Line.IndexOf(". (", i);
-                    // If ". (" is not found, num4 is -1 and the search for ")" runs from the start
+                    int textStart = Line.IndexOf(". (", end);
+                    // If ". (" is not found, textStart is -1 and the search for ")" runs from the start
                     // of the line.
-                    int num5 = Line.IndexOf(")", num4);
+                    int textEnd = Line.IndexOf(")", textStart);
                     if (Line.Contains(" critically hits "))
                     {
                         TempLogItem.ExtraInfo = GuildStats_Shared_All.eExtraInfo.CriticalHit;
                     }
-                    if (num4 != -1 || num5 != -1)
+                    if (textStart != -1 || textEnd != -1)
                     {
-                        num4 += ". (".Length;
+                        textStart += ". (".Length;
                         // The bracket text goes to the language-specific parser, which may add one
                         // more item (blocked, absorbed, overkill and so on).
-                        string RawText = Line.Substring(num4, num5 - num4);
+                        string RawText = Line.Substring(textStart, textEnd - textStart);
                         switch (gParserLanguage)
                         {
                             case GuildStats_Shared_All.eLanguageList.English:
@@ -377,37 +377,37 @@ public class RiftParser : iBaseParser
                         }
                         // Steps back to the " (" so that Line ends at the '.' before it. This lets
                         // the " damage." and " an." suffix checks below match.
-                        num4 -= " (".Length;
-                        Line = Line.Substring(0, num4);
+                        textStart -= " (".Length;
+                        Line = Line.Substring(0, textStart);
                     }
                     if (Line.EndsWith(" damage."))
                     {
                         // The damage type is the word just before " damage.". For example, "... 50
                         // Fire damage." gives "Fire".
-                        int num6 = Line.Length - " damage.".Length;
-                        int whiteSpaceIndexReverse = GetWhiteSpaceIndexReverse(ref Line, num6 - 1);
-                        string text = Line.Substring(whiteSpaceIndexReverse, num6 - whiteSpaceIndexReverse);
-                        TempLogItem.DamageType = GetDamageTypeFromStrEnglish(ref text);
+                        int typeEnd = Line.Length - " damage.".Length;
+                        int typeStart = GetWhiteSpaceIndexReverse(ref Line, typeEnd - 1);
+                        string damageTypeText = Line.Substring(typeStart, typeEnd - typeStart);
+                        TempLogItem.DamageType = GetDamageTypeFromStrEnglish(ref damageTypeText);
                     }
-                    else if (gParserLanguage == GuildStats_Shared_All.eLanguageList.English && (num5 = Line.IndexOf(" damage from ")) != -1)
+                    else if (gParserLanguage == GuildStats_Shared_All.eLanguageList.English && (textEnd = Line.IndexOf(" damage from ")) != -1)
                     {
-                        num4 = GetWhiteSpaceIndexReverse(ref Line, num5 - 1);
-                        string Raw = Line.Substring(num4, num5 - num4);
-                        TempLogItem.DamageType = GetDamageTypeFromStrEnglish(ref Raw);
+                        textStart = GetWhiteSpaceIndexReverse(ref Line, textEnd - 1);
+                        string damageTypeText = Line.Substring(textStart, textEnd - textStart);
+                        TempLogItem.DamageType = GetDamageTypeFromStrEnglish(ref damageTypeText);
                     }
                     else if (gParserLanguage == GuildStats_Shared_All.eLanguageList.German && Line.EndsWith(" an."))
                     {
                         // The subtracted length includes two spaces, one more than the " an."
                         // suffix, so the type word ends one character earlier.
-                        int num7 = Line.Length - "  an.".Length;
-                        int whiteSpaceIndexReverse2 = GetWhiteSpaceIndexReverse(ref Line, num7 - 1);
-                        string DmgType = Line.Substring(whiteSpaceIndexReverse2, num7 - whiteSpaceIndexReverse2);
-                        TempLogItem.DamageType = GetDamageTypeFromStrGerman(ref DmgType);
+                        int typeEnd = Line.Length - "  an.".Length;
+                        int typeStart = GetWhiteSpaceIndexReverse(ref Line, typeEnd - 1);
+                        string damageTypeText = Line.Substring(typeStart, typeEnd - typeStart);
+                        TempLogItem.DamageType = GetDamageTypeFromStrGerman(ref damageTypeText);
                     }
                 }
                 break;
         }
-        return flag;
+        return parsed;
     }
 
     /// <summary>
