@@ -648,11 +648,11 @@ public class RiftParser : iBaseParser
     /// </summary>
     private bool ParseCombatLine(ref string Line, ref GuildStats_Shared_All.stLogItem TempLogItem)
     {
-        string[] array = Line.Split(',');
+        string[] fields = Line.Split(',');
         TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Error;
         TempLogItem.DamageType = GuildStats_Shared_All.eDamageType.None;
-        int num = int.Parse(array[0]);
-        switch (num)
+        int code = int.Parse(fields[0]);
+        switch (code)
         {
             case 1:
                 TempLogItem.ActionType = GuildStats_Shared_All.eActionType.CastStart;
@@ -724,57 +724,57 @@ public class RiftParser : iBaseParser
                 TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Heal;
                 break;
         }
-        int num2 = 5;
-        int num3 = 6;
-        int num4 = 7;
-        int num5 = 8;
-        int num6 = 9;
-        if (array.Length == 11)
+        int attackerNameIndex = 5;
+        int victimNameIndex = 6;
+        int valueIndex = 7;
+        int abilityIdIndex = 8;
+        int abilityNameIndex = 9;
+        if (fields.Length == 11)
         {
-            num4++;
-            num5++;
-            num6++;
+            valueIndex++;
+            abilityIdIndex++;
+            abilityNameIndex++;
         }
         if (TempLogItem.ActionType != GuildStats_Shared_All.eActionType.Error && TempLogItem.ActionType != GuildStats_Shared_All.eActionType.RemoveLogItem)
         {
-            string[] array2 = array[1].Split('#');
-            string[] array3 = array[2].Split('#');
+            string[] attackerTypeInfo = fields[1].Split('#');
+            string[] victimTypeInfo = fields[2].Split('#');
             // "T=X#R=X#0" means no owner. Otherwise the third '#' part is the owner ID, and the
             // entity is resolved as that owner's pet.
-            if (array[3] != "T=X#R=X#0" && array[3] != " T=X#R=X#0 ")
+            if (fields[3] != "T=X#R=X#0" && fields[3] != " T=X#R=X#0 ")
             {
-                string[] array4 = array[3].Split('#');
-                ulong iD = ulong.Parse(array4[2]);
-                GuildStats_Shared_All.stEntityInfo entityInformation = EntityLists.GetEntityInformation(iD);
-                TempLogItem.Attacker = GetEntityDetails(ref array2, ref array[num2], ref entityInformation, ref TempLogItem.LogTime);
+                string[] ownerInfo = fields[3].Split('#');
+                ulong ownerId = ulong.Parse(ownerInfo[2]);
+                GuildStats_Shared_All.stEntityInfo owner = EntityLists.GetEntityInformation(ownerId);
+                TempLogItem.Attacker = GetEntityDetails(ref attackerTypeInfo, ref fields[attackerNameIndex], ref owner, ref TempLogItem.LogTime);
             }
             else
             {
                 // A debuff with a blank attacker name is credited to an NPC named after the
                 // ability, created if needed.
-                if ((TempLogItem.ActionType == GuildStats_Shared_All.eActionType.Debuff || TempLogItem.ActionType == GuildStats_Shared_All.eActionType.DebuffRemoved) && array[num2] == "  ")
+                if ((TempLogItem.ActionType == GuildStats_Shared_All.eActionType.Debuff || TempLogItem.ActionType == GuildStats_Shared_All.eActionType.DebuffRemoved) && fields[attackerNameIndex] == "  ")
                 {
-                    int itemIndex = EntityLists.gNPCList.GetItemIndex(ref array[num6], array[num6].GetHashCode(), AutoAddIfMissing: true);
+                    int itemIndex = EntityLists.gNPCList.GetItemIndex(ref fields[abilityNameIndex], fields[abilityNameIndex].GetHashCode(), AutoAddIfMissing: true);
                     TempLogItem.Attacker = new GuildStats_Shared_All.stEntityInfo(itemIndex, GuildStats_Shared_All.eEntityType.NPC);
                 }
                 else
                 {
-                    TempLogItem.Attacker = GetEntityDetails(ref array2, ref array[num2], ref gNoneEntity, ref TempLogItem.LogTime);
+                    TempLogItem.Attacker = GetEntityDetails(ref attackerTypeInfo, ref fields[attackerNameIndex], ref gNoneEntity, ref TempLogItem.LogTime);
                 }
             }
-            if (array[4] != "T=X#R=X#0" && array[4] != " T=X#R=X#0 ")
+            if (fields[4] != "T=X#R=X#0" && fields[4] != " T=X#R=X#0 ")
             {
-                string[] array5 = array[4].Split('#');
-                ulong iD2 = ulong.Parse(array5[2]);
-                GuildStats_Shared_All.stEntityInfo entinfo = EntityLists.GetEntityInformation(iD2);
-                TempLogItem.Victim = GetEntityDetails(ref array3, ref array[num3], ref entinfo, ref TempLogItem.LogTime);
+                string[] ownerInfo = fields[4].Split('#');
+                ulong ownerId = ulong.Parse(ownerInfo[2]);
+                GuildStats_Shared_All.stEntityInfo owner = EntityLists.GetEntityInformation(ownerId);
+                TempLogItem.Victim = GetEntityDetails(ref victimTypeInfo, ref fields[victimNameIndex], ref owner, ref TempLogItem.LogTime);
             }
             else
             {
-                TempLogItem.Victim = GetEntityDetails(ref array3, ref array[num3], ref gNoneEntity, ref TempLogItem.LogTime);
+                TempLogItem.Victim = GetEntityDetails(ref victimTypeInfo, ref fields[victimNameIndex], ref gNoneEntity, ref TempLogItem.LogTime);
             }
-            TempLogItem.ActionValue = int.Parse(array[num4]);
-            TempLogItem.AbilityNameIndex = GetAbilityDetails(ref array[num6], ref array[num5]);
+            TempLogItem.ActionValue = int.Parse(fields[valueIndex]);
+            TempLogItem.AbilityNameIndex = GetAbilityDetails(ref fields[abilityNameIndex], ref fields[abilityIdIndex]);
         }
         // Casts and interrupts keep no stranger as target.
         if (gLogStorage.StrangerList.Contains(TempLogItem.Victim) && (TempLogItem.ActionType == GuildStats_Shared_All.eActionType.CastStart || TempLogItem.ActionType == GuildStats_Shared_All.eActionType.Interrupted))
