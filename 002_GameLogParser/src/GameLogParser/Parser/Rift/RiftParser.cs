@@ -418,8 +418,8 @@ public class RiftParser : iBaseParser
     private DateTime GetLogTimeFromString(string Text)
     {
         Monitor.Enter(gLockObjectLogFileDate);
-        string s = gLogFileDate + " " + Text;
-        DateTime logTime = DateTime.Parse(s, System.Globalization.CultureInfo.GetCultureInfo("nb-NO"));
+        string dateTimeText = gLogFileDate + " " + Text;
+        DateTime logTime = DateTime.Parse(dateTimeText, System.Globalization.CultureInfo.GetCultureInfo("nb-NO"));
         if (gLastLogTime != DateTime.MinValue)
         {
             TimeSpan timeSpan = logTime - gLastLogTime;
@@ -427,8 +427,8 @@ public class RiftParser : iBaseParser
             {
                 // The new date uses the "dd.MM.yyyy " format of GetFileDate, which nb-NO reads.
                 LogFileDate = logTime.AddDays(1.0).ToString("dd.MM.yyyy ");
-                s = gLogFileDate + " " + Text;
-                logTime = DateTime.Parse(s, System.Globalization.CultureInfo.GetCultureInfo("nb-NO"));
+                dateTimeText = gLogFileDate + " " + Text;
+                logTime = DateTime.Parse(dateTimeText, System.Globalization.CultureInfo.GetCultureInfo("nb-NO"));
             }
         }
         if (logTime > gLastLogTime)
@@ -450,55 +450,55 @@ public class RiftParser : iBaseParser
         // The bracket text alternates value and keyword, for example "120 absorbiert 30
         // abgefangen". Keywords sit at odd indices. When there are several pairs, only the last
         // one is stored. An unknown keyword throws, and ParseLog counts the line as failed.
-        string[] array = RawText.Split(' ');
+        string[] words = RawText.Split(' ');
         GuildStats_Shared_All.stLogItem TempLogItem = default(GuildStats_Shared_All.stLogItem);
         TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Error;
-        for (int num = 1; num < array.Length; num += 2)
+        for (int i = 1; i < words.Length; i += 2)
         {
-            switch (array[num])
+            switch (words[i])
             {
                 case "abgefangen":
                     TempLogItem = OrgItem;
                     TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Intercepted;
-                    TempLogItem.ActionValue = int.Parse(array[num - 1]);
+                    TempLogItem.ActionValue = int.Parse(words[i - 1]);
                     break;
                 case "abgewehrt":
                 case "geblockt":
                     TempLogItem = OrgItem;
                     TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Blocked;
-                    TempLogItem.ActionValue = int.Parse(array[num - 1]);
+                    TempLogItem.ActionValue = int.Parse(words[i - 1]);
                     break;
                 case "zu-viel-des-Guten":
                     TempLogItem = OrgItem;
                     TempLogItem.ExtraInfo = GuildStats_Shared_All.eExtraInfo.OverDamage;
                     TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Damage;
-                    TempLogItem.ActionValue = int.Parse(array[num - 1]);
+                    TempLogItem.ActionValue = int.Parse(words[i - 1]);
                     break;
                 case "absorbiert":
                     TempLogItem = OrgItem;
                     TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Absorbed;
-                    TempLogItem.ActionValue = int.Parse(array[num - 1]);
+                    TempLogItem.ActionValue = int.Parse(words[i - 1]);
                     break;
                 case "überheilen":
                     TempLogItem = OrgItem;
                     TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Heal;
-                    TempLogItem.ActionValue = int.Parse(array[num - 1]);
+                    TempLogItem.ActionValue = int.Parse(words[i - 1]);
                     TempLogItem.ExtraInfo = GuildStats_Shared_All.eExtraInfo.OverHealing;
                     break;
                 case "deflected":
                     TempLogItem = OrgItem;
                     TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Damage;
-                    TempLogItem.ActionValue = int.Parse(array[num - 1]);
+                    TempLogItem.ActionValue = int.Parse(words[i - 1]);
                     TempLogItem.ExtraInfo = GuildStats_Shared_All.eExtraInfo.Deflected;
                     break;
                 case "ignoriert":
                     TempLogItem = OrgItem;
                     TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Damage;
-                    TempLogItem.ActionValue = int.Parse(array[num - 1]);
+                    TempLogItem.ActionValue = int.Parse(words[i - 1]);
                     TempLogItem.ExtraInfo = GuildStats_Shared_All.eExtraInfo.Ignored;
                     break;
                 default:
-                    throw new Exception("Unsupporeted Brackets type in ParseBrackets() " + array[num]);
+                    throw new Exception("Unsupporeted Brackets type in ParseBrackets() " + words[i]);
             }
         }
         string CurrLine = null;
@@ -517,54 +517,54 @@ public class RiftParser : iBaseParser
         {
             return;
         }
-        string[] array = RawText.Split(' ');
+        string[] words = RawText.Split(' ');
         GuildStats_Shared_All.stLogItem TempLogItem = default(GuildStats_Shared_All.stLogItem);
         TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Error;
-        for (int i = 1; i < array.Length; i += 2)
+        for (int i = 1; i < words.Length; i += 2)
         {
-            switch (array[i])
+            switch (words[i])
             {
                 case "intercepted":
                     TempLogItem = OrgItem;
                     TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Intercepted;
-                    TempLogItem.ActionValue = int.Parse(array[i - 1]);
+                    TempLogItem.ActionValue = int.Parse(words[i - 1]);
                     break;
                 case "blocked":
                     TempLogItem = OrgItem;
                     TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Blocked;
-                    TempLogItem.ActionValue = int.Parse(array[i - 1]);
+                    TempLogItem.ActionValue = int.Parse(words[i - 1]);
                     break;
                 case "overkill":
                     TempLogItem = OrgItem;
                     TempLogItem.ExtraInfo = GuildStats_Shared_All.eExtraInfo.OverDamage;
                     TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Damage;
-                    TempLogItem.ActionValue = int.Parse(array[i - 1]);
+                    TempLogItem.ActionValue = int.Parse(words[i - 1]);
                     break;
                 case "absorbed":
                     TempLogItem = OrgItem;
                     TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Absorbed;
-                    TempLogItem.ActionValue = int.Parse(array[i - 1]);
+                    TempLogItem.ActionValue = int.Parse(words[i - 1]);
                     break;
                 case "overheal":
                     TempLogItem = OrgItem;
                     TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Heal;
-                    TempLogItem.ActionValue = int.Parse(array[i - 1]);
+                    TempLogItem.ActionValue = int.Parse(words[i - 1]);
                     TempLogItem.ExtraInfo = GuildStats_Shared_All.eExtraInfo.OverHealing;
                     break;
                 case "deflected":
                     TempLogItem = OrgItem;
                     TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Damage;
-                    TempLogItem.ActionValue = int.Parse(array[i - 1]);
+                    TempLogItem.ActionValue = int.Parse(words[i - 1]);
                     TempLogItem.ExtraInfo = GuildStats_Shared_All.eExtraInfo.Deflected;
                     break;
                 case "ignored":
                     TempLogItem = OrgItem;
                     TempLogItem.ActionType = GuildStats_Shared_All.eActionType.Damage;
-                    TempLogItem.ActionValue = int.Parse(array[i - 1]);
+                    TempLogItem.ActionValue = int.Parse(words[i - 1]);
                     TempLogItem.ExtraInfo = GuildStats_Shared_All.eExtraInfo.Ignored;
                     break;
                 default:
-                    throw new Exception("Unsupporeted Brackets type in ParseBrackets() " + array[i]);
+                    throw new Exception("Unsupporeted Brackets type in ParseBrackets() " + words[i]);
             }
         }
         string CurrLine = null;
@@ -580,11 +580,11 @@ public class RiftParser : iBaseParser
     /// </summary>
     private int GetWhiteSpaceIndexReverse(ref string Text, int StartIndex)
     {
-        for (int num = StartIndex; num > 0; num--)
+        for (int i = StartIndex; i > 0; i--)
         {
-            if (Text[num] == ' ')
+            if (Text[i] == ' ')
             {
-                return num + 1;
+                return i + 1;
             }
         }
         return -1;
@@ -812,18 +812,18 @@ public class RiftParser : iBaseParser
     /// </summary>
     private int GetAbilityDetails(ref string RawAbilityName, ref string RawAbilityID)
     {
-        uint abilityIDFromIdInt = uint.Parse(RawAbilityID);
-        int abilityIndexFromID = EntityLists.gAbilityList.GetAbilityIndexFromID(abilityIDFromIdInt);
-        if (abilityIndexFromID == -1)
+        uint abilityId = uint.Parse(RawAbilityID);
+        int abilityIndex = EntityLists.gAbilityList.GetAbilityIndexFromID(abilityId);
+        if (abilityIndex == -1)
         {
             string abilityName = GetTextFromStringRemoveWhiteSpace(ref RawAbilityName);
             if (string.IsNullOrEmpty(abilityName))
             {
                 abilityName = "White Damage";
             }
-            abilityIndexFromID = EntityLists.gAbilityList.GetAbilityIndexFromID(abilityIDFromIdInt, ref abilityName, AutoAdd: true);
+            abilityIndex = EntityLists.gAbilityList.GetAbilityIndexFromID(abilityId, ref abilityName, AutoAdd: true);
         }
-        return abilityIndexFromID;
+        return abilityIndex;
     }
 
     /// <summary>
@@ -847,16 +847,16 @@ public class RiftParser : iBaseParser
                     entInfoTemp = EntityLists.gNPCList.GetIndexFromID(iD);
                     if (entInfoTemp.EntType == GuildStats_Shared_All.eEntityType.Error)
                     {
-                        string Name2 = GetTextFromStringRemoveWhiteSpace(ref RawName);
-                        entInfoTemp = EntityLists.gNPCList.GetIndexFromID(iD, ref Name2, AutoAdd: true);
+                        string npcName = GetTextFromStringRemoveWhiteSpace(ref RawName);
+                        entInfoTemp = EntityLists.gNPCList.GetIndexFromID(iD, ref npcName, AutoAdd: true);
                     }
                     break;
                 case " T=P":
                     entInfoTemp = EntityLists.gHumanList.GetIndexFromID(iD);
                     if (entInfoTemp.EntType == GuildStats_Shared_All.eEntityType.Error)
                     {
-                        string Name3 = GetTextFromStringRemoveWhiteSpace(ref RawName);
-                        entInfoTemp = EntityLists.gHumanList.GetIndexFromID(iD, ref Name3, AutoAdd: true);
+                        string playerName = GetTextFromStringRemoveWhiteSpace(ref RawName);
+                        entInfoTemp = EntityLists.gHumanList.GetIndexFromID(iD, ref playerName, AutoAdd: true);
                     }
                     break;
                 case " T=X":
@@ -906,8 +906,8 @@ public class RiftParser : iBaseParser
             {
                 OwnerEnt = gNoneEntity;
             }
-            string Name = GetTextFromStringRemoveWhiteSpace(ref RawName);
-            entInfoTemp = EntityLists.gNPCList.GetIndexFromID(iD, ref Name, OwnerEnt);
+            string npcName = GetTextFromStringRemoveWhiteSpace(ref RawName);
+            entInfoTemp = EntityLists.gNPCList.GetIndexFromID(iD, ref npcName, OwnerEnt);
         }
         return entInfoTemp;
     }
