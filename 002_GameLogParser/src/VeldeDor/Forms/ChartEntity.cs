@@ -419,61 +419,61 @@ namespace VeldeDor.Forms
             // would run off the zoomed Y range.
             double xRangeStart = e.Axis.ScaleView.ViewMinimum;
             double xRangeEnd = e.Axis.ScaleView.ViewMaximum;
-            double? num = null;
-            DataPoint dataPoint = this.gChartOverView.Series[0].Points.LastOrDefault((DataPoint x) => x.XValue <= xRangeStart);
-            DataPoint dataPoint2 = this.gChartOverView.Series[0].Points.FirstOrDefault((DataPoint x) => x.XValue > xRangeStart);
+            double? startEdgeY = null;
+            DataPoint beforeStart = this.gChartOverView.Series[0].Points.LastOrDefault((DataPoint x) => x.XValue <= xRangeStart);
+            DataPoint afterStart = this.gChartOverView.Series[0].Points.FirstOrDefault((DataPoint x) => x.XValue > xRangeStart);
             // At the first or last sample there is no neighbour on one side, so no edge value is
             // added.
-            if (dataPoint != null && dataPoint2 != null)
+            if (beforeStart != null && afterStart != null)
             {
-                num = new double?(ChartUtils.Interpolate2Points(dataPoint, dataPoint2, xRangeStart));
+                startEdgeY = new double?(ChartUtils.Interpolate2Points(beforeStart, afterStart, xRangeStart));
             }
-            double? num2 = null;
-            DataPoint dataPoint3 = this.gChartOverView.Series[0].Points.LastOrDefault((DataPoint x) => x.XValue <= xRangeEnd);
-            DataPoint dataPoint4 = this.gChartOverView.Series[0].Points.FirstOrDefault((DataPoint x) => x.XValue > xRangeEnd);
-            if (dataPoint3 != null && dataPoint4 != null)
+            double? endEdgeY = null;
+            DataPoint beforeEnd = this.gChartOverView.Series[0].Points.LastOrDefault((DataPoint x) => x.XValue <= xRangeEnd);
+            DataPoint afterEnd = this.gChartOverView.Series[0].Points.FirstOrDefault((DataPoint x) => x.XValue > xRangeEnd);
+            if (beforeEnd != null && afterEnd != null)
             {
-                num2 = new double?(ChartUtils.Interpolate2Points(dataPoint3, dataPoint4, xRangeEnd));
+                endEdgeY = new double?(ChartUtils.Interpolate2Points(beforeEnd, afterEnd, xRangeEnd));
             }
             // The edge values are wrapped so that missing ones drop out of the sequence below
             // rather than adding zero.
-            var item = new
+            var edges = new
             {
-                FalseStart = num,
-                FalseEnd = num2
+                FalseStart = startEdgeY,
+                FalseEnd = endEdgeY
             };
-            var source = new[]
+            var startEdgeYs = new[]
             {
-                item
+                edges
             }.Where(x => x.FalseStart.HasValue).Select(x => x.FalseStart.Value);
-            var source2 = new[]
+            var endEdgeYs = new[]
             {
-                item
+                edges
             }.Where(x => x.FalseEnd.HasValue).Select(x => x.FalseEnd.Value);
             // Samples whose X lies inside the range, bounds included.
-            IEnumerable<double> first = (from p in this.gChartOverView.Series[0].Points
-                                         where (((p.XValue) >= xRangeStart) && ((p.XValue) <= xRangeEnd))
-                                         select (p.YValues[0]));
-            IEnumerable<double> source3 = first.Concat(source).Concat(source2);
-            double num3;
-            double num4;
+            IEnumerable<double> sampleYs = (from p in this.gChartOverView.Series[0].Points
+                                            where (((p.XValue) >= xRangeStart) && ((p.XValue) <= xRangeEnd))
+                                            select (p.YValues[0]));
+            IEnumerable<double> rangeYs = sampleYs.Concat(startEdgeYs).Concat(endEdgeYs);
+            double yMin;
+            double yMax;
             // When neither a sample nor an edge value falls in the range, the Y axis zooms to the
             // whole series instead.
-            if (source3.Any<double>())
+            if (rangeYs.Any<double>())
             {
-                num3 = source3.Min();
-                num4 = source3.Max();
+                yMin = rangeYs.Min();
+                yMax = rangeYs.Max();
             }
             else
             {
                 // Min and Max throw InvalidOperationException on an empty sequence, so this branch
                 // needs series 0 to have points.
-                num3 = (from x in this.gChartOverView.Series[0].Points
+                yMin = (from x in this.gChartOverView.Series[0].Points
                         select (x.YValues[0])).Min<double>();
-                num4 = (from x in this.gChartOverView.Series[0].Points
+                yMax = (from x in this.gChartOverView.Series[0].Points
                         select (x.YValues[0])).Max<double>();
             }
-            axisY.ScaleView.Zoom(num3, num4);
+            axisY.ScaleView.Zoom(yMin, yMax);
         }
 
         /// <summary>
@@ -607,7 +607,7 @@ namespace VeldeDor.Forms
             {
                 // True only when the clicked slice's CustomProperties is exactly "Exploded=true",
                 // with no spaces. In that case the slice stays collapsed after the reset below.
-                bool flag = !(this.gPie.Series[0].Points[hitTestResult.PointIndex].CustomProperties != "Exploded=true");
+                bool wasExploded = !(this.gPie.Series[0].Points[hitTestResult.PointIndex].CustomProperties != "Exploded=true");
                 // Every slice is collapsed first, so at most one slice is exploded after a click.
                 using (IEnumerator<DataPoint> enumerator = this.gPie.Series[0].Points.GetEnumerator())
                 {
@@ -629,7 +629,7 @@ namespace VeldeDor.Forms
                 }
                 // Both hit kinds explode the same point; only data points and legend items are
                 // handled.
-                if (!flag)
+                if (!wasExploded)
                 {
                     if (hitTestResult.ChartElementType == ChartElementType.DataPoint)
                     {
@@ -638,8 +638,8 @@ namespace VeldeDor.Forms
                     }
                     if (hitTestResult.ChartElementType == ChartElementType.LegendItem)
                     {
-                        DataPoint dataPoint2 = this.gPie.Series[0].Points[hitTestResult.PointIndex];
-                        dataPoint2.CustomProperties = "Exploded = true";
+                        DataPoint dataPoint = this.gPie.Series[0].Points[hitTestResult.PointIndex];
+                        dataPoint.CustomProperties = "Exploded = true";
                     }
                 }
             }
@@ -765,18 +765,18 @@ namespace VeldeDor.Forms
                 double totalDmg = (double)this.gStatsGenEntity.TotalDmg;
                 for (int i = 0; i < this.gStatsGenEntity.AttacksList.Count; i++)
                 {
-                    StatsGenEntity.stAttackInformation stAttackInformation = (StatsGenEntity.stAttackInformation)this.gStatsGenEntity.AttacksList[i];
-                    int num = (int)GSStatsUtils.GetPercentageOfTotal((double)stAttackInformation.TotalDmg, totalDmg);
-                    int num2 = this.gAbilityList.Series["Default"].Points.AddXY(stAttackInformation.Name, new object[]
+                    StatsGenEntity.stAttackInformation attack = (StatsGenEntity.stAttackInformation)this.gStatsGenEntity.AttacksList[i];
+                    int percent = (int)GSStatsUtils.GetPercentageOfTotal((double)attack.TotalDmg, totalDmg);
+                    int pointIndex = this.gAbilityList.Series["Default"].Points.AddXY(attack.Name, new object[]
                     {
-                        num
+                        percent
                     });
-                    this.gAbilityList.Series["Default"].Points[num2].LegendToolTip = stAttackInformation.Name;
-                    this.gAbilityList.Series["Default"].Points[num2].LegendText = stAttackInformation.Name;
+                    this.gAbilityList.Series["Default"].Points[pointIndex].LegendToolTip = attack.Name;
+                    this.gAbilityList.Series["Default"].Points[pointIndex].LegendText = attack.Name;
                     // The label format is set to the ability name, so the bar label shows the
                     // name.
-                    this.gAbilityList.Series["Default"].Points[num2].LabelFormat = stAttackInformation.Name;
-                    this.gAbilityList.Series["Default"].Points[num2].Color = Color.FromArgb(random.Next(50, 255), random.Next(50, 255), random.Next(50, 255));
+                    this.gAbilityList.Series["Default"].Points[pointIndex].LabelFormat = attack.Name;
+                    this.gAbilityList.Series["Default"].Points[pointIndex].Color = Color.FromArgb(random.Next(50, 255), random.Next(50, 255), random.Next(50, 255));
                 }
             }
             else
@@ -784,17 +784,17 @@ namespace VeldeDor.Forms
                 double totalHeal = (double)this.gStatsGenEntity.TotalHeal;
                 for (int j = 0; j < this.gStatsGenEntity.HealList.Count; j++)
                 {
-                    StatsGenEntity.stAttackInformation stAttackInformation2 = (StatsGenEntity.stAttackInformation)this.gStatsGenEntity.HealList[j];
+                    StatsGenEntity.stAttackInformation heal = (StatsGenEntity.stAttackInformation)this.gStatsGenEntity.HealList[j];
                     // A heal's amount is stored in the TotalDmg field of the same record type.
-                    int num3 = (int)GSStatsUtils.GetPercentageOfTotal((double)stAttackInformation2.TotalDmg, totalHeal);
-                    int num4 = this.gAbilityList.Series["Default"].Points.AddXY(stAttackInformation2.Name, new object[]
+                    int percent = (int)GSStatsUtils.GetPercentageOfTotal((double)heal.TotalDmg, totalHeal);
+                    int pointIndex = this.gAbilityList.Series["Default"].Points.AddXY(heal.Name, new object[]
                     {
-                        num3
+                        percent
                     });
-                    this.gAbilityList.Series["Default"].Points[num4].LegendToolTip = stAttackInformation2.Name;
-                    this.gAbilityList.Series["Default"].Points[num4].LegendText = stAttackInformation2.Name;
-                    this.gAbilityList.Series["Default"].Points[num4].LabelFormat = stAttackInformation2.Name;
-                    this.gAbilityList.Series["Default"].Points[num4].Color = Color.FromArgb(random.Next(50, 255), random.Next(50, 255), random.Next(50, 255));
+                    this.gAbilityList.Series["Default"].Points[pointIndex].LegendToolTip = heal.Name;
+                    this.gAbilityList.Series["Default"].Points[pointIndex].LegendText = heal.Name;
+                    this.gAbilityList.Series["Default"].Points[pointIndex].LabelFormat = heal.Name;
+                    this.gAbilityList.Series["Default"].Points[pointIndex].Color = Color.FromArgb(random.Next(50, 255), random.Next(50, 255), random.Next(50, 255));
                 }
             }
         }
