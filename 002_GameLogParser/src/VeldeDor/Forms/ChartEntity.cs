@@ -420,8 +420,8 @@ namespace VeldeDor.Forms
             double xRangeStart = e.Axis.ScaleView.ViewMinimum;
             double xRangeEnd = e.Axis.ScaleView.ViewMaximum;
             double? startEdgeY = null;
-            DataPoint beforeStart = this.gChartOverView.Series[0].Points.LastOrDefault((DataPoint x) => x.XValue <= xRangeStart);
-            DataPoint afterStart = this.gChartOverView.Series[0].Points.FirstOrDefault((DataPoint x) => x.XValue > xRangeStart);
+            DataPoint beforeStart = this.gChartOverView.Series[DPSDone].Points.LastOrDefault((DataPoint x) => x.XValue <= xRangeStart);
+            DataPoint afterStart = this.gChartOverView.Series[DPSDone].Points.FirstOrDefault((DataPoint x) => x.XValue > xRangeStart);
             // At the first or last sample there is no neighbour on one side, so no edge value is
             // added.
             if (beforeStart != null && afterStart != null)
@@ -429,8 +429,8 @@ namespace VeldeDor.Forms
                 startEdgeY = new double?(ChartUtils.Interpolate2Points(beforeStart, afterStart, xRangeStart));
             }
             double? endEdgeY = null;
-            DataPoint beforeEnd = this.gChartOverView.Series[0].Points.LastOrDefault((DataPoint x) => x.XValue <= xRangeEnd);
-            DataPoint afterEnd = this.gChartOverView.Series[0].Points.FirstOrDefault((DataPoint x) => x.XValue > xRangeEnd);
+            DataPoint beforeEnd = this.gChartOverView.Series[DPSDone].Points.LastOrDefault((DataPoint x) => x.XValue <= xRangeEnd);
+            DataPoint afterEnd = this.gChartOverView.Series[DPSDone].Points.FirstOrDefault((DataPoint x) => x.XValue > xRangeEnd);
             if (beforeEnd != null && afterEnd != null)
             {
                 endEdgeY = new double?(ChartUtils.Interpolate2Points(beforeEnd, afterEnd, xRangeEnd));
@@ -451,7 +451,7 @@ namespace VeldeDor.Forms
                 edges
             }.Where(x => x.FalseEnd.HasValue).Select(x => x.FalseEnd.Value);
             // Samples whose X lies inside the range, bounds included.
-            IEnumerable<double> sampleYs = (from p in this.gChartOverView.Series[0].Points
+            IEnumerable<double> sampleYs = (from p in this.gChartOverView.Series[DPSDone].Points
                                             where (((p.XValue) >= xRangeStart) && ((p.XValue) <= xRangeEnd))
                                             select (p.YValues[0]));
             IEnumerable<double> rangeYs = sampleYs.Concat(startEdgeYs).Concat(endEdgeYs);
@@ -468,9 +468,9 @@ namespace VeldeDor.Forms
             {
                 // Min and Max throw InvalidOperationException on an empty sequence, so this branch
                 // needs series 0 to have points.
-                yMin = (from x in this.gChartOverView.Series[0].Points
+                yMin = (from x in this.gChartOverView.Series[DPSDone].Points
                         select (x.YValues[0])).Min<double>();
-                yMax = (from x in this.gChartOverView.Series[0].Points
+                yMax = (from x in this.gChartOverView.Series[DPSDone].Points
                         select (x.YValues[0])).Max<double>();
             }
             axisY.ScaleView.Zoom(yMin, yMax);
@@ -552,22 +552,22 @@ namespace VeldeDor.Forms
 
         private void lDamageDone_Click(object sender, EventArgs e)
         {
-            this.gChartOverView.Series[0].Enabled = !this.gChartOverView.Series[0].Enabled;
+            this.gChartOverView.Series[DPSDone].Enabled = !this.gChartOverView.Series[DPSDone].Enabled;
         }
 
         private void lDmgTaken_Click(object sender, EventArgs e)
         {
-            this.gChartOverView.Series[1].Enabled = !this.gChartOverView.Series[1].Enabled;
+            this.gChartOverView.Series[DPSTaken].Enabled = !this.gChartOverView.Series[DPSTaken].Enabled;
         }
 
         private void lHealingDone_Click(object sender, EventArgs e)
         {
-            this.gChartOverView.Series[2].Enabled = !this.gChartOverView.Series[2].Enabled;
+            this.gChartOverView.Series[HPSDone].Enabled = !this.gChartOverView.Series[HPSDone].Enabled;
         }
 
         private void lHealingTaken_Click(object sender, EventArgs e)
         {
-            this.gChartOverView.Series[3].Enabled = !this.gChartOverView.Series[3].Enabled;
+            this.gChartOverView.Series[HPSTaken].Enabled = !this.gChartOverView.Series[HPSTaken].Enabled;
         }
 
         /// <summary>
@@ -712,20 +712,20 @@ namespace VeldeDor.Forms
             {
                 // X is the sample time as an OLE Automation date, a double in days. FormatNumber
                 // turns it back into HH:mm:ss for the axis labels.
-                this.gChartOverView.Series[0].Points.AddXY(this.gDPSInfo[i].SampleTime.ToOADate(), (double)this.gDPSInfo[i].RaidDPSDone);
-                this.gChartOverView.Series[1].Points.AddXY(this.gDPSInfo[i].SampleTime.ToOADate(), (double)this.gDPSInfo[i].RaidDPSTaken);
-                this.gChartOverView.Series[2].Points.AddXY(this.gDPSInfo[i].SampleTime.ToOADate(), (double)this.gDPSInfo[i].RaidHPSDone);
-                this.gChartOverView.Series[3].Points.AddXY(this.gDPSInfo[i].SampleTime.ToOADate(), (double)this.gDPSInfo[i].RaidHPSTaken);
+                this.gChartOverView.Series[DPSDone].Points.AddXY(this.gDPSInfo[i].SampleTime.ToOADate(), (double)this.gDPSInfo[i].RaidDPSDone);
+                this.gChartOverView.Series[DPSTaken].Points.AddXY(this.gDPSInfo[i].SampleTime.ToOADate(), (double)this.gDPSInfo[i].RaidDPSTaken);
+                this.gChartOverView.Series[HPSDone].Points.AddXY(this.gDPSInfo[i].SampleTime.ToOADate(), (double)this.gDPSInfo[i].RaidHPSDone);
+                this.gChartOverView.Series[HPSTaken].Points.AddXY(this.gDPSInfo[i].SampleTime.ToOADate(), (double)this.gDPSInfo[i].RaidHPSTaken);
             }
             this.gChartOverView.BackgroundImageLayout = ImageLayout.None;
-            this.gChartOverView.Series[0].ChartType = SeriesChartType.FastLine;
-            this.gChartOverView.Series[0].Color = Color.Blue;
-            this.gChartOverView.Series[1].ChartType = SeriesChartType.FastLine;
-            this.gChartOverView.Series[1].Color = Color.Red;
-            this.gChartOverView.Series[2].ChartType = SeriesChartType.FastLine;
-            this.gChartOverView.Series[2].Color = Color.Green;
-            this.gChartOverView.Series[3].ChartType = SeriesChartType.FastLine;
-            this.gChartOverView.Series[3].Color = Color.Yellow;
+            this.gChartOverView.Series[DPSDone].ChartType = SeriesChartType.FastLine;
+            this.gChartOverView.Series[DPSDone].Color = Color.Blue;
+            this.gChartOverView.Series[DPSTaken].ChartType = SeriesChartType.FastLine;
+            this.gChartOverView.Series[DPSTaken].Color = Color.Red;
+            this.gChartOverView.Series[HPSDone].ChartType = SeriesChartType.FastLine;
+            this.gChartOverView.Series[HPSDone].Color = Color.Green;
+            this.gChartOverView.Series[HPSTaken].ChartType = SeriesChartType.FastLine;
+            this.gChartOverView.Series[HPSTaken].Color = Color.Yellow;
             this.lDmgDone.ForeColor = Color.Blue;
             this.lHealingDone.ForeColor = Color.Green;
             this.lDmgTaken.ForeColor = Color.Red;
