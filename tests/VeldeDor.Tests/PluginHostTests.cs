@@ -19,7 +19,7 @@ namespace VeldeDor.Tests
     /// </summary>
     public class PluginHostTests
     {
-        static readonly string Bin = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../002_GameLogParser/bin/Debug/net48"));
+        static readonly string Bin = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../GameLogParser/bin/Debug/net48"));
         static readonly string WarningsFile = Application.UserAppDataPath + "/Plugins/Warnings/SoundWarnings.xml";
 
         /// <summary>
