@@ -309,97 +309,76 @@ namespace DataTransfer.Server
 
 
 
-                if (MsgSize >= 0) //try to get more data
+                //our buffer is to small to recive all the data in one call, use a new loop
+                while (gClient != null && gClient.Client.Connected)
                 {
-                    //our buffer is to small to recive all the data in one call, use a new loop
-                    while (gClient != null && gClient.Client.Connected)
+                    if (ByteSent == MsgSize)
                     {
-                        if (ByteSent == MsgSize)
-                        {
-                            break;
-                        }
-                        int toCopy = MsgSize - ByteSent;
-                        if (toCopy >= gConstBuffer.Length)
-                        {
-                            toCopy = gConstBuffer.Length;
-                        }
-
-                        if (GetDataFromBuffer(toCopy) == false) //no data (bytes < 0)
-                        {
-                            DTServer.DisconnectClient(this);
-                            return;
-                        }
-                        
-                        if (ByteSent + gBytesRec > AllData.Length)
-                        {
-                            long NewLength = Math.Max((long)AllData.Length * 2, (long)ByteSent + gBytesRec);
-                            Array.Resize(ref AllData, (int)Math.Min((long)MsgSize, NewLength));
-                        }
-
-                        Array.Copy(gConstBuffer, 0, AllData, ByteSent, gBytesRec);
-
-                        ByteSent += gBytesRec;
-
-                        if (eventSpeedUpdate != null)
-                        {
-                            eventSpeedUpdate(gClientID, 0, gBytesRec);                            
-                        }
-                        if (ByteSent == MsgSize)
-                        {
-                            break;
-                        }
-                        int j = 0;
-                        for (j = 0; j <= MaxCount; j++)
-                        {
-                            //check i the client is still connected and has not closed the connection
-                            if (gClient == null || !gClient.Client.Connected || gNetworkStream.DataAvailable)
-                            {
-                                break;
-                            }   
-                            Thread.Sleep(10);
-                        }
+                        break;
                     }
-                    if (ByteSent != MsgSize)
+                    int toCopy = MsgSize - ByteSent;
+                    if (toCopy >= gConstBuffer.Length)
                     {
-                        DTServer.FireOnError(gClientID, eErrorType.ProtocolError, "Sent " + ByteSent + " of " + MsgSize, null);
+                        toCopy = gConstBuffer.Length;
+                    }
+
+                    if (GetDataFromBuffer(toCopy) == false) //no data (bytes < 0)
+                    {
+                        DTServer.DisconnectClient(this);
                         return;
                     }
-
-                    if (gUseEncryption)
+                    
+                    if (ByteSent + gBytesRec > AllData.Length)
                     {
-                        AllData = gSymCrypt.Decrypt(ref AllData);
+                        long NewLength = Math.Max((long)AllData.Length * 2, (long)ByteSent + gBytesRec);
+                        Array.Resize(ref AllData, (int)Math.Min((long)MsgSize, NewLength));
                     }
 
-                    if (gClientIsSetup == false && DTServer.gDTServerInstance.gUseEncryption)
-                    {
-                        AllData = DTServer.gDTServerInstance.gCryptService.Decrypt(ref AllData);
-                    }
+                    Array.Copy(gConstBuffer, 0, AllData, ByteSent, gBytesRec);
 
-                    if (gUseCompression && gClientIsSetup) //used on complex messages
-                    {
-                        AllData = DecompressData(ref AllData, UncompressedSize);
-                    }
+                    ByteSent += gBytesRec;
 
-                    DTServer.RecivedData(this, ref AllData);
+                    if (eventSpeedUpdate != null)
+                    {
+                        eventSpeedUpdate(gClientID, 0, gBytesRec);                            
+                    }
+                    if (ByteSent == MsgSize)
+                    {
+                        break;
+                    }
+                    int j = 0;
+                    for (j = 0; j <= MaxCount; j++)
+                    {
+                        //check i the client is still connected and has not closed the connection
+                        if (gClient == null || !gClient.Client.Connected || gNetworkStream.DataAvailable)
+                        {
+                            break;
+                        }   
+                        Thread.Sleep(10);
+                    }
                 }
-                else
+                if (ByteSent != MsgSize)
                 {
-                    if (ByteSent == 0)
-                    {
-                        AllData = new byte[gBytesRec];
-                        Array.Copy(gConstBuffer, AllData, gBytesRec);
-                    }
-
-                    if (gUseEncryption)
-                    {
-                        AllData = gSymCrypt.Decrypt(ref AllData);
-                    }
-                    if (gUseCompression) //not used by the setup message
-                    {
-                        AllData = DecompressData(ref AllData, UncompressedSize);
-                    }
-                    DTServer.RecivedData(this, ref AllData);
+                    DTServer.FireOnError(gClientID, eErrorType.ProtocolError, "Sent " + ByteSent + " of " + MsgSize, null);
+                    return;
                 }
+
+                if (gUseEncryption)
+                {
+                    AllData = gSymCrypt.Decrypt(ref AllData);
+                }
+
+                if (gClientIsSetup == false && DTServer.gDTServerInstance.gUseEncryption)
+                {
+                    AllData = DTServer.gDTServerInstance.gCryptService.Decrypt(ref AllData);
+                }
+
+                if (gUseCompression && gClientIsSetup) //used on complex messages
+                {
+                    AllData = DecompressData(ref AllData, UncompressedSize);
+                }
+
+                DTServer.RecivedData(this, ref AllData);
             }
         }
 
