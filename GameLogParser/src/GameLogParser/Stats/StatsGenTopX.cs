@@ -131,7 +131,6 @@ namespace GameLogParser.Stats
             // Records where the next pass should start, so the same lines are not counted twice.
             this.gStartParseIndex = Logs.Count;
 
-            this.gAllStatsList = this.gStatsList;
             this.gStatsList = new List<stTopXStats>(this.gAllStatsList);
 
             // Walks backwards to find the current player's latest action; index 0 is never
