@@ -255,7 +255,7 @@ namespace SolreRen.Controls
 
 			// Backslashes are doubled and braces are escaped so the text is not read as RTF
 			// commands.
-			LineText = LineText.Replace(@"\", @"\\").Replace("{", @"\{").Replace("}", @"\}");
+			LineText = EscapeRtf(LineText);
 
 			if (TextColor == Color.Red)
 			{
@@ -454,13 +454,21 @@ namespace SolreRen.Controls
 
 			// Raw text is not counted as a line, so it never causes trimming; backslashes and
 			// braces are escaped.
-			LineText = LineText.Replace(@"\", @"\\").Replace("{", @"\{").Replace("}", @"\}");
+			LineText = EscapeRtf(LineText);
 			gConsoleText.Append(LineText);
 
 			string NewCode = gConsoleText.ToString() + gRTFDocEnder;
 
 			// Ignores BlockUIUpdates and always redraws.
 			gTextBox.Rtf = NewCode;
+		}
+
+		/// <summary>
+		/// Doubles backslashes and escapes braces, so text is not read as RTF commands.
+		/// </summary>
+		private static string EscapeRtf(string Text)
+		{
+			return Text.Replace(@"\", @"\\").Replace("{", @"\{").Replace("}", @"\}");
 		}
 	}
 }
