@@ -35,6 +35,10 @@ namespace DataTransfer.Server
 
         bool gDisposing;
 
+        // The uncompressed size comes from the client's header and sizes the buffer that is
+        // decompressed into, so a larger one is refused as a broken message.
+        const int MaxUncompressedSize = 256 * 1024 * 1024;
+
         #endregion        
 
         #region Contruct Destroy
@@ -406,7 +410,7 @@ namespace DataTransfer.Server
 
                     int CompressedSize = Convert.ToInt32(Encoding.ASCII.GetString(NewMsgSizeBuffer, 0, PosOfPoint));
                     UncompressedSize = Convert.ToInt32(Encoding.ASCII.GetString(NewMsgSizeBuffer, PosOfPoint + 1, PosOfExc - (PosOfPoint + 1)));
-                    if (CompressedSize < 0 || UncompressedSize < 0)
+                    if (CompressedSize < 0 || UncompressedSize < 0 || UncompressedSize > MaxUncompressedSize)
                     {
                         DTServer.FireOnError(gClientID, eErrorType.MessageError, "Client did not send a proper message size - ", null);
                         UncompressedSize = -1;
