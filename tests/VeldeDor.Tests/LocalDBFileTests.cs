@@ -37,5 +37,35 @@ namespace VeldeDor.Tests
             Assert.False(LocalDB.Settings.FilterSettings.HideInactivePlayers);
             Assert.Equal("/games/WoW\\", LocalDB.GetGameFolder(eGame.WoW));
         }
+
+        /// <summary>
+        /// With AoC's quick ability list on, an ability found by name after the start's checks
+        /// removed one before it, and after a game change cleared the lists, is the right one.
+        /// </summary>
+        [Fact]
+        public void QuickAbilityListFindsTheRightAbilityAfterARemoveAndAClear()
+        {
+            DllSettings.Game = eGame.AoC;
+            GameLogParser.AoC.AoCStaticData.BuildHashedLists();
+            EntityLists.ClearAllLists();
+            EntityLists.gAbilityList.UseQuickList = true;   // as MainWindow.DoGameSpesificChanges sets it
+            try
+            {
+                string Goblin = "Goblin", Fireball = "Fireball";
+                EntityLists.gNPCList.GetItemIndex(ref Goblin, Goblin.GetHashCode(), true);
+                EntityLists.gAbilityList.GetAbilityIndex(ref Goblin, true);
+                EntityLists.gAbilityList.GetAbilityIndex(ref Fireball, true);
+                LocalDB.DoLocalDBChecks();
+                Assert.Equal(Fireball, EntityLists.gAbilityList.GetAbilityName(EntityLists.gAbilityList.GetAbilityIndex(ref Fireball)));
+
+                EntityLists.ClearAllLists();
+                Assert.Equal(Fireball, EntityLists.gAbilityList.GetAbilityName(EntityLists.gAbilityList.GetAbilityIndex(ref Fireball, true)));
+            }
+            finally
+            {
+                EntityLists.gAbilityList.UseQuickList = false;
+                EntityLists.ClearAllLists();
+            }
+        }
     }
 }

@@ -61,6 +61,10 @@ namespace GameLogParser.Lists
             {
                 gList.Clear();
             }
+            lock (gQuickList)
+            {
+                gQuickList.Clear();
+            }
         }
 
         public int AddItem(string AbilityName, eHumanClasses Class)
@@ -156,7 +160,7 @@ namespace GameLogParser.Lists
             lock (gList)
             {
                 // The name is read before RemoveAt, because afterwards the index points at the
-                // next item. Removing shifts every later index down by one.
+                // next item. Removing shifts every later index down by one, in the quick list too.
                 if (this.gUseQuickList)
                 {
                     string TempName = gList[ItemIndex].Name;
@@ -166,6 +170,10 @@ namespace GameLogParser.Lists
                         if (gQuickList.TryGetValue(TempName, out TempValue))
                         {
                             gQuickList.Remove(TempName);
+                        }
+                        foreach (string Name in gQuickList.Where(x => x.Value > ItemIndex).Select(x => x.Key).ToList())
+                        {
+                            gQuickList[Name]--;
                         }
                     }
                 }
@@ -299,6 +307,8 @@ namespace GameLogParser.Lists
             {
                 try
                 {
+                    // gList is locked before gQuickList, in the same order as AddItem and Remove.
+                    lock (gList)
                     lock (gQuickList)
                     {
                         // The dictionary uses the default case-sensitive comparer, while the scan
