@@ -18,9 +18,9 @@ namespace VeldeDor.Tests
             return new stEntityInfo(EntityLists.gHumanList.GetItemIndex(ref Name, Name.GetHashCode(), true), eEntityType.Human);
         }
 
-        static void AddHit(LogStorage Storage, string Attacker, int Damage)
+        static void AddHit(LogStorage Storage, string Attacker, int Damage, string Ability = "Rifle Shot")
         {
-            string Target = "Sync Dummy", Ability = "Rifle Shot";
+            string Target = "Sync Dummy";
             stLogItem Item = new stLogItem();
             Item.LogTime = DateTime.Now;
             Item.Attacker = Player(Attacker);
@@ -84,6 +84,20 @@ namespace VeldeDor.Tests
                 AddHit(StorageB, "Carol", 333);
                 SyncUntil(A, B, () => HitsBy(StorageA).Length == 3);
                 Assert.Contains("Carol 333", HitsBy(StorageA));
+
+                // A line whose ability still waits for the server's number, in a second pass
+                // before the answer, holds back the lines after it and goes out later.
+                AddHit(StorageA, "Alice", 444, "Grenade");
+                AddHit(StorageA, "Alice", 555);
+                A.SyncLogs();
+                A.SyncLogs();
+                SyncUntil(A, B, () => HitsBy(StorageB).Length == 5);
+                Assert.Equal(new[] { "Alice 111", "Alice 444", "Alice 555", "Bob 222", "Carol 333" }, HitsBy(StorageB));
+
+                // A reconnect leaves one party-member handler, which Dispose takes off.
+                A.Connect("raid-night", "1.0.0.0", true);
+                A.Dispose();
+                EntityLists.gRaidList.AddItem(Player("Dave"));
             }
             finally
             {

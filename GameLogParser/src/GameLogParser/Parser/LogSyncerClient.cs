@@ -131,9 +131,8 @@ namespace GameLogParser.Parser
             gAbilityList = new AbilityList();    
             gMsgSendBuffer = new StringBuilder();
 
-            // The handler is added again on each Connect without removing the earlier one.
-            // Repeated reconnects therefore make one party-member add announce through several
-            // handlers.
+            // The handler of an earlier Connect is taken off first, so a reconnect leaves one.
+            EntityLists.gRaidList.cbPartyMemberAdded -= new RaidList.dPartyMemberAdded(cbPartyMemberAdded);
             EntityLists.gRaidList.cbPartyMemberAdded += new RaidList.dPartyMemberAdded(cbPartyMemberAdded);
 
             if (gDTClient != null)
@@ -269,8 +268,11 @@ namespace GameLogParser.Parser
                         if (AbilityNameIndex == -1)
                         {
                             //EntityType 0 is ability
+                            // Still waiting for the server's index: this and all later lines are
+                            // held back until it comes.
                             if (gAbilitiesBeingSynced.IndexOf(LogItem.AbilityNameIndex) != -1)
                             {
+                                MiscDataToBeSent = true;
                                 continue;
                             }
                             gAbilitiesBeingSynced.Add(LogItem.AbilityNameIndex);
