@@ -50,6 +50,23 @@ namespace VeldeDor.Tests
             Assert.Equal("1.4", Check.GetExtraItemString("BossList Version"));
         }
 
+        /// <summary>An AutoUpdate made with its form checks as one made with its file does.</summary>
+        [Fact]
+        public void UpdateCheckOfAnAutoUpdateMadeWithItsForm()
+        {
+            using (System.Windows.Forms.Form Owner = new System.Windows.Forms.Form())
+            {
+                SolreRen.AutomaticUpdateSystem.AutoUpdate Update = new SolreRen.AutomaticUpdateSystem.AutoUpdate(Owner);
+                Update.UpdateURL.Add("http://127.0.0.1:1/autoupdate/checker.ashx");
+                Update.CurrentVersion = new ExVersion("1.2.0.0", false);
+                var Done = new ManualResetEvent(false);
+                Update.cbStatusChange += (S, W) => Done.Set();
+                Update.DoBackGroundUpdateCheck(true);
+                Assert.True(Done.WaitOne(20000));
+                Assert.Equal(WebUpdateCheck.UpdateCheckDone.ErrorCheckForUpdate, Update.UpdateStatus);
+            }
+        }
+
         [Fact]
         public void UpdateDownloadWithoutALengthIsWrittenToTheFile()
         {
@@ -113,15 +130,15 @@ namespace VeldeDor.Tests
             SimpleXML UserInfo = new SimpleXML();
             UserInfo.AddLine();
             UserInfo.SetItemString(0, "UserName", "Bob");
-            UserInfo.SetItemString(0, "Password", "Secret-Pass-7");
+            UserInfo.SetItemString(0, "Password", "Secret-\"Pass\"-7");
 
             SecureUserNameStore Store = new SecureUserNameStore();
             Store.ApplicationDataFile = FileName;
             Store.Encrypt(UserInfo);
-            Assert.DoesNotContain("Secret-Pass-7", File.ReadAllText(FileName));
+            Assert.DoesNotContain("Secret-\"Pass\"-7", File.ReadAllText(FileName));
 
             SimpleXML Read = new SecureUserNameStore { ApplicationDataFile = FileName }.Decrypt();
-            Assert.Equal("Secret-Pass-7", Read.GetItemString(0, "Password"));
+            Assert.Equal("Secret-\"Pass\"-7", Read.GetItemString(0, "Password"));
             Assert.Equal("Bob", Read.GetItemString(0, "UserName"));
             File.Delete(FileName);
         }

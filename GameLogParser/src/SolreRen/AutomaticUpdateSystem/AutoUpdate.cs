@@ -49,6 +49,7 @@ namespace SolreRen.AutomaticUpdateSystem
         }
 
         public AutoUpdate(Form Control)
+            : this((string)null)
         {
             this.AddControl(Control);
         }

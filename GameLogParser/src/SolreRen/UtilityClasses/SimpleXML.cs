@@ -27,6 +27,7 @@ namespace SolreRen.UtilityClasses
 		private string gReturnFailedString;
 		private char gSplitterChar;
 		private char gFakeNewLineChar;
+		private char gFakeQuoteChar;
 		private bool gAllowNullReturn;
 		private List<stSXMLLine> gContentList;
 
@@ -40,6 +41,8 @@ namespace SolreRen.UtilityClasses
 			// Newlines inside values are swapped for this character so a value never splits a
 			// record across lines.
 			gFakeNewLineChar = (char)0xc;
+			// Quotes inside values are swapped the same way, so a value never ends early.
+			gFakeQuoteChar = (char)0xb;
 
 			gReturnFailedString = "";
 			gAllowNullReturn = false;
@@ -155,8 +158,6 @@ namespace SolreRen.UtilityClasses
 			{
 				for (int j = 0; j < iLine.Items.Count; j++)
 				{
-					// Values are written without escaping, so a quote inside a value breaks
-					// parsing on reload.
 					Builder.Append(iLine.Items[j].Name + "=\"" + iLine.Items[j].Text + "\"");
 				}
 				Builder.Append("\r\n");
@@ -180,7 +181,7 @@ namespace SolreRen.UtilityClasses
 				// The hash check is a cheap filter; the string comparison settles collisions.
 				if (gContentList[LineNumber].Items[i].NameHash == HashCode && gContentList[LineNumber].Items[i].Name == ItemName)
 				{
-					return gContentList[LineNumber].Items[i].Text.Replace(gFakeNewLineChar, '\n');
+					return gContentList[LineNumber].Items[i].Text.Replace(gFakeNewLineChar, '\n').Replace(gFakeQuoteChar, '"');
 				}
 			}
 
@@ -202,6 +203,7 @@ namespace SolreRen.UtilityClasses
 
 			ItemText = ItemText.Replace('\r', ' ');
 			ItemText = ItemText.Replace('\n', gFakeNewLineChar);
+			ItemText = ItemText.Replace('"', gFakeQuoteChar);
 
 			int HashCode = ItemName.GetHashCode();
 
