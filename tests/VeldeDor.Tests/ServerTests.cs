@@ -269,14 +269,14 @@ namespace VeldeDor.Tests
                 Report.HostApplicationDataFolder = Path.Combine(gFolder, "app");
                 Report.ApplicationName = "VeldeDor";
                 Report.ApplicationVersion = MainWindow.gAppVersion.ToString();
-                Report.AddExeception(new IndexOutOfRangeException("Debug crash"), "UnhandledExceptionCatcher");
+                Report.AddExeception(new IndexOutOfRangeException("Debug crash in \"Fight.txt\""), "UnhandledExceptionCatcher");
                 ManualResetEvent Done = new ManualResetEvent(false);
                 bool Submitted = false;
                 Report.cbDoneWithSubmition = Ok => { Submitted = Ok; Done.Set(); };
                 Report.SendErrorReport(false);
                 Assert.True(Done.WaitOne(20000));
                 Assert.True(Submitted);
-                Assert.Contains("Execption: System.IndexOutOfRangeException: Debug crash", Stored("errorreports"));
+                Assert.Contains("Execption: System.IndexOutOfRangeException: Debug crash in \"Fight.txt\"", Stored("errorreports"));
                 // Deleted once the server has answered "allok" and the connection closed
                 string Saved = Path.Combine(gFolder, "app", "ErrorReports");
                 for (int i = 0; i < 100 && Directory.GetFiles(Saved).Length != 0; i++)

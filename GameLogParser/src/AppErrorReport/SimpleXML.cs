@@ -17,6 +17,7 @@ namespace AppErrorReport {
 		List<stSXMLLine> gContentList = new List<stSXMLLine>();
 		char gSplitterChar = '\n';
 		char gFakeNewLineChar = (char)0x000C;
+		char gFakeQuoteChar = (char)0x000B;
 		bool gAllowNullReturn;
 
 		public char SplitterChar {
@@ -104,7 +105,7 @@ namespace AppErrorReport {
 			int Hash = ItemName.GetHashCode();
 			for (int i = 0; i < gContentList[LineNumber].Items.Count; i++) {
 				if (gContentList[LineNumber].Items[i].NameHash == Hash && gContentList[LineNumber].Items[i].Name == ItemName) {
-					return gContentList[LineNumber].Items[i].Text.Replace(gFakeNewLineChar, '\n');
+					return gContentList[LineNumber].Items[i].Text.Replace(gFakeNewLineChar, '\n').Replace(gFakeQuoteChar, '"');
 				}
 			}
 			return gReturnFailedString;
@@ -116,6 +117,7 @@ namespace AppErrorReport {
 			}
 			ItemText = ItemText.Replace('\r', ' ');
 			ItemText = ItemText.Replace('\n', gFakeNewLineChar);
+			ItemText = ItemText.Replace('"', gFakeQuoteChar);
 			int Hash = ItemName.GetHashCode();
 			int i;
 			for (i = 0; i < gContentList[LineNumber].Items.Count; i++) {
