@@ -92,6 +92,16 @@ namespace VeldeDor.Tests
             Assert.Equal(eExtraInfo.CriticalHit | eExtraInfo.Overwhelming, Storage.Logs[1].ExtraInfo & (eExtraInfo.CriticalHit | eExtraInfo.Overwhelming));
         }
 
+        [Fact]
+        public void AoCPetLostManaOrStamina()
+        {
+            LogStorage Storage = Parse(eGame.AoC, () => new ParserAoCEnglish(), "CombatLog-2011-03-15_2015.txt", "Bob",
+                "[20:15:01] Your Mutilator lost 50 mana.");
+            Assert.Empty(Storage.BadLogStorage.List);
+            Assert.Equal(new[] { "LostMana Unkown mana loss 50" }, Storage.Logs
+                .Select(x => x.ActionType + " " + EntityLists.gAbilityList.GetAbilityName(x.AbilityNameIndex) + " " + x.ActionValue));
+        }
+
         /// <summary>Saved as LogFileSaving does, loaded as GetCorrectParser loads a .zulf after a game change.</summary>
         [Fact]
         public void UlfRoundTrip()

@@ -1379,7 +1379,6 @@ namespace GameLogParser.AoC
                 }
                 TempLogItem.ActionValue = Int32.Parse(Line);
                 TempLogItem.Attacker = EntityLists.gNPCList.GetItem(ref PetName, gCurrentPlayerInfo);
-                TempLogItem.AbilityNameIndex = -1;
                 TempLogItem.Victim.EntType = eEntityType.None;
                 TempLogItem.DamageType = eDamageType.None;
 
