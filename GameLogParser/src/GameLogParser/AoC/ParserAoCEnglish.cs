@@ -1370,9 +1370,9 @@ namespace GameLogParser.AoC
                     if (TempLogItem.AbilityNameIndex == -1)
                         TempLogItem.AbilityNameIndex = gUnkownManaLossAbilityIndex;
                 }
-                else if (Line.EndsWith("stamina"))
+                else if (Line.EndsWith("stamina") || Line.EndsWith("stamina."))
                 {
-                    Line = Line.Remove(Line.Length - "stamina".Length);
+                    Line = Line.Remove(Line.LastIndexOf("stamina"));
                     TempLogItem.ActionType = eActionType.LostStamina;
                     if (TempLogItem.AbilityNameIndex == -1)
                         TempLogItem.AbilityNameIndex = gUnkownStaminaLossAbilityIndex;
