@@ -97,9 +97,10 @@ namespace VeldeDor.Tests
         {
             LogStorage Storage = Parse(eGame.AoC, () => new ParserAoCEnglish(), "CombatLog-2011-03-15_2015.txt", "Bob",
                 "[20:15:01] Your Mutilator lost 50 mana.",
-                "[20:15:02] Your Mutilator lost 60 stamina.");
+                "[20:15:02] Your Mutilator lost 60 stamina.",
+                "[20:15:03] Alice's Mutilator lost 409 stamina.");
             Assert.Empty(Storage.BadLogStorage.List);
-            Assert.Equal(new[] { "LostMana Unkown mana loss 50", "LostStamina Unkown staimina 60" }, Storage.Logs
+            Assert.Equal(new[] { "LostMana Unkown mana loss 50", "LostStamina Unkown staimina 60", "LostStamina Unkown staimina 409" }, Storage.Logs
                 .Select(x => x.ActionType + " " + EntityLists.gAbilityList.GetAbilityName(x.AbilityNameIndex) + " " + x.ActionValue));
         }
 

@@ -1864,11 +1864,9 @@ namespace GameLogParser.AoC
                     if (TempLogItem.AbilityNameIndex == -1)
                         TempLogItem.AbilityNameIndex = gUnkownManaLossAbilityIndex;
                 }
-                else if (Line.EndsWith("stamina"))
+                else if (Line.EndsWith("stamina") || Line.EndsWith("stamina."))
                 {
-                    // "stamina" without a period is matched here; "stamina." falls through and
-                    // makes Int32.Parse throw.
-                    Line = Line.Remove(Line.Length - "stamina".Length);
+                    Line = Line.Remove(Line.LastIndexOf("stamina"));
                     TempLogItem.ActionType = eActionType.LostStamina;
                     if (TempLogItem.AbilityNameIndex == -1)
                         TempLogItem.AbilityNameIndex = gUnkownStaminaLossAbilityIndex;
