@@ -104,6 +104,17 @@ namespace VeldeDor.Tests
                 .Select(x => x.ActionType + " " + EntityLists.gAbilityList.GetAbilityName(x.AbilityNameIndex) + " " + x.ActionValue));
         }
 
+        /// <summary>"Your ... lost" where the name after "Your" is not a listed pet.</summary>
+        [Fact]
+        public void AoCNonPetLostStamina()
+        {
+            LogStorage Storage = Parse(eGame.AoC, () => new ParserAoCEnglish(), "CombatLog-2011-03-15_2015.txt", "Bob",
+                "[20:15:01] Your Wolf lost 60 stamina.",
+                "[20:15:02] Your Wolf lost 50 mana.");
+            Assert.Equal(new[] { "LostStamina Unkown staimina 60", "LostMana Unkown mana loss 50" }, Storage.Logs
+                .Select(x => x.ActionType + " " + EntityLists.gAbilityList.GetAbilityName(x.AbilityNameIndex) + " " + x.ActionValue));
+        }
+
         /// <summary>Saved as LogFileSaving does, loaded as GetCorrectParser loads a .zulf after a game change.</summary>
         [Fact]
         public void UlfRoundTrip()

@@ -1401,9 +1401,14 @@ namespace GameLogParser.AoC
                 TempLogItem.ActionType = eActionType.LostMana;
                 TempLogItem.Victim.EntType = eEntityType.None;
                 TempLogItem.DamageType = eDamageType.None;
-                // AbilityNameIndex was just set to -1, so this always assigns the mana-loss
-                // fallback.
-                if (TempLogItem.AbilityNameIndex == -1)
+                // AbilityNameIndex was just set to -1, so a loss fallback is always assigned: the
+                // stamina type and fallback for a line ending in stamina, else the mana fallback.
+                if (Line.EndsWith("stamina") || Line.EndsWith("stamina."))
+                {
+                    TempLogItem.ActionType = eActionType.LostStamina;
+                    TempLogItem.AbilityNameIndex = gUnkownStaminaLossAbilityIndex;
+                }
+                else if (TempLogItem.AbilityNameIndex == -1)
                     TempLogItem.AbilityNameIndex = gUnkownManaLossAbilityIndex;
 
                 if (TempLogItem.Victim.EntType == 0 || TempLogItem.Victim.EntType == eEntityType.None)
