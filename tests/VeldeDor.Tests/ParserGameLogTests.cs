@@ -181,6 +181,17 @@ namespace VeldeDor.Tests
             Check(Storage, "Damage Bob>Goblin White damage 100", "Damage Bob>Goblin Piezon Bullets 150", "Heal Bob>Alice Unkown heal 50");
         }
 
+        /// <summary>A hit named by its verb, with the damage type again after the amount.</summary>
+        [Fact]
+        public void SecretWorldVerbHitWithDamageType()
+        {
+            LogStorage Storage = Parse(eGame.SecretWorld, () => new SWLogParser(), "CombatLog-2011-03-15_2015.txt", "Bob",
+                "[20:15:01] Bob slashes Goblin for 853 slashing damage.");
+            Assert.Empty(Storage.BadLogStorage.List);
+            Assert.Equal(new[] { "Damage Slashing White damage 853" }, Storage.Logs.Select(x => x.ActionType + " " + x.DamageType + " " +
+                EntityLists.gAbilityList.GetAbilityName(x.AbilityNameIndex) + " " + x.ActionValue));
+        }
+
         static readonly string[] WoWLines = {
             "3/15 20:15:01.000  SPELL_DAMAGE,0x0100000000000001,\"Bob\",0x511,0x0,0xF130001234000001,\"Goblin\",0xa48,0x0,133,\"Fireball\",0x4,100,0,4,0,0,0,nil,nil,nil",
             "3/15 20:15:02.000  SPELL_DAMAGE,0x0100000000000001,\"Bob\",0x511,0x0,0xF130001234000001,\"Goblin\",0xa48,0x0,133,\"Fireball\",0x4,150,0,4,0,0,0,nil,nil,nil",

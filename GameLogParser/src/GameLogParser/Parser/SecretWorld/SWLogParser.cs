@@ -1786,7 +1786,7 @@ namespace GameLogParser.Parser.SecretWorld
 
                 string Victim = Line.Substring(Index + OffSetToName, Okoko - (Index + OffSetToName));
 
-                string DamageAmount = Line.Substring(Loc3 + " for ".Length);
+                string DamageAmount = Line.Substring(Loc3 + " for ".Length).Split(' ')[0];
 
                 if (DamageAmount.EndsWith(".") == true)
                 {
