@@ -79,6 +79,31 @@ namespace VeldeDor.Tests
             }
         }
 
+        /// <summary>The game starts a new log beside the followed one: the new log is read from its start.</summary>
+        [Fact]
+        public void ANewLogStartedByTheGameIsReadFromItsStart()
+        {
+            string Log = NewLog(""), Folder = Path.GetDirectoryName(Log);
+            LogStorage Storage = new LogStorage();
+            RealTimeParser RealTime = NewRealTimeParser(Storage);
+            RealTime.LogFolderPath = Folder;
+            try
+            {
+                Thread.Sleep(1500);
+                File.AppendAllText(Log, SWTorLine(1001) + SWTorLine(1002) + SWTorLine(1003));
+                Assert.True(WaitFor(() => DamageDone(Storage).Length == 3));
+
+                File.WriteAllText(Path.Combine(Folder, "combat_2024-05-01_21_00_00_000000.txt"), SWTorLine(1004));
+                Assert.True(WaitFor(() => DamageDone(Storage).Length == 4));
+                Assert.Equal(new[] { 1001, 1002, 1003, 1004 }, DamageDone(Storage));
+            }
+            finally
+            {
+                RealTime.Dispose();
+                Directory.Delete(Folder, true);
+            }
+        }
+
         [Fact]
         public void LinesAppendedToTheNewestLogReachLogStorageAndAHalfWrittenLineWaitsForItsEnd()
         {

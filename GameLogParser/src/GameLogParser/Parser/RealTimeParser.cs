@@ -509,6 +509,7 @@ namespace GameLogParser.Parser
             if (this.gRealTimeLogFile == null || this.gRealTimeLogFile != FileName)
             {
                 this.gRealTimeLogFile = FileName;
+                this.gLastRealTimeFileNamePos = 0;
             }
 
             try
@@ -640,7 +641,7 @@ namespace GameLogParser.Parser
             gBaseParse.LogFileDate = ParserUtils.GetFileDate(FileName);
 
             // Reading resumes from the byte offset saved after the previous read. The offset goes
-            // back to zero only when LogFolderPath is set.
+            // back to zero when LogFolderPath is set or another file is taken up.
             FileReader.BaseStream.Position = this.gLastRealTimeFileNamePos;
 
             stLogItem logItem = new stLogItem();
