@@ -5,6 +5,7 @@ using System.Threading;
 using GameLogParser;
 using GameLogParser.LogUtilities;
 using GameLogParser.Parser;
+using GameLogParser.Parser.EVE;
 using GameLogParser.Parser.SWTOR;
 using GuildStats_Shared_All;
 using Xunit;
@@ -100,6 +101,33 @@ namespace VeldeDor.Tests
             finally
             {
                 RealTime.Dispose();
+                Directory.Delete(Folder, true);
+            }
+        }
+
+        /// <summary>EVE: a plain hit read in the same batch as a miss before it is booked as white damage, not as another miss.</summary>
+        [Fact]
+        public void EVEAPlainHitReadAfterAMissIsBookedAsWhiteDamage()
+        {
+            string Folder = Path.Combine(Path.GetTempPath(), "evelogs" + Guid.NewGuid().ToString("N")), WhiteDamage = "White damage";
+            Directory.CreateDirectory(Folder);
+            EVELogParser Parser = new EVELogParser();
+            Parser.RealTimeParseLogs(Folder);
+            try
+            {
+                File.WriteAllText(Path.Combine(Folder, "20110315_201452.txt"), "------------------------------------------------------------\r\n" +
+                    "  Gamelog\r\n  Listener: Rena\r\n  Session Started: 2011.03.15 20:14:52\r\n------------------------------------------------------------\r\n" +
+                    "[ 2011.03.15 20:15:01 ] (combat) Guristas Pirate misses you completely.\r\n" +
+                    "[ 2011.03.15 20:15:02 ] (combat) Guristas Pirate hits you, doing 120 damage.\r\n");
+                Assert.True(WaitFor(() => Parser.FullLogList.Count == 2));
+                Assert.Equal(eActionType.Missed, Parser.FullLogList[0].ActionType);
+                Assert.Equal(eActionType.Damage, Parser.FullLogList[1].ActionType);
+                Assert.Equal(120, Parser.FullLogList[1].ActionValue);
+                Assert.Equal(EntityLists.gAbilityList.GetAbilityIndex(ref WhiteDamage, true), Parser.FullLogList[1].AbilityNameIndex);
+            }
+            finally
+            {
+                Parser.StopRealTimeParseLogs();
                 Directory.Delete(Folder, true);
             }
         }

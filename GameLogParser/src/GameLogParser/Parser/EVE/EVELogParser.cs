@@ -780,14 +780,15 @@ namespace GameLogParser.Parser.EVE
             sr.BaseStream.Position = gLastRealTimeFileNamePos;
 
             string Line;
-            // A single item is reused for every line, so fields from a previous line remain unless
-            // the parser overwrites them.
-            stLogItem TempLogItem = new stLogItem();
 
             // Stops at an empty line, which is possibly a partly written line, so it is re-read on
             // the next change.
             while ((Line = ParserUtils.GetNextLine(ref sr, null, true)) != null && Line.Length != 0)
             {
+                stLogItem TempLogItem = new stLogItem();
+                TempLogItem.DamageType = eDamageType.None; // -> No damage by default
+                TempLogItem.ActionType = eActionType.Error;
+
                 try
                 { 
                     bool ValidLogLine = ParseLogLine(Line, ref TempLogItem); 
