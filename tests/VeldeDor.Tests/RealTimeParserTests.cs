@@ -111,6 +111,7 @@ namespace VeldeDor.Tests
         {
             string Folder = Path.Combine(Path.GetTempPath(), "evelogs" + Guid.NewGuid().ToString("N")), WhiteDamage = "White damage";
             Directory.CreateDirectory(Folder);
+            DllSettings.Game = eGame.SWTOR;   // EVE has no game of its own; the ability filter reads this one's list
             EVELogParser Parser = new EVELogParser();
             Parser.RealTimeParseLogs(Folder);
             try
@@ -124,6 +125,11 @@ namespace VeldeDor.Tests
                 Assert.Equal(eActionType.Damage, Parser.FullLogList[1].ActionType);
                 Assert.Equal(120, Parser.FullLogList[1].ActionValue);
                 Assert.Equal(EntityLists.gAbilityList.GetAbilityIndex(ref WhiteDamage, true), Parser.FullLogList[1].AbilityNameIndex);
+
+                // A new, shorter log is read from its start.
+                File.WriteAllText(Path.Combine(Folder, "20110315_203000.txt"), "[ 2011.03.15 20:30:01 ] (combat) Guristas Pirate hits you, doing 80 damage.\r\n");
+                Assert.True(WaitFor(() => Parser.FullLogList.Count == 3));
+                Assert.Equal(80, Parser.FullLogList[2].ActionValue);
             }
             finally
             {

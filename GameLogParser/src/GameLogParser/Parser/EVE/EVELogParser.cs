@@ -749,11 +749,11 @@ namespace GameLogParser.Parser.EVE
             if (gRealTimeIsWorking)
                 return;
             gRealTimeIsWorking = true;
-            // Switching to another file keeps the old byte offset, so reading resumes at that
-            // position in the new file.
+            // Switching to another file reads it from its start.
             if (gRealTimeLogFile == null || gRealTimeLogFile != e.FullPath)
             {
                 gRealTimeLogFile = e.FullPath;
+                gLastRealTimeFileNamePos = 0;
             }
             
             RealTimeReadLogFileName(e.FullPath);
