@@ -112,6 +112,8 @@ namespace VeldeDor.Tests
             string Folder = Path.Combine(Path.GetTempPath(), "evelogs" + Guid.NewGuid().ToString("N")), WhiteDamage = "White damage";
             Directory.CreateDirectory(Folder);
             DllSettings.Game = eGame.SWTOR;   // EVE has no game of its own; the ability filter reads this one's list
+            EntityLists.gAbilityList.UseQuickList = EntityLists.gHumanList.UseQuickList = false;   // as in a new process
+            EntityLists.ClearAllLists();
             EVELogParser Parser = new EVELogParser();
             Parser.RealTimeParseLogs(Folder);
             try
