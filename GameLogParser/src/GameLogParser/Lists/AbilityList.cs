@@ -318,10 +318,7 @@ namespace GameLogParser.Lists
                         {
                             if (ClassOfOwner != eHumanClasses.Unkown)
                             {
-                                lock (gList)
-                                {
-                                    gList[AbilityIndex].ClassOfUser = ClassOfOwner;
-                                }
+                                gList[AbilityIndex].ClassOfUser = ClassOfOwner;
                             }
                             return AbilityIndex;
                         }
