@@ -80,31 +80,6 @@ namespace VeldeDor.Tests
             }
         }
 
-        /// <summary>The game starts a new log beside the followed one: the new log is read from its start.</summary>
-        [Fact]
-        public void ANewLogStartedByTheGameIsReadFromItsStart()
-        {
-            string Log = NewLog(""), Folder = Path.GetDirectoryName(Log);
-            LogStorage Storage = new LogStorage();
-            RealTimeParser RealTime = NewRealTimeParser(Storage);
-            RealTime.LogFolderPath = Folder;
-            try
-            {
-                Thread.Sleep(1500);
-                File.AppendAllText(Log, SWTorLine(1001) + SWTorLine(1002) + SWTorLine(1003));
-                Assert.True(WaitFor(() => DamageDone(Storage).Length == 3));
-
-                File.WriteAllText(Path.Combine(Folder, "combat_2024-05-01_21_00_00_000000.txt"), SWTorLine(1004));
-                Assert.True(WaitFor(() => DamageDone(Storage).Length == 4));
-                Assert.Equal(new[] { 1001, 1002, 1003, 1004 }, DamageDone(Storage));
-            }
-            finally
-            {
-                RealTime.Dispose();
-                Directory.Delete(Folder, true);
-            }
-        }
-
         /// <summary>EVE: a plain hit read in the same batch as a miss before it is booked as white damage, not as another miss.</summary>
         [Fact]
         public void EVEAPlainHitReadAfterAMissIsBookedAsWhiteDamage()
@@ -161,6 +136,11 @@ namespace VeldeDor.Tests
                 Assert.Equal(new[] { 1001, 1002, 1003 }, DamageDone(Storage));
                 // The mini window refreshes only when the group's last combat moves on.
                 Assert.Equal(new TimeSpan(20, 0, 3), RealTime.LastRaidMemberCombat.TimeOfDay);
+
+                // The game starts a new, shorter log beside it: the new log is read from its start.
+                File.WriteAllText(Path.Combine(Folder, "combat_2024-05-01_21_00_00_000000.txt"), SWTorLine(1004));
+                Assert.True(WaitFor(() => DamageDone(Storage).Length == 4));
+                Assert.Equal(new[] { 1001, 1002, 1003, 1004 }, DamageDone(Storage));
             }
             finally
             {
