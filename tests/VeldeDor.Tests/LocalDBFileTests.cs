@@ -60,6 +60,18 @@ namespace VeldeDor.Tests
 
                 EntityLists.ClearAllLists();
                 Assert.Equal(Fireball, EntityLists.gAbilityList.GetAbilityName(EntityLists.gAbilityList.GetAbilityIndex(ref Fireball, true)));
+
+                // A sort moves the quick list's entries too
+                string Frost = "Frost", None = "None";
+                EntityLists.gAbilityList.GetAbilityItem(EntityLists.gAbilityList.GetAbilityIndex(ref Frost, true)).IncreaseUsage();
+                EntityLists.gAbilityList.SortList();
+                Assert.Equal(Frost, EntityLists.gAbilityList.GetAbilityName(EntityLists.gAbilityList.GetAbilityIndex(ref Frost)));
+
+                // Unknown IDs: the name None is never added, and padded slots are passed over
+                Assert.Equal(-1, EntityLists.gAbilityList.GetAbilityIndexFromID(7UL, ref None, true));
+                EntityLists.gAbilityList.AddItem(new stAbility { Name = "Padded" }, EntityLists.gAbilityList.Count + 2);
+                Assert.Equal(-1, EntityLists.gAbilityList.GetAbilityIndexFromID(7UL, ref None, false));
+                Assert.Equal(-1, EntityLists.gAbilityList.GetAbilityIndexFromID(7U));
             }
             finally
             {

@@ -388,7 +388,7 @@ namespace GameLogParser.Lists
             {
                 for (int i = 0; i < gList.Count; i++)
                 {
-                    if (gList[i].AbilityID.Contains(AbilityID))
+                    if (gList[i] != null && gList[i].AbilityID.Contains(AbilityID))
                     {
                         return i;
                     }
@@ -403,7 +403,10 @@ namespace GameLogParser.Lists
                         // can collect several IDs, and an ID unknown so far joins an existing
                         // same-named ability.
                         int result = GetAbilityIndex(ref AbilityName, true);
-                        gList[result].AbilityID.Add(AbilityID);
+                        if (result != -1)
+                        {
+                            gList[result].AbilityID.Add(AbilityID);
+                        }
                         return result;
                     }
                 }
@@ -417,12 +420,13 @@ namespace GameLogParser.Lists
         /// <param name="AbilityID">The ID</param>
         public int GetAbilityIndexFromID(uint AbilityID)
         {
-            // This overload reads the list without taking the lock.
+            // The scan holds the list lock, as the other lookups do.
+            lock (gList)
             for (int i = 0; i < gList.Count; i++)
             {
                 int whileCounter=0;
-                // The wait is bounded: after 6 checks the loop gives up and the Contains call
-                // below runs on whatever the slot then holds.
+                // The wait is bounded: after 6 checks the loop gives up, and a slot still empty
+                // (a padded entry) is skipped.
                 while (gList[i] == null || gList[i].AbilityID == null) { //multi threaded issue where we get item with null name, so just lets wait a while for it to be set
                     whileCounter++;
                     if (whileCounter > 5)
@@ -430,7 +434,7 @@ namespace GameLogParser.Lists
                         break;
                     }
                 }
-                if (gList[i].AbilityID.Contains(AbilityID))
+                if (gList[i] != null && gList[i].AbilityID != null && gList[i].AbilityID.Contains(AbilityID))
                 {
                     return i;
                 }
@@ -479,14 +483,27 @@ namespace GameLogParser.Lists
             return AbilityIndex;
         }
         /// <summary>
-        /// Sorting moves entries, so indices returned earlier, including those stored in the quick
-        /// list, refer to old positions afterwards.
+        /// Sorting moves entries, so indices returned earlier refer to old positions afterwards;
+        /// the quick list is updated to the new positions.
         /// </summary>
         public void SortList()
         {
             lock (gList)
             {
                 gList.Sort(SortByHighestUse);
+                if (this.gUseQuickList)
+                {
+                    lock (gQuickList)
+                    {
+                        for (int i = 0; i < gList.Count; i++)
+                        {
+                            if (gList[i] != null && gQuickList.ContainsKey(gList[i].Name))
+                            {
+                                gQuickList[gList[i].Name] = i;
+                            }
+                        }
+                    }
+                }
             }
         }
         /// <summary>
