@@ -181,15 +181,39 @@ namespace VeldeDor.Tests
             Check(Storage, "Damage Bob>Goblin White damage 100", "Damage Bob>Goblin Piezon Bullets 150", "Heal Bob>Alice Unkown heal 50");
         }
 
-        /// <summary>A hit named by its verb, with the damage type again after the amount.</summary>
+        /// <summary>Amounts followed by more words: a damage type, "damage", "points" or a note.</summary>
         [Fact]
         public void SecretWorldVerbHitWithDamageType()
         {
             LogStorage Storage = Parse(eGame.SecretWorld, () => new SWLogParser(), "CombatLog-2011-03-15_2015.txt", "Bob",
-                "[20:15:01] Bob slashes Goblin for 853 slashing damage.");
+                "[20:15:01] Bob slashes Goblin for 853 slashing damage.",
+                "[20:15:02] Your Violent Slashes hits you for 117 damage.",
+                "[20:15:03] Your Viral Rounds pierces Goblin for 528 damage.",
+                "[20:15:04] Your Blood Transfusion critically heals Alice for 959 (health tap).",
+                "[20:15:05] Alice critically heals Bob for 959 (health tap).",
+                "[20:15:06] Alice's Psychic Siphon heals Bob for 350 (gift).",
+                "[20:15:07] Alice critically healed Bob for 2444 points.",
+                "[20:15:08] Bob critically crushes Goblin for 3330 crushing damage.");
             Assert.Empty(Storage.BadLogStorage.List);
-            Assert.Equal(new[] { "Damage Slashing White damage 853" }, Storage.Logs.Select(x => x.ActionType + " " + x.DamageType + " " +
-                EntityLists.gAbilityList.GetAbilityName(x.AbilityNameIndex) + " " + x.ActionValue));
+            Assert.Equal(new[] { "Damage Slashing Bob>Goblin White damage 853", "Damage None Bob>Bob Violent Slashes 117",
+                "Damage Piercing Bob>Goblin Viral Rounds 528", "Heal None Bob>Alice Unkown heal 959", "Heal None Alice>Bob Unkown heal 959", "Heal None Bob>Bob Psychic Siphon 350",
+                "Heal None Alice>Bob Unkown heal 2444", "Damage Crushing Bob>Goblin White damage 3330" },
+                Storage.Logs.Select(x => x.ActionType + " " + x.DamageType + " " + EntityLists.GetEntityName(x.Attacker) + ">" +
+                EntityLists.GetEntityName(x.Victim) + " " + EntityLists.gAbilityList.GetAbilityName(x.AbilityNameIndex) + " " + x.ActionValue));
+        }
+
+        /// <summary>Buffs that raise a target to a strength, given by another player or by the player.</summary>
+        [Fact]
+        public void SecretWorldStrengthBuffs()
+        {
+            LogStorage Storage = Parse(eGame.SecretWorld, () => new SWLogParser(), "CombatLog-2011-03-15_2015.txt", "Bob",
+                "[20:15:01] Alice's Nanotech Boost increased Bob to strength 286.",
+                "[20:15:02] Your Blood Transfusion increased your to strength 56.",
+                "[20:15:03] Alice's Nanotech Boost added 25% with strength 10 to Bob.");
+            Assert.Empty(Storage.BadLogStorage.List);
+            Assert.Equal(new[] { "Alice>Bob Nanotech Boost 286", "Bob>Bob Blood Transfusion 56", "Alice>Bob Nanotech Boost 10" },
+                Storage.Logs.Where(x => x.ActionType == eActionType.Buff).Select(x => EntityLists.GetEntityName(x.Attacker) + ">" +
+                EntityLists.GetEntityName(x.Victim) + " " + EntityLists.gAbilityList.GetAbilityName(x.AbilityNameIndex) + " " + x.ActionValue));
         }
 
         static readonly string[] WoWLines = {

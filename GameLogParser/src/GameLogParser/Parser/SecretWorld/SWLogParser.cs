@@ -838,7 +838,7 @@ namespace GameLogParser.Parser.SecretWorld
 
                 string BuffOwner = Line.Substring("Your ".Length, Index - "Your ".Length);
 
-                string HealAmount = Line.Substring(VictimIndex + " for ".Length).Replace(" points", "");
+                string HealAmount = Line.Substring(VictimIndex + " for ".Length).Replace(" points", "").Split(' ')[0];
 
                 if (HealAmount.EndsWith(".") == true)
                 {
@@ -915,7 +915,7 @@ namespace GameLogParser.Parser.SecretWorld
 
                 string Ability = Line.Substring("Your ".Length, Index - "Your ".Length);
 
-                string HealAmount = Line.Substring(ValueIndex + " for ".Length);
+                string HealAmount = Line.Substring(ValueIndex + " for ".Length).Split(' ')[0];
 
                 if (HealAmount.EndsWith(".") == true)
                 {
@@ -973,7 +973,7 @@ namespace GameLogParser.Parser.SecretWorld
 
                 string Victim = Line.Substring(Index + " critically heals ".Length, ValueIndex - (Index + " critically heals ".Length));
 
-                string HealAmount = Line.Substring(ValueIndex + " for ".Length);
+                string HealAmount = Line.Substring(ValueIndex + " for ".Length).Split(' ')[0];
 
                 if (HealAmount.EndsWith(".") == true)
                 {
@@ -1006,7 +1006,7 @@ namespace GameLogParser.Parser.SecretWorld
                 string Ability = Line.Substring(Index + "'s ".Length, VictimIndex - (Index + "'s ".Length));
 
 
-                string HealAmount = Line.Substring(ValueIndex + " for ".Length);
+                string HealAmount = Line.Substring(ValueIndex + " for ".Length).Split(' ')[0];
 
                 if (HealAmount.EndsWith(".") == true)
                 {
@@ -1090,7 +1090,7 @@ namespace GameLogParser.Parser.SecretWorld
             if (Line.IndexOf(" increased ") != -1 && Line.IndexOf(" to strength ") != -1)
             {
                 Index = Line.IndexOf(" increased ");
-                int Index2 = Line.IndexOf("'s ", Index);
+                int Index2 = Line.IndexOf("'s ");
                 int Index3;
 
                 string Attacker;
@@ -1099,9 +1099,9 @@ namespace GameLogParser.Parser.SecretWorld
                 string BuffValue;
 
 
-                // With no "'s " after " increased ", the line is the "increased your" form and the
-                // target is the current player. Otherwise the target is the text between "
-                // increased " and "'s ".
+                // With no "'s ", the line is the "Your <ability> increased your" form and the
+                // target is the current player. Otherwise the owner is the text before "'s ", the
+                // ability runs from there to " increased ", and the target follows it.
                 if (Index2 == -1)
                 {
                     Index2 = Line.IndexOf(" your ", Index);
@@ -1109,7 +1109,7 @@ namespace GameLogParser.Parser.SecretWorld
 
                     Attacker = Line.Substring(0, Index);
                     Victim = "Your";
-                    AbilityName = Line.Substring(Index2 + " your ".Length, Index3 - (Index2 + " your ".Length));
+                    AbilityName = Line.Substring("Your ".Length, Index - "Your ".Length);
                     BuffValue = Line.Substring(Index3 + " to strength ".Length);
 
                     if (BuffValue.EndsWith(".") == true)
@@ -1119,11 +1119,11 @@ namespace GameLogParser.Parser.SecretWorld
                 }
                 else
                 {
-                    Index3 = Line.IndexOf(" to strength ", Index2);
+                    Index3 = Line.IndexOf(" to strength ", Index);
 
-                    Attacker = Line.Substring(0, Index);
-                    Victim = Line.Substring(Index + " increased ".Length, Index2 - (Index + " increased ".Length));
-                    AbilityName = Line.Substring(Index2 + "'s ".Length, Index3 - (Index2 + "'s ".Length));
+                    Attacker = Line.Substring(0, Index2);
+                    Victim = Line.Substring(Index + " increased ".Length, Index3 - (Index + " increased ".Length));
+                    AbilityName = Line.Substring(Index2 + "'s ".Length, Index - (Index2 + "'s ".Length));
                     BuffValue = Line.Substring(Index3 + " to strength ".Length);
 
                     if (BuffValue.EndsWith(".") == true)
@@ -1155,6 +1155,14 @@ namespace GameLogParser.Parser.SecretWorld
                 string AbilityName = Line.Substring(Index + " added ".Length, Index2 - (Index + " added ".Length));
                 string BuffValue = Line.Substring(Index2 + " with strength ".Length, Index3 - (Index2 + " with strength ".Length));
                 string Victim = Line.Substring(Index3 + " to ".Length);
+
+                // "PlayerD's Nanotech Boost": the owner is the attacker and the ability follows "'s ".
+                int OwnerIndex = Attacker.IndexOf("'s ");
+                if (OwnerIndex != -1)
+                {
+                    AbilityName = Attacker.Substring(OwnerIndex + "'s ".Length);
+                    Attacker = Attacker.Substring(0, OwnerIndex);
+                }
 
 
                 // A trailing "%" is removed so that the value parses as a whole number.
@@ -1515,9 +1523,9 @@ namespace GameLogParser.Parser.SecretWorld
 
                 string Victim = Line.Substring(Index + TextLenght, ValueIndex - (Index + TextLenght));
 
-                // The amount is everything after " for ", less the final period. For the "points."
-                // form, int.Parse sees "2444 points" and throws, so the line is counted as failed.
-                string DamageAmount = Line.Substring(ValueIndex + " for ".Length);
+                // The amount is the first word after " for ", so "2444 points." and "3330 crushing
+                // damage." both give the number.
+                string DamageAmount = Line.Substring(ValueIndex + " for ".Length).Split(' ')[0];
                 if (DamageAmount.EndsWith(".") == true)
                 {
                     DamageAmount = DamageAmount.Remove(DamageAmount.Length - 1);
@@ -1620,7 +1628,7 @@ namespace GameLogParser.Parser.SecretWorld
 
                     string Ability = Line.Substring("Your ".Length, Index - "Your ".Length);
 
-                    string DamageAmount = Line.Substring(Tempindex + " for ".Length);
+                    string DamageAmount = Line.Substring(Tempindex + " for ".Length).Split(' ')[0];
 
                     if (DamageAmount.EndsWith(".") == true)
                     {
