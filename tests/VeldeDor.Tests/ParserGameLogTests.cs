@@ -115,6 +115,21 @@ namespace VeldeDor.Tests
                 .Select(x => x.ActionType + " " + EntityLists.gAbilityList.GetAbilityName(x.AbilityNameIndex) + " " + x.ActionValue));
         }
 
+        /// <summary>A parried move, an absorbed attack, a "healed" heal and a pet's heal of another player.</summary>
+        [Fact]
+        public void AoCParryAbsorbAndHeals()
+        {
+            LogStorage Storage = Parse(eGame.AoC, () => new ParserAoCEnglish(), "CombatLog-2011-03-15_2015.txt", "Bob",
+                "[20:15:01] Your Fireball hits Goblin for 100 fire damage.",
+                "[20:15:02] Goblin parried your attack move.",
+                "[20:15:03] You absorbed 50 points from Goblin attack.",
+                "[20:15:04] Your Heal healed Alice for 120.",
+                "[20:15:05] Your Mutilator's Mend heals Alice for 30.");
+            Assert.Empty(Storage.BadLogStorage.List);
+            Assert.Equal(new[] { "Damage Bob>Goblin 100", "Parried Goblin>Bob 0", "Absorbed Bob>Goblin 50", "Heal Bob>Alice 120", "Heal Mutilator (Bob)>Alice 30" },
+                Storage.Logs.Select(x => x.ActionType + " " + EntityLists.GetEntityName(x.Attacker) + ">" + EntityLists.GetEntityName(x.Victim) + " " + x.ActionValue));
+        }
+
         /// <summary>Saved as LogFileSaving does, loaded as GetCorrectParser loads a .zulf after a game change.</summary>
         [Fact]
         public void UlfRoundTrip()

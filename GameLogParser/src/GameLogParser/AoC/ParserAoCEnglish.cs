@@ -593,7 +593,7 @@ namespace GameLogParser.AoC
                 }
                 else
                 {
-                    TempLogItem.ActionType = eActionType.Blocked;
+                    TempLogItem.ActionType = eActionType.Parried;
                 }
                 // If no verb is found, end stays -1 and Substring throws, which the caller records
                 // as a failed line.
@@ -872,9 +872,9 @@ namespace GameLogParser.AoC
                     throw new Exception("ParseLogItemsStartingWithYou failed to index with IndexOf 'from': ");
                 }
                 indexOfEndWords += "from ".Length;
-                // Takes the text from after "from " to the end, minus the length of " attack";
-                // this includes the final period in what is cut off.
-                String AttackerName = Line.Substring(indexOfEndWords, Line.Length - indexOfEndWords - " attack".Length);
+                // Takes the text from after "from " to the end, minus " attack." with its final
+                // period.
+                String AttackerName = Line.Substring(indexOfEndWords, Line.Length - indexOfEndWords - " attack.".Length);
                 SetVictimInfo(ref AttackerName, ref TempLogItem);
 
             }
@@ -1262,9 +1262,8 @@ namespace GameLogParser.AoC
                             VictimInfo1 = gCurrentPlayerInfo;
                         }
                     }
-                    // The victim is set to the pet under that owner, but in this branch the pet
-                    // also stays the attacker.
-                    TempLogItem.Victim = EntityLists.gNPCList.GetItem(ref PetName, VictimInfo1);
+                    // The healed target is the victim, and the pet stays the attacker.
+                    TempLogItem.Victim = VictimInfo1;
 
                     if (String.IsNullOrEmpty(AbilityName))
                     {
@@ -1313,7 +1312,8 @@ namespace GameLogParser.AoC
                 {
                     Line = Line.Remove(0, "healed ".Length);
                     indexOfNextSpace = Line.IndexOf(" for ");
-                    // "healed" also sets the critical flag.
+                    // "healed" is a heal, and also sets the critical flag.
+                    TempLogItem.ActionType = eActionType.Heal;
                     TempLogItem.ExtraInfo |= eExtraInfo.CriticalHit;
                 }
                 String VictimName = Line.Substring(0, indexOfNextSpace);
