@@ -239,8 +239,12 @@ namespace VeldeDor.Tests
         [Fact]
         public void WoW()
         {
-            LogStorage Storage = Parse(eGame.WoW, () => new WoWLogParser(), "WoWCombatLog.txt", null, WoWLines);
+            LogStorage Storage = Parse(eGame.WoW, () => new WoWLogParser(), "WoWCombatLog.txt", null,
+                WoWLines.Concat(new[] { "3/15 20:15:04.000  SWING_MISSED,0xF130001234000001,\"Goblin\",0xa48,0x0100000000000001,\"Bob\",0x511,ABSORB,120" }).ToArray());
             Check(Storage, Fireball);
+            // A nine-field miss: the eight-field layout plus the absorbed amount.
+            Assert.Equal("Absorbed Goblin>Bob 120", Storage.Logs.Where(x => x.ActionType == eActionType.Absorbed).Select(x =>
+                x.ActionType + " " + EntityLists.GetEntityName(x.Attacker) + ">" + EntityLists.GetEntityName(x.Victim) + " " + x.ActionValue).Single());
         }
 
         /// <summary>The window parses WoW through MultiThreadedParser, as FormMain.ParseFile does; a blank line does not end the file.</summary>

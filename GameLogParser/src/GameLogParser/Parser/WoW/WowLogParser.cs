@@ -400,18 +400,18 @@ namespace GameLogParser.Parser.WoW
             return true;
         }
         /// <summary>
-        /// Nine fields. The victim block starts at index 5, so index 4 is skipped.
+        /// Nine fields. For a death the victim block starts at index 5, so index 4 is skipped; a
+        /// miss has the eight-field layout (victim block at index 4, miss kind at 7) plus its
+        /// amount at index 8.
         /// </summary>
         private bool ParseLineLength9(ref stLogItem TempLogItem, ref string[] LineContent)
         {        
+            int VictimAt = TempLogItem.ActionType == eActionType.Missed ? 4 : 5;
             TempLogItem.Attacker = GetEntityInfo(ref LineContent[1], ref LineContent[2], ref LineContent[3], TempLogItem.LogTime);
-            TempLogItem.Victim = GetEntityInfo(ref LineContent[5], ref LineContent[6], ref LineContent[7], TempLogItem.LogTime);
+            TempLogItem.Victim = GetEntityInfo(ref LineContent[VictimAt], ref LineContent[VictimAt + 1], ref LineContent[VictimAt + 2], TempLogItem.LogTime);
             
             if (TempLogItem.ActionType == eActionType.Missed)
             {
-                // Index 7 here is also the victim flags field used just above, so GetDefensiveMode
-                // receives that value. It throws unless the value happens to be one of the known
-                // miss words.
                 GetDefensiveMode(ref TempLogItem, LineContent[7]);
                 TempLogItem.ActionValue = int.Parse(LineContent[8]); 
                 TempLogItem.DamageType = eDamageType.None; 
