@@ -80,6 +80,19 @@ namespace VeldeDor.Tests
             }
         }
 
+        /// <summary>A death sorts after the hit of the same second that came in after it, as from a second player's log.</summary>
+        [Fact]
+        public void ADeathSortsAfterAHitOfTheSameSecond()
+        {
+            LogStorage Storage = new LogStorage();
+            Storage.SetActiveGame(eGame.SWTOR);
+            DateTime Time = new DateTime(2024, 5, 1, 20, 0, 5);
+            Storage.AddLogItem(new stLogItem { LogTime = Time, ActionType = eActionType.Died, EncounterID = -1 });
+            Storage.AddLogItem(new stLogItem { LogTime = Time, ActionType = eActionType.Damage, ActionValue = 1001, EncounterID = -1 });
+            Storage.SortList();
+            Assert.Equal(new[] { eActionType.Damage, eActionType.Died }, Storage.Logs.Select(Item => Item.ActionType).ToArray());
+        }
+
         /// <summary>EVE: a plain hit read in the same batch as a miss before it is booked as white damage, not as another miss.</summary>
         [Fact]
         public void EVEAPlainHitReadAfterAMissIsBookedAsWhiteDamage()

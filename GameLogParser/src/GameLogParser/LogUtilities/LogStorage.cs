@@ -1115,12 +1115,16 @@ namespace GameLogParser.LogUtilities
             //so the died event is at the end of the log
             if (y.LogTime == x.LogTime)
             {
-                // When two lines share a time, a Died line as y makes x sort first, so a kill
-                // shows up after the hit that caused it. For example, a Damage line and a Died
-                // line both at 12:00:05 order as Damage, then Died.
+                // When two lines share a time, a Died line sorts after the other line, whichever
+                // side it is on, so a kill shows up after the hit that caused it. For example, a
+                // Damage line and a Died line both at 12:00:05 order as Damage, then Died.
                 if (y.ActionType == eActionType.Died && x.ActionType != eActionType.Died)
                 {
                     return -1;
+                }
+                if (x.ActionType == eActionType.Died && y.ActionType != eActionType.Died)
+                {
+                    return 1;
                 }
             }
             return 0;
