@@ -120,6 +120,17 @@ namespace VeldeDor.Tests
                 File.WriteAllText(Path.Combine(Folder, "20110315_203000.txt"), "[ 2011.03.15 20:30:01 ] (combat) Guristas Pirate hits you, doing 80 damage.\r\n");
                 Assert.True(WaitFor(() => Parser.FullLogList.Count == 3));
                 Assert.Equal(80, Parser.FullLogList[2].ActionValue);
+
+                // A change made while the game holds its log shut is read with the next change.
+                string Held = Path.Combine(Folder, "20110315_210000.txt"), Hit = "[ 2011.03.15 21:00:01 ] (combat) Guristas Pirate hits you, doing 60 damage.\r\n";
+                using (FileStream Game = new FileStream(Held, FileMode.Create, FileAccess.Write, FileShare.None))
+                {
+                    Game.Write(System.Text.Encoding.ASCII.GetBytes(Hit), 0, Hit.Length);
+                    Game.Flush();
+                    Thread.Sleep(1500);
+                }
+                File.AppendAllText(Held, Hit.Replace("60", "40"));
+                Assert.True(WaitFor(() => Parser.FullLogList.Count == 5));
             }
             finally
             {

@@ -749,23 +749,31 @@ namespace GameLogParser.Parser.EVE
             if (gRealTimeIsWorking)
                 return;
             gRealTimeIsWorking = true;
-            // Switching to another file reads it from its start.
-            if (gRealTimeLogFile == null || gRealTimeLogFile != e.FullPath)
+            // The flag is cleared even when the read throws (the file cannot be opened for a
+            // moment), so the next change is read.
+            try
             {
-                gRealTimeLogFile = e.FullPath;
-                gLastRealTimeFileNamePos = 0;
-            }
-            
-            RealTimeReadLogFileName(e.FullPath);
-            if (gRealTimeStatsUpdate)
-            {
-                DoRealTimeStatsUpdate();
-            }
+                // Switching to another file reads it from its start.
+                if (gRealTimeLogFile == null || gRealTimeLogFile != e.FullPath)
+                {
+                    gRealTimeLogFile = e.FullPath;
+                    gLastRealTimeFileNamePos = 0;
+                }
+                
+                RealTimeReadLogFileName(e.FullPath);
+                if (gRealTimeStatsUpdate)
+                {
+                    DoRealTimeStatsUpdate();
+                }
 
-            gRealTimeHasFoundLogFile = true;
-            gRealTimeLastUpdateTime = DateTime.Now;
-            gRealTimeFailedPokeTimes = 0;
-            gRealTimeIsWorking = false;
+                gRealTimeHasFoundLogFile = true;
+                gRealTimeLastUpdateTime = DateTime.Now;
+                gRealTimeFailedPokeTimes = 0;
+            }
+            finally
+            {
+                gRealTimeIsWorking = false;
+            }
         }
 
         private void DoRealTimeStatsUpdate()
