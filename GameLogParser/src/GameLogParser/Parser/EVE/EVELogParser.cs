@@ -576,7 +576,10 @@ namespace GameLogParser.Parser.EVE
         public void ClearLogItems()
         {
             gRealTimeLastEventUpdateTime = DateTime.Now;
-            gLogItems.Clear();
+            lock (gLogItems)
+            {
+                gLogItems.Clear();
+            }
             EntityLists.gEncounterList.Clear();
         }
 
@@ -618,72 +621,76 @@ namespace GameLogParser.Parser.EVE
         public stDPSInfoRaid RealTimeGetDPSInfoRaid()
         {
             stDPSInfoRaid DPS = new stDPSInfoRaid();
-            if (gLogItems.Count == 0 ||
-                EntityLists.gEncounterList.Count == 0)
+            // The watcher thread adds to gLogItems while the UI asks for these figures.
+            lock (gLogItems)
             {
-                return DPS;
-            }
-            // Returns nothing when the last event of the latest encounter is more than 15 seconds
-            // old, so a finished fight reports zero.
-            int index = EntityLists.gEncounterList.Count - 1;
-            stEncounter TempEncounter = EntityLists.gEncounterList.GetItem(index);
-            int Index = TempEncounter.LogIndexes[TempEncounter.LogIndexes.Count - 1];
-            TimeSpan diff = DateTime.Now - gLogItems[Index].LogTime;
-            if (diff.TotalSeconds > gTimeBetweenEncounters)
-            {
-                return DPS;
-            }
+                if (gLogItems.Count == 0 ||
+                    EntityLists.gEncounterList.Count == 0)
+                {
+                    return DPS;
+                }
+                // Returns nothing when the last event of the latest encounter is more than 15 seconds
+                // old, so a finished fight reports zero.
+                int index = EntityLists.gEncounterList.Count - 1;
+                stEncounter TempEncounter = EntityLists.gEncounterList.GetItem(index);
+                int Index = TempEncounter.LogIndexes[TempEncounter.LogIndexes.Count - 1];
+                TimeSpan diff = DateTime.Now - gLogItems[Index].LogTime;
+                if (diff.TotalSeconds > gTimeBetweenEncounters)
+                {
+                    return DPS;
+                }
 
-            bool First = false;
-            DateTime LastLogTime = DateTime.MinValue;
-            // Walks back from the newest item and stops once an item is more than one second older
-            // than it. Index 0 is never visited.
-            for (int i = gLogItems.Count - 1; i > 0; i--)
-            {
-                if (!First)
+                bool First = false;
+                DateTime LastLogTime = DateTime.MinValue;
+                // Walks back from the newest item and stops once an item is more than one second older
+                // than it. Index 0 is never visited.
+                for (int i = gLogItems.Count - 1; i > 0; i--)
                 {
-                    LastLogTime = gLogItems[i].LogTime;
-                    First = true;
-                }
-                if ((LastLogTime - gLogItems[i].LogTime).TotalSeconds > 1)
-                {
-                    break;
-                }
-                if (EVELogUtils.IsCombatEvent(gLogItems[i]))
-                {
-                    if (EntityLists.gRaidList.GetItemIndex(gLogItems[i].Attacker) >= 0)
+                    if (!First)
                     {
-                        DPS.RaidDPS += gLogItems[i].ActionValue;
-                        // The player is counted toward both the raid and self totals.
-                        if (gLogItems[i].Attacker == gCurrentPlayer)
-                        {
-                            DPS.SelfDPS += gLogItems[i].ActionValue;
-                        }
-
+                        LastLogTime = gLogItems[i].LogTime;
+                        First = true;
                     }
-                    if (EntityLists.gRaidList.GetItemIndex(gLogItems[i].Victim) >= 0)
+                    if ((LastLogTime - gLogItems[i].LogTime).TotalSeconds > 1)
                     {
-                        DPS.RaidDPSTaken += gLogItems[i].ActionValue;
+                        break;
+                    }
+                    if (EVELogUtils.IsCombatEvent(gLogItems[i]))
+                    {
+                        if (EntityLists.gRaidList.GetItemIndex(gLogItems[i].Attacker) >= 0)
+                        {
+                            DPS.RaidDPS += gLogItems[i].ActionValue;
+                            // The player is counted toward both the raid and self totals.
+                            if (gLogItems[i].Attacker == gCurrentPlayer)
+                            {
+                                DPS.SelfDPS += gLogItems[i].ActionValue;
+                            }
+
+                        }
+                        if (EntityLists.gRaidList.GetItemIndex(gLogItems[i].Victim) >= 0)
+                        {
+                            DPS.RaidDPSTaken += gLogItems[i].ActionValue;
+                            if (gLogItems[i].Victim == gCurrentPlayer)
+                            {
+                                DPS.SelfDPSTaken += gLogItems[i].ActionValue;
+                            }
+                        }
+                    }
+                    if (gLogItems[i].ActionType == eActionType.Heal)
+                    {
+                        if (EntityLists.gRaidList.GetItemIndex(gLogItems[i].Attacker) >= 0)
+                        {
+                            DPS.RaidHPS += gLogItems[i].ActionValue;
+                            if (gLogItems[i].Attacker == gCurrentPlayer)
+                            {
+                                DPS.SelfHPS += gLogItems[i].ActionValue;
+                            }
+                        }
+                        // Healing received is counted only for the current player, not for the raid.
                         if (gLogItems[i].Victim == gCurrentPlayer)
                         {
-                            DPS.SelfDPSTaken += gLogItems[i].ActionValue;
+                            DPS.SelfHPSTaken += gLogItems[i].ActionValue;
                         }
-                    }
-                }
-                if (gLogItems[i].ActionType == eActionType.Heal)
-                {
-                    if (EntityLists.gRaidList.GetItemIndex(gLogItems[i].Attacker) >= 0)
-                    {
-                        DPS.RaidHPS += gLogItems[i].ActionValue;
-                        if (gLogItems[i].Attacker == gCurrentPlayer)
-                        {
-                            DPS.SelfHPS += gLogItems[i].ActionValue;
-                        }
-                    }
-                    // Healing received is counted only for the current player, not for the raid.
-                    if (gLogItems[i].Victim == gCurrentPlayer)
-                    {
-                        DPS.SelfHPSTaken += gLogItems[i].ActionValue;
                     }
                 }
             }
@@ -694,47 +701,51 @@ namespace GameLogParser.Parser.EVE
         {
             stDPSInfo DPS = new stDPSInfo();
 
-            if (gLogItems.Count == 0 ||
-                EntityLists.gEncounterList.Count == 0)
+            // The watcher thread adds to gLogItems while the UI asks for these figures.
+            lock (gLogItems)
             {
-                return DPS;
-            }
+                if (gLogItems.Count == 0 ||
+                    EntityLists.gEncounterList.Count == 0)
+                {
+                    return DPS;
+                }
 
-            bool First = false;
-            DateTime LastLogTime = DateTime.MinValue;
-            // Uses the same one-second window as the raid totals, but without the encounter age
-            // check.
-            for (int i = gLogItems.Count - 1; i > 0; i--)
-            {
-                if (!First)
+                bool First = false;
+                DateTime LastLogTime = DateTime.MinValue;
+                // Uses the same one-second window as the raid totals, but without the encounter age
+                // check.
+                for (int i = gLogItems.Count - 1; i > 0; i--)
                 {
-                    LastLogTime = gLogItems[i].LogTime;
-                    First = true;
-                }
-                if ((LastLogTime - gLogItems[i].LogTime).TotalSeconds > 1)
-                {
-                    break;
-                }
-                if (EVELogUtils.IsCombatEvent(gLogItems[i]))
-                {
-                    if (gLogItems[i].Attacker == EntInfo)
+                    if (!First)
                     {
-                        DPS.DPS += gLogItems[i].ActionValue;
+                        LastLogTime = gLogItems[i].LogTime;
+                        First = true;
                     }
-                    if (gLogItems[i].Victim == EntInfo)
+                    if ((LastLogTime - gLogItems[i].LogTime).TotalSeconds > 1)
                     {
-                        DPS.DPSTaken += gLogItems[i].ActionValue;
+                        break;
                     }
-                }
-                if (gLogItems[i].ActionType == eActionType.Heal)
-                {
-                    if (gLogItems[i].Attacker == EntInfo)
+                    if (EVELogUtils.IsCombatEvent(gLogItems[i]))
                     {
-                        DPS.HPS += gLogItems[i].ActionValue;
+                        if (gLogItems[i].Attacker == EntInfo)
+                        {
+                            DPS.DPS += gLogItems[i].ActionValue;
+                        }
+                        if (gLogItems[i].Victim == EntInfo)
+                        {
+                            DPS.DPSTaken += gLogItems[i].ActionValue;
+                        }
                     }
-                    if (gLogItems[i].Victim == EntInfo)
+                    if (gLogItems[i].ActionType == eActionType.Heal)
                     {
-                        DPS.HPSTaken += gLogItems[i].ActionValue;
+                        if (gLogItems[i].Attacker == EntInfo)
+                        {
+                            DPS.HPS += gLogItems[i].ActionValue;
+                        }
+                        if (gLogItems[i].Victim == EntInfo)
+                        {
+                            DPS.HPSTaken += gLogItems[i].ActionValue;
+                        }
                     }
                 }
             }
@@ -804,7 +815,10 @@ namespace GameLogParser.Parser.EVE
                     {
                         if (ValidLogLine)
                         {
-                            gLogItems.Add(TempLogItem);
+                            lock (gLogItems)
+                            {
+                                gLogItems.Add(TempLogItem);
+                            }
                         }
                         // The position is saved only after a line is handled, so a line that
                         // throws is tried again next time. The break stops the read at that line.
