@@ -68,6 +68,7 @@ namespace GameLogParser.Parser
         private int gRealTimeFailedPokeTimes;
         private List<stShortFileInfo> gOldFileInfo;
         private eRealTimeParserStatus gParseStatus;
+        private object gParseStatusLock = new object();
         private eSyncerStatusUpdate gLogSyncStatus;
 
         private List<stLogItem> gLogListBuffer;
@@ -487,23 +488,27 @@ namespace GameLogParser.Parser
         private void StartRealParseFile(string FileName)
         {
             // Both the watcher event and the worker loop call this method. While ParsingLog is
-            // set, a second call returns at once instead of reading the file alongside the first.
-            if ((gParseStatus & eRealTimeParserStatus.ParsingLog) == eRealTimeParserStatus.ParsingLog)
+            // set, a second call returns at once instead of reading the file alongside the first;
+            // the check and the setting of ParsingLog are one step under gParseStatusLock.
+            lock (gParseStatusLock)
             {
-                return; // busy
+                if ((gParseStatus & eRealTimeParserStatus.ParsingLog) == eRealTimeParserStatus.ParsingLog)
+                {
+                    return; // busy
+                }
+
+                // In receive-only sync mode entries come from the syncer, so the local file is not
+                // read.
+                if (gLogSyncer != null && gLogSyncer.ClientSyncMode == eClientSyncMode.ReceiveOnly)
+                {
+                    return;
+                }
+
+
+                SetParserStatus(eRealTimeParserStatus.SearchingForFile, false);
+                SetParserStatus(eRealTimeParserStatus.FoundLogFile, true);
+                SetParserStatus(eRealTimeParserStatus.ParsingLog, true);
             }
-
-            // In receive-only sync mode entries come from the syncer, so the local file is not
-            // read.
-            if (gLogSyncer != null && gLogSyncer.ClientSyncMode == eClientSyncMode.ReceiveOnly)
-            {
-                return;
-            }
-
-
-            SetParserStatus(eRealTimeParserStatus.SearchingForFile, false);
-            SetParserStatus(eRealTimeParserStatus.FoundLogFile, true);
-            SetParserStatus(eRealTimeParserStatus.ParsingLog, true);
             TriggerParserStatus();
 
             if (this.gRealTimeLogFile == null || this.gRealTimeLogFile != FileName)
