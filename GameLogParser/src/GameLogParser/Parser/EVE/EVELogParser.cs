@@ -46,6 +46,7 @@ namespace GameLogParser.Parser.EVE
         bool gRealTimeStatsUpdate = false;
         bool gRealTimeHasFoundLogFile = false;
         bool gRealTimeIsWorking = false;
+        object gRealTimeIsWorkingLock = new object();
         string gRealTimeLogFile;
         int gRealTimeFailedPokeTimes = 0;
 
@@ -755,11 +756,14 @@ namespace GameLogParser.Parser.EVE
         // Define the event handlers.
         private void OnChanged(object source, FileSystemEventArgs e)
         {
-            // Ignores events that arrive while a read is running. The flag is not synchronized, so
-            // two events at the same moment can still both pass.
-            if (gRealTimeIsWorking)
-                return;
-            gRealTimeIsWorking = true;
+            // Ignores events that arrive while a read is running; the check and the setting of
+            // the flag are one step under gRealTimeIsWorkingLock.
+            lock (gRealTimeIsWorkingLock)
+            {
+                if (gRealTimeIsWorking)
+                    return;
+                gRealTimeIsWorking = true;
+            }
             // The flag is cleared even when the read throws (the file cannot be opened for a
             // moment), so the next change is read.
             try
