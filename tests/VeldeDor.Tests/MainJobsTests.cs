@@ -277,7 +277,7 @@ namespace VeldeDor.Tests
                 (Bob.DPSList.Sum(x => x.RaidDPSDone), Bob.DPSList.Sum(x => x.RaidHPSDone)));
         }
 
-        /// <summary>Stats tab "Report all ingame" with Guild: the script lands in the game's scripts folder and its command on the clipboard.</summary>
+        /// <summary>Stats tab "Report all ingame" with Guild: the script lands in the game's scripts folder and its command on the clipboard; a list of an earlier fight is named after that fight.</summary>
         [Fact]
         public void AoCReportAllIngameWritesTheScriptAndCopiesItsCommand()
         {
@@ -291,6 +291,10 @@ namespace VeldeDor.Tests
             Assert.Contains("1) Bob - ", Script);
             Assert.Contains("1) Alice - last death: 20:15:40 (1)", Script);
             Assert.Equal("/VeldeDorAll.txt", Clipboard.GetText());
+
+            Report.CurrentEncounter = 0;   // the first of the two fights picked
+            Report.GenerateReport(eStatsSortMethod.DamageDone, eReportChannel.Guild);
+            Assert.EndsWith("\">Damage done - " + EntityLists.gEncounterList.GetItem(0).Name + "</a>", File.ReadAllText(Path.Combine(Dir, "scripts", "DamageDone.txt")));
         }
 
         /// <summary>"Report all ingame" names the biggest burst: Bob's last four hits, which end the log.</summary>

@@ -559,8 +559,7 @@ namespace VeldeDor.IngameReports
             else
             {
                 string EncounterName;
-                // The label always uses the last encounter's name, not gCurrentEncounter's.
-                EncounterName = GameLogParser.EntityLists.gEncounterList.GetItem(GameLogParser.EntityLists.gEncounterList.GetLastEncounterIndex()).Name;
+                EncounterName = GameLogParser.EntityLists.gEncounterList.GetItem(gCurrentEncounter).Name;
                 Report = Report + "\">Damage done - " + EncounterName + "</a>";
             }
         }
@@ -583,7 +582,7 @@ namespace VeldeDor.IngameReports
             else
             {
                 string EncounterName;
-                EncounterName = GameLogParser.EntityLists.gEncounterList.GetItem(GameLogParser.EntityLists.gEncounterList.GetLastEncounterIndex()).Name;
+                EncounterName = GameLogParser.EntityLists.gEncounterList.GetItem(gCurrentEncounter).Name;
                 Report = Report + "\">Damage taken - " + EncounterName + "</a>";
             }
         }
@@ -605,7 +604,7 @@ namespace VeldeDor.IngameReports
             else
             {
                 string EncounterName;
-                EncounterName = GameLogParser.EntityLists.gEncounterList.GetItem(GameLogParser.EntityLists.gEncounterList.GetLastEncounterIndex()).Name;
+                EncounterName = GameLogParser.EntityLists.gEncounterList.GetItem(gCurrentEncounter).Name;
                 Report = Report + "\">Deaths - " + EncounterName + "</a>";
             }
         }
@@ -627,7 +626,7 @@ namespace VeldeDor.IngameReports
             else
             {
                 string EncounterName;
-                EncounterName = GameLogParser.EntityLists.gEncounterList.GetItem(GameLogParser.EntityLists.gEncounterList.GetLastEncounterIndex()).Name;
+                EncounterName = GameLogParser.EntityLists.gEncounterList.GetItem(gCurrentEncounter).Name;
                 Report = Report + "\">Healing done - " + EncounterName + "</a>";
             }
         }
@@ -648,7 +647,7 @@ namespace VeldeDor.IngameReports
             else
             {
                 string EncounterName;
-                EncounterName = GameLogParser.EntityLists.gEncounterList.GetItem(GameLogParser.EntityLists.gEncounterList.GetLastEncounterIndex()).Name;
+                EncounterName = GameLogParser.EntityLists.gEncounterList.GetItem(gCurrentEncounter).Name;
                 Report = Report + "\">Healing taken - " + EncounterName + "</a>";
             }
         }
@@ -753,7 +752,7 @@ namespace VeldeDor.IngameReports
             else
             {
                 string EncounterName;
-                EncounterName = GameLogParser.EntityLists.gEncounterList.GetItem(GameLogParser.EntityLists.gEncounterList.GetLastEncounterIndex()).Name;
+                EncounterName = GameLogParser.EntityLists.gEncounterList.GetItem(gCurrentEncounter).Name;
                 TempReport.Append("\">Trivial Stats - " + EncounterName + "</a>");
             }
             Report = TempReport.ToString();
