@@ -277,7 +277,7 @@ namespace VeldeDor.Tests
                 (Bob.DPSList.Sum(x => x.RaidDPSDone), Bob.DPSList.Sum(x => x.RaidHPSDone)));
         }
 
-        /// <summary>Stats tab "Report all ingame" with Guild: the script lands in the game's scripts folder and its command on the clipboard; a list of an earlier fight is named after that fight.</summary>
+        /// <summary>Stats tab "Report all ingame" with Guild: the script lands in the game's scripts folder and its command on the clipboard; a list of an earlier fight is named after that fight, and the report-to-self hotkey whispers the player.</summary>
         [Fact]
         public void AoCReportAllIngameWritesTheScriptAndCopiesItsCommand()
         {
@@ -295,6 +295,11 @@ namespace VeldeDor.Tests
             Report.CurrentEncounter = 0;   // the first of the two fights picked
             Report.GenerateReport(eStatsSortMethod.DamageDone, eReportChannel.Guild);
             Assert.EndsWith("\">Damage done - " + EntityLists.gEncounterList.GetItem(0).Name + "</a>", File.ReadAllText(Path.Combine(Dir, "scripts", "DamageDone.txt")));
+
+            using (var Hotkeys = new Tabs.tabGlobalHotKeys())   // the report-to-self hotkey
+                Call(Hotkeys, "cbGlobalHotKeyReportIngameSelf");
+            Assert.StartsWith("/whisper Bob All Encounters - ", File.ReadAllText(Path.Combine(Dir, "scripts", "VeldeDorAll.txt")));
+            Assert.Equal("/VeldeDorAll.txt Bob", Clipboard.GetText());
         }
 
         /// <summary>"Report all ingame" names the biggest burst: Bob's last four hits, which end the log.</summary>

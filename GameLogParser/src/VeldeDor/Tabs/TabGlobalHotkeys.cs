@@ -187,8 +187,8 @@ namespace VeldeDor.Tabs
 
             var tempReport = new IngameReports.AoCGenerateIngameReport(LocalDB.GetGameFolder(LocalDB.Settings.SelectedGame), LocalDB.Settings.FilterSettings.GetStatsSettings());
             tempReport.CurrentEncounter = GameLogParser.EntityLists.gEncounterList.SelectedEncounter;
-            // A self report is sent as a tell to this fixed name.
-            tempReport.TargetPlayerName = "Csbot";
+            // A self report is sent as a tell to the user's own character.
+            tempReport.TargetPlayerName = LocalDB.Settings.ActivePlayer;
             tempReport.GenerateReport(GameLogParser.Stats.eStatsSortMethod.All, IngameReports.eReportChannel.Tell);
             // Each hotkey press builds a new report from the currently selected encounter and the
             // current filter settings.
