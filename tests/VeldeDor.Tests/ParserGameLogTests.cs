@@ -196,7 +196,11 @@ namespace VeldeDor.Tests
             Check(Storage, "Damage Bob>Goblin White damage 100", "Damage Bob>Goblin Piezon Bullets 150", "Heal Bob>Alice Unkown heal 50");
         }
 
-        /// <summary>Amounts followed by more words: a damage type, "damage", "points" or a note.</summary>
+        /// <summary>
+        /// Amounts followed by more words: a damage type, "damage", "points" or a note; a health
+        /// tap heal, which keeps the parser's Unkown damage type, counts in the player's stats as
+        /// healing only.
+        /// </summary>
         [Fact]
         public void SecretWorldVerbHitWithDamageType()
         {
@@ -208,13 +212,19 @@ namespace VeldeDor.Tests
                 "[20:15:05] Alice critically heals Bob for 959 (health tap).",
                 "[20:15:06] Alice's Psychic Siphon heals Bob for 350 (gift).",
                 "[20:15:07] Alice critically healed Bob for 2444 points.",
-                "[20:15:08] Bob critically crushes Goblin for 3330 crushing damage.");
+                "[20:15:08] Bob critically crushes Goblin for 3330 crushing damage.",
+                "[20:15:09] You are healed for 239 (health tap).");
             Assert.Empty(Storage.BadLogStorage.List);
             Assert.Equal(new[] { "Damage Slashing Bob>Goblin White damage 853", "Damage None Bob>Bob Violent Slashes 117",
                 "Damage Piercing Bob>Goblin Viral Rounds 528", "Heal None Bob>Alice Unkown heal 959", "Heal None Alice>Bob Unkown heal 959", "Heal None Bob>Bob Psychic Siphon 350",
-                "Heal None Alice>Bob Unkown heal 2444", "Damage Crushing Bob>Goblin White damage 3330" },
+                "Heal None Alice>Bob Unkown heal 2444", "Damage Crushing Bob>Goblin White damage 3330", "Heal Unkown Bob>Bob health tap 239" },
                 Storage.Logs.Select(x => x.ActionType + " " + x.DamageType + " " + EntityLists.GetEntityName(x.Attacker) + ">" +
                 EntityLists.GetEntityName(x.Victim) + " " + EntityLists.gAbilityList.GetAbilityName(x.AbilityNameIndex) + " " + x.ActionValue));
+            var Logs = Storage.Logs;
+            StatsGenEntity Bob = new StatsGenEntity("Bob", Logs[0].Attacker);
+            Bob.Parse(ref Logs);
+            Assert.Equal((853 + 117 + 528 + 3330, 959 + 350 + 239, "Slashing 853, Piercing 528, Crushing 3330"), (Bob.TotalDmg, Bob.TotalHeal,
+                string.Join(", ", Bob.DamageTypes.Cast<StatsGenEntity.stAttackInformation>().Select(x => x.Name + " " + x.TotalDmg))));
         }
 
         /// <summary>Buffs that raise a target to a strength, given by another player or by the player.</summary>

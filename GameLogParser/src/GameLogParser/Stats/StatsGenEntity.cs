@@ -794,9 +794,9 @@ namespace GameLogParser.Stats
 						}
 				#endregion
 				#region DamageTypes
-						// Runs for heals as well as damage, so a typed heal also adds to
-						// gTotalDmg.
-						if (CurLog.DamageType != eDamageType.None)
+						// Heals are left out, so a typed heal adds to neither the damage
+						// types nor gTotalDmg.
+						if (CurLog.DamageType != eDamageType.None && CurLog.ActionType != eActionType.Heal)
 						{
 							TempStr3 = CurLog.DamageType.ToString();
 							TempStr3.GetHashCode();
