@@ -78,20 +78,23 @@ namespace VeldeDor.Tests
 
         /// <summary>
         /// A boss fight of 1200 lines parsed and split into encounters as UIParserUtil.ParseFile
-        /// does
+        /// does, after a minute's PvP fight of Bob with the player Carl when asked
         /// </summary>
-        static List<stLogItem> ParseRaid(bool EndsInTheFight = false)
+        static List<stLogItem> ParseRaid(bool EndsInTheFight = false, bool PvPBefore = false)
         {
             DllSettings.Game = eGame.AoC;
             EntityLists.ClearAllLists();
             AoCStaticData.BuildHashedLists();
             EntityStaticList.AddBoss("Stone Colossus", eGame.AoC);
+            string Carl = "Carl";
+            if (PvPBefore) EntityLists.GetEntityInformation(ref Carl, eEntityType.Human, true);
             string[] Actions = { "Your Fireball hits Stone Colossus for 100 fire damage.", "Alice's Frost Bolt hits Stone Colossus for 80 cold damage.",
                 "Stone Colossus hits Alice for 150.", "Your Heal heals Alice for 50." };
             string Log = Path.Combine(Path.GetTempPath(), "vd_raid-" + Guid.NewGuid().ToString("N"), "CombatLog-2011-03-15_2015.txt");
             Directory.CreateDirectory(Path.GetDirectoryName(Log));
-            File.WriteAllLines(Log, Enumerable.Range(0, 1200).Select(i => string.Format("[20:{0:00}:{1:00}] ", 15 + i / 240, i / 4 % 60) + Actions[i % 4])
-                .Concat(EndsInTheFight ? new string[0] : new[] { "[20:20:20] Your Heal heals Alice for 50." }));
+            File.WriteAllLines(Log, Enumerable.Range(0, PvPBefore ? 120 : 0).Select(i => string.Format("[20:10:{0:00}] ", i / 2) + (i % 2 == 0 ? "Your Fireball hits Carl for 100 fire damage." : "Carl hits you for 50."))
+                .Concat(Enumerable.Range(0, 1200).Select(i => string.Format("[20:{0:00}:{1:00}] ", 15 + i / 240, i / 4 % 60) + Actions[i % 4])
+                .Concat(EndsInTheFight ? new string[0] : new[] { "[20:20:20] Your Heal heals Alice for 50." })));
 
             LogStorage Storage = new LogStorage();
             Storage.SetActiveGame(eGame.AoC);
@@ -152,12 +155,19 @@ namespace VeldeDor.Tests
             }
         }
 
-        /// <summary>A raid whose log ends in the boss fight: the fight's time in combat goes into the package too.</summary>
+        /// <summary>
+        /// A raid whose log ends in the boss fight: the fight's time in combat goes into the
+        /// package too; the PvP fight before it is left out.
+        /// </summary>
         [Fact]
         public void PackageCountsTheTimeInCombatOfTheFightTheLogEndsIn()
         {
             LogTransferClient Transfer = new LogTransferClient();
-            Package(Transfer, ParseRaid(true));
+            List<stLogItem> Logs = ParseRaid(true, true);
+            Assert.Contains(eEncounterType.PVP, Enumerable.Range(0, EntityLists.gEncounterList.Count).Select(i => EntityLists.gEncounterList.GetItem(i).Type));
+            Package(Transfer, Logs);
+            var Encounters = (List<stEncounter>)typeof(LogTransferClient).GetField("gEncounterList", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Transfer);
+            Assert.Equal(new[] { eEncounterType.Boss }, Encounters.Select(x => x.Type).ToArray());
             var Times = (System.Collections.IList)typeof(LogTransferClient).GetField("gTimeInCombat", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Transfer);
             Assert.Contains("0#2£0£299£", Times.Cast<object>().Select(x => x.ToString()));
         }

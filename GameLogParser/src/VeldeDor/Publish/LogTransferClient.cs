@@ -421,6 +421,11 @@ namespace VeldeDor.Publish
                                 // encounter id.
                                 bCurrentLocalEncounterIndex = 0;
                             }
+                            // PvP encounters are never published, as in the first pass.
+                            else if (gTempEncounter.Type == eEncounterType.PVP)
+                            {
+                                bSkipEncounter = true;
+                            }
                             else
                             {
                                 bSkipEncounter = false;
