@@ -78,7 +78,7 @@ namespace VeldeDor.Tests
 
         /// <summary>
         /// A boss fight of 1200 lines parsed and split into encounters as UIParserUtil.ParseFile
-        /// does, after a minute's PvP fight of Bob with the player Carl when asked
+        /// does, after a minute's PvP fight of Bob with the player Carl and a lone heal when asked
         /// </summary>
         static List<stLogItem> ParseRaid(bool EndsInTheFight = false, bool PvPBefore = false)
         {
@@ -93,6 +93,7 @@ namespace VeldeDor.Tests
             string Log = Path.Combine(Path.GetTempPath(), "vd_raid-" + Guid.NewGuid().ToString("N"), "CombatLog-2011-03-15_2015.txt");
             Directory.CreateDirectory(Path.GetDirectoryName(Log));
             File.WriteAllLines(Log, Enumerable.Range(0, PvPBefore ? 120 : 0).Select(i => string.Format("[20:10:{0:00}] ", i / 2) + (i % 2 == 0 ? "Your Fireball hits Carl for 100 fire damage." : "Carl hits you for 50."))
+                .Concat(PvPBefore ? new[] { "[20:12:00] Your Heal heals Alice for 50." } : new string[0])
                 .Concat(Enumerable.Range(0, 1200).Select(i => string.Format("[20:{0:00}:{1:00}] ", 15 + i / 240, i / 4 % 60) + Actions[i % 4])
                 .Concat(EndsInTheFight ? new string[0] : new[] { "[20:20:20] Your Heal heals Alice for 50." })));
 
@@ -170,6 +171,14 @@ namespace VeldeDor.Tests
             Assert.Equal(new[] { eEncounterType.Boss }, Encounters.Select(x => x.Type).ToArray());
             var Times = (System.Collections.IList)typeof(LogTransferClient).GetField("gTimeInCombat", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Transfer);
             Assert.Contains("0#2£0£299£", Times.Cast<object>().Select(x => x.ToString()));
+
+            // With trash included, the lone heal after the PvP fight goes into the Trash encounter,
+            // as does the heal that ends the log after the boss's last hit
+            Transfer = new LogTransferClient();
+            Transfer.IncludeTrashEncounters = true;
+            Package(Transfer, ParseRaid(true, true));
+            var Lines = (List<stLogItem>)typeof(LogTransferClient).GetField("gLogList", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Transfer);
+            Assert.Equal(2, Lines.Count(x => x.EncounterID == 0));
         }
 
         /// <summary>

@@ -213,6 +213,10 @@ namespace VeldeDor.Publish
                                     {
                                         bSkipEncounter = true;
                                     }
+                                    else
+                                    {
+                                        bSkipEncounter = false;
+                                    }
                                     break;
                                 // PvP encounters are never published, whatever the trash setting.
                                 case eEncounterType.PVP:
@@ -416,6 +420,10 @@ namespace VeldeDor.Publish
                                 if (!gIncludeTrashEncounters)
                                 {
                                     bSkipEncounter = true;
+                                }
+                                else
+                                {
+                                    bSkipEncounter = false;
                                 }
                                 // All trash lines share local encounter 0, whatever their remote
                                 // encounter id.
